@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public class BridgeDestroying : MonoBehaviour
+{
+
+    public virtual void destroyBridge()
+    {
+        Destroy(gameObject);
+    }
+}

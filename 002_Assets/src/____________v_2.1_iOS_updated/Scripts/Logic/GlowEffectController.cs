@@ -1,0 +1,33 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class GlowEffectController : MonoBehaviour
+{
+    public GameObject someModel;
+
+    public virtual void activateGlowEffect()
+    {
+        ((Behaviour)this).renderer.enabled = true;
+        changeRenderer(false);
+    }
+
+    public virtual void deactivateGlowEffect()
+    {
+        ((Behaviour)this).renderer.enabled = false;
+        changeRenderer(true);
+    }
+
+    public virtual void deleteObject()
+    {
+        UnityEngine.Object.Destroy(gameObject);
+    }
+
+    void changeRenderer(bool isActivate)
+    {
+        if (!!someModel)
+            if (!!someModel.renderer)
+                someModel.renderer.enabled = isActivate;
+    }
+
+};

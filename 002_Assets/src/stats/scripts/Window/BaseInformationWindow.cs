@@ -1,0 +1,31 @@
+using UnityEngine;
+
+[System.Serializable]
+public class BaseInformationWindow:MonoBehaviour
+{
+	// инициализация компонентов
+	 public virtual void OnGUI ()
+	{
+		GUI.depth = 0;
+		GUI.Box (new Rect (0, 0, Screen.width, Screen.height), string.Empty);
+	}
+
+	 // конвертирование прямоугольника окна в соответствии с разрешением экрана
+	 public virtual Rect convertWindowRect (Rect rect)
+	{
+		Rect result = new Rect ();
+		result = ScreenController.convertRect (rect);
+		result.x = Screen.width / 2 - result.width / 2;
+		result.y = Screen.height / 2 - result.height / 2;
+		return result;
+	} 
+	 // конвертирование прямоугольника кнопки в соответствии с разрешением экрана
+	 public virtual Rect convertButtonRect (Rect rect, Rect windowRect)
+	{
+		Rect result = new Rect ();
+		result = ScreenController.convertRect (rect);
+		result.x = windowRect.width / 2 - result.width / 2;
+		result.y = windowRect.height - result.height - result.y;
+		return result;
+	}
+}
