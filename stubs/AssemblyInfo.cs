@@ -1,0 +1,1 @@
+// Stand-in assembly: see README.md for what each folder replaces.
