@@ -1,0 +1,140 @@
+// Stands in for the Facebook SDK: nobody is signed in and login fails until a test gives the device an
+// account (SetAccount) or signs a user in (SignIn), with the friends and app requests it adds. Sent
+// requests, deleted requests and feed posts are recorded; nothing goes to the network.
+using System.Collections.Generic;
+
+namespace Services
+{
+    public class FacebookUser
+    {
+        public string Id;
+        public string Name;
+    }
+
+    public class FacebookAppRequest
+    {
+        public string Id;
+        public string FromId;
+        public string FromName;
+        public string Message;
+        public string Data;
+    }
+
+    public class FacebookSentRequest
+    {
+        public string To;
+        public string Message;
+        public string Data;
+    }
+
+    public class FacebookFeedPost
+    {
+        public string Message;
+        public string Picture;
+    }
+
+    public static class Facebook
+    {
+        public static bool IsInitialized;
+        public static FacebookUser User;                 // signed-in user, null when signed out
+        public static int LoginAttempts;
+        public static readonly List<FacebookUser> Friends = new List<FacebookUser>();
+        public static readonly List<FacebookAppRequest> Requests = new List<FacebookAppRequest>();      // waiting for the user
+        public static readonly List<FacebookSentRequest> SentRequests = new List<FacebookSentRequest>(); // one per recipient
+        public static readonly List<string> DeletedRequests = new List<string>();
+        public static readonly List<FacebookFeedPost> FeedPosts = new List<FacebookFeedPost>();
+        static FacebookUser mAccount;
+        static int mNextRequestId;
+
+        public static bool IsLoggedIn { get { return User != null; } }
+
+        public static void Init()
+        {
+            IsInitialized = true;
+        }
+
+        // succeeds only when the device has an account
+        public static bool Login()
+        {
+            LoginAttempts++;
+            if (!IsInitialized || mAccount == null) return false;
+            User = mAccount;
+            return true;
+        }
+
+        public static void Logout()
+        {
+            User = null;
+        }
+
+        public static List<FacebookUser> GetFriends()
+        {
+            return IsLoggedIn ? new List<FacebookUser>(Friends) : new List<FacebookUser>();
+        }
+
+        public static List<FacebookAppRequest> GetRequests()
+        {
+            return IsLoggedIn ? new List<FacebookAppRequest>(Requests) : new List<FacebookAppRequest>();
+        }
+
+        public static void SendRequest(string message, IEnumerable<string> to, string data)
+        {
+            if (!IsLoggedIn) return;
+            foreach (string id in to)
+                SentRequests.Add(new FacebookSentRequest { To = id, Message = message, Data = data });
+        }
+
+        public static void DeleteRequest(string id)
+        {
+            if (!IsLoggedIn) return;
+            if (Requests.RemoveAll(r => r.Id == id) > 0) DeletedRequests.Add(id);
+        }
+
+        public static void PostToFeed(string message, string picture)
+        {
+            if (IsLoggedIn) FeedPosts.Add(new FacebookFeedPost { Message = message, Picture = picture });
+        }
+
+        // Test side: the account the device signs in with.
+        public static void SetAccount(string id, string name)
+        {
+            mAccount = new FacebookUser { Id = id, Name = name };
+        }
+
+        public static void SignIn(string id, string name)
+        {
+            SetAccount(id, name);
+            Init();
+            User = mAccount;
+        }
+
+        public static FacebookUser AddFriend(string id, string name)
+        {
+            var friend = new FacebookUser { Id = id, Name = name };
+            Friends.Add(friend);
+            return friend;
+        }
+
+        public static FacebookAppRequest AddRequest(string fromId, string data)
+        {
+            FacebookUser from = Friends.Find(f => f.Id == fromId);
+            var request = new FacebookAppRequest { Id = "req" + (++mNextRequestId), FromId = fromId, FromName = from != null ? from.Name : fromId, Data = data };
+            Requests.Add(request);
+            return request;
+        }
+
+        public static void Reset()
+        {
+            IsInitialized = false;
+            User = null;
+            mAccount = null;
+            LoginAttempts = 0;
+            mNextRequestId = 0;
+            Friends.Clear();
+            Requests.Clear();
+            SentRequests.Clear();
+            DeletedRequests.Clear();
+            FeedPosts.Clear();
+        }
+    }
+}
