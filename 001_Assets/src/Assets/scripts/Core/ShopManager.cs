@@ -141,6 +141,7 @@ public class ShopManager
             Debug.Log("Parse result " + shopitem.itemCount);
             mItemList.Add(shopitem);
         }
+        refreshCountList();
 
         mItemList.Sort(delegate(ShopItem o1, ShopItem o2)
         {

@@ -11,7 +11,7 @@ public class ShopManagerAndroid : IPlatformShopManager {
     #region IPlatformShopManager implementation
 
     public void buyItemWithItem(ShopItem item) {       
-        StoreInventory.BuyItem(item.id);
+        StoreInventory.BuyItem("com.templetreasure." + item.id);
         Debug.Log("---------- ShopManagerAndroid : buyItemWithItem: item = " + item.id);
     }
 

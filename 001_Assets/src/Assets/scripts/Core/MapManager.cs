@@ -1,0 +1,219 @@
+using UnityEngine;
+
+// The player's way through the episodes: which episode and level are active, their states, the jewels
+// (rubins) earned. Progress is kept in PlayerPrefs and laid over LevelsMapConfiguration.
+public class MapManager
+{
+    const string ACTIVE_EPIZODE_KEY = "MapManager_ActiveEpizode";
+    const string ACTIVE_LEVEL_KEY = "MapManager_ActiveLevel";
+    const string RUBIN_COUNT_KEY = "MapManager_RubinCount";
+
+    static MapManager msSharedInstance;
+
+    public static MapManager sharedInstance
+    {
+        get {
+            if (msSharedInstance == null)
+                msSharedInstance = new MapManager();
+            return msSharedInstance;
+        }
+    }
+
+    public static string epizodeKey(int epizode)
+    {
+        return "MapManager_Epizode_" + epizode;
+    }
+
+    public static string levelKey(int epizode, int level)
+    {
+        return "MapManager_Level_" + epizode + "_" + level;
+    }
+
+    static string treasureKey(int epizode, int level)
+    {
+        return "MapManager_Treasure_" + epizode + "_" + level;
+    }
+
+    EpizodeItem epizode(int index)
+    {
+        EpizodeItem[] list = LevelsMapConfiguration.Instance.episodesList;
+        return index >= 0 && index < list.Length ? list[index] : null;
+    }
+
+    LevelItem level(int index)
+    {
+        EpizodeItem item = epizode(getActiveEpizode());
+        return item != null && index >= 0 && index < item.levelList.Length ? item.levelList[index] : null;
+    }
+
+    public virtual int getActiveEpizode()
+    {
+        return PlayerPrefs.GetInt(ACTIVE_EPIZODE_KEY, 0);
+    }
+
+    public virtual void setActiveEpizode(int index)
+    {
+        PlayerPrefs.SetInt(ACTIVE_EPIZODE_KEY, index);
+        PlayerPrefs.Save();
+    }
+
+    public virtual int getActiveLevel()
+    {
+        return PlayerPrefs.GetInt(ACTIVE_LEVEL_KEY, 0);
+    }
+
+    public virtual void setLevelActive(int index)
+    {
+        PlayerPrefs.SetInt(ACTIVE_LEVEL_KEY, index);
+        PlayerPrefs.Save();
+    }
+
+    // "" when the active episode has no such level
+    public virtual string getSceneForLevel(int index)
+    {
+        LevelItem item = level(index);
+        return item != null ? item.sceneName : string.Empty;
+    }
+
+    public virtual LevelState stateForLevel(int index)
+    {
+        LevelItem item = level(index);
+        return item != null ? item.state : LevelState.Locked;
+    }
+
+    public virtual bool isMessage(int index)
+    {
+        LevelItem item = level(index);
+        return item != null && item.isMessage;
+    }
+
+    public virtual bool isNeedStory(int index)
+    {
+        LevelItem item = level(index);
+        return item != null && item.isNeedStory;
+    }
+
+    // jewels earned on a level of the active episode
+    public virtual int getTreasureForLevel(int index)
+    {
+        return PlayerPrefs.GetInt(treasureKey(getActiveEpizode(), index), 0);
+    }
+
+    public virtual int getTreasureForCurrentLevel()
+    {
+        return getTreasureForLevel(getActiveLevel());
+    }
+
+    // -1: the episode cannot be opened
+    public virtual int getUnlockCostInGoldFor(int index)
+    {
+        EpizodeItem item = epizode(index);
+        return item != null ? item.unlockCostInGold : -1;
+    }
+
+    public virtual int getUnlockCostInGold()
+    {
+        return getUnlockCostInGoldFor(getActiveEpizode());
+    }
+
+    public virtual int getUnlockCostInRubinFor(int index)
+    {
+        EpizodeItem item = epizode(index);
+        return item != null ? item.unlockCostInRubin : -1;
+    }
+
+    public virtual string getPictureURLForEpisode(int index)
+    {
+        EpizodeItem item = epizode(index);
+        return item != null ? item.pictureURL : string.Empty;
+    }
+
+    public virtual EpizodeState stateEpizode(int index)
+    {
+        EpizodeItem item = epizode(index);
+        return item != null ? item.state : EpizodeState.LOCKED;
+    }
+
+    // an episode that opens has its first level open
+    public virtual void setStateForEpizode(int index, EpizodeState state)
+    {
+        EpizodeItem item = epizode(index);
+        if (item == null)
+            return;
+        item.state = state;
+        PlayerPrefs.SetInt(epizodeKey(index), (int)state);
+        if (state >= EpizodeState.OPENED && item.levelList.Length > 0 && item.levelList[0].state <= LevelState.Locked)
+            setLevelState(index, 0, LevelState.Opened);
+        PlayerPrefs.Save();
+    }
+
+    void setLevelState(int epizodeIndex, int index, LevelState state)
+    {
+        epizode(epizodeIndex).levelList[index].state = state;
+        PlayerPrefs.SetInt(levelKey(epizodeIndex, index), (int)state);
+    }
+
+    public virtual int getRubinCount()
+    {
+        return PlayerPrefs.GetInt(RUBIN_COUNT_KEY, 0);
+    }
+
+    public virtual void increaseRubinCount()
+    {
+        addRubins(1);
+    }
+
+    void addRubins(int count)
+    {
+        PlayerPrefs.SetInt(RUBIN_COUNT_KEY, getRubinCount() + count);
+        PlayerPrefs.Save();
+    }
+
+    // The active level is finished: its jewels (one fewer with magic) are earned when better than before,
+    // the next level opens; after the last level the episode is finished and the next one can be bought.
+    public virtual void finishActiveLevel(bool isMagicUsed)
+    {
+        int ep = getActiveEpizode();
+        int index = getActiveLevel();
+        EpizodeItem item = epizode(ep);
+        LevelItem current = level(index);
+        if (current == null)
+            return;
+        setLevelState(ep, index, LevelState.Finished);
+
+        int treasure = Mathf.Max(0, current.treasure - (isMagicUsed ? 1 : 0));
+        int earned = getTreasureForLevel(index);
+        if (treasure > earned) {
+            PlayerPrefs.SetInt(treasureKey(ep, index), treasure);
+            addRubins(treasure - earned);
+        }
+
+        if (index + 1 < item.levelList.Length) {
+            if (item.levelList[index + 1].state <= LevelState.Locked)
+                setLevelState(ep, index + 1, LevelState.Opened);
+        }
+        else {
+            setStateForEpizode(ep, EpizodeState.FINISHED);
+            if (stateEpizode(ep + 1) == EpizodeState.LOCKED)
+                setStateForEpizode(ep + 1, EpizodeState.VOLNO);
+        }
+        PlayerPrefs.Save();
+    }
+
+    // drops the saved progress (LevelsMapConfiguration.purge then reloads the shipped states)
+    public virtual void purge()
+    {
+        PlayerPrefs.DeleteKey(ACTIVE_EPIZODE_KEY);
+        PlayerPrefs.DeleteKey(ACTIVE_LEVEL_KEY);
+        PlayerPrefs.DeleteKey(RUBIN_COUNT_KEY);
+        EpizodeItem[] list = LevelsMapConfiguration.Instance.episodesList;
+        for (int e = 0; e < list.Length; e++) {
+            PlayerPrefs.DeleteKey(epizodeKey(e));
+            for (int l = 0; l < list[e].levelList.Length; l++) {
+                PlayerPrefs.DeleteKey(levelKey(e, l));
+                PlayerPrefs.DeleteKey(treasureKey(e, l));
+            }
+        }
+        PlayerPrefs.Save();
+    }
+}

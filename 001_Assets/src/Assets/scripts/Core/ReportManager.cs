@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using Services;
+
+// Analytics events: a name and key/value pairs, handed to the analytics service.
+public static class ReportManager
+{
+    public static void reportEvent(string eventName, params string[] keysAndValues)
+    {
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        for (int i = 0; i + 1 < keysAndValues.Length; i += 2)
+            parameters[keysAndValues[i]] = keysAndValues[i + 1];
+        Analytics.LogEvent(eventName, parameters);
+    }
+}
