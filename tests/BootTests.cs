@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Services;
+using Soomla.Store;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// Issue 2: start-up, intro, the MainMenu router, the language, idols and the gold shop (J1..J6).
+public class BootTests : GameTest
+{
+    [Fact]
+    public void J1_boot_counts_the_session_and_starts_the_services()
+    {
+        PlayerPrefs.SetInt("Report_SESSION_STARTED", 4);
+        Engine.LoadScene("Intro");
+
+        Assert.Equal(5, PlayerPrefs.GetInt("Report_SESSION_STARTED"));
+        AnalyticsEvent started = Analytics.Events.Single(e => e.Name == "Session_started");
+        Assert.Equal("5", started.Parameters["start_count"]);
+        Assert.Equal(4, StoreStandIn.Products.Count);
+        Assert.True(AdNetwork.Started);
+        Assert.True(LocalNotifications.Registered);
+        Assert.True(Leaderboard.Authenticated);
+    }
+
+    [Fact]
+    public void J2_intro_goes_through_the_loader_to_the_main_menu_and_restores_the_facebook_login()
+    {
+        PlayerPrefs.SetInt("UserLogged", 1);
+        var scenes = new List<string>();
+        Engine.SceneLoaded += scenes.Add;
+        try {
+            Engine.LoadScene("Intro");
+            Engine.Wait(12);
+        }
+        finally {
+            Engine.SceneLoaded -= scenes.Add;
+        }
+
+        Assert.Equal(new[] { "Intro", "Loader", "MainMenu" }, scenes);
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.Equal("true", SharedPreferences.getProperty("AutoLoginFacebook"));
+    }
+
+    [Theory]
+    [InlineData(null, "MainMenu")]
+    [InlineData("MainMenu", "ChooseLevel")]
+    [InlineData("Episode", "ChooseEpisode")]
+    public void J3_main_menu_opens_the_screen_of_its_mode_and_gives_150_gold_once(string mode, string screen)
+    {
+        if (mode != null)
+            SharedPreferences.setProperty("MainMenuMode", mode);
+        Engine.LoadScene("MainMenu");
+        Engine.Frame();
+        Assert.NotNull(GameObject.Find(screen));
+        Assert.Equal(150, StatisticManager.sharedInstance.getMoney());
+
+        Engine.LoadScene("MainMenu");
+        Engine.Frame();
+        Assert.Equal(150, StatisticManager.sharedInstance.getMoney());
+    }
+
+    [Theory]
+    [InlineData(SystemLanguage.Russian, "Загрузка")]
+    [InlineData(SystemLanguage.English, "Loading")]
+    [InlineData(SystemLanguage.German, "Loading")]
+    public void J4_the_system_language_picks_the_texts(SystemLanguage system, string loading)
+    {
+        Application.systemLanguage = system;
+        Engine.LoadScene("Intro");
+        Engine.Frame();
+
+        Assert.Equal(loading, LocalizationText.GetText("Loading"));
+        Assert.Equal("noSuchKey", LocalizationText.GetText("noSuchKey"));
+    }
+
+    [Fact]
+    public void J6_the_stores_answer_rebuilds_the_list_sorted_by_gold()
+    {
+        ShopManager shop = ShopManager.sharedInstance;
+        shop.receiveValidationResponse("[{\"productID\":\"goldpack1\",\"localizedPrice\":\"1,99 €\",\"localizedTitle\":\"Few gold\"},"
+            + "{\"productID\":\"goldpack3\",\"localizedPrice\":\"9,99 €\",\"localizedTitle\":\"Much gold\"}]");
+
+        Assert.Equal(new[] { "goldpack3", "goldpack1" }, shop.itemList.Select(i => i.id));
+        Assert.Equal(new[] { 4500, 500 }, shop.itemList.Select(i => i.itemCount));
+        Assert.Equal("1,99 €", shop.itemList[1].price);
+    }
+}
