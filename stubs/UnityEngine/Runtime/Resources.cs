@@ -7,14 +7,16 @@ using UnityEngine.StandIn;
 namespace UnityEngine
 {
     // Files under Engine.ResourcesRoot: <path>.prefab (JSON GameObject tree, a template that is not
-    // in the scene), <path>.txt/.json/.bytes/.xml (TextAsset); anything else gives a blank placeholder
-    // named after the path. Results are cached per path and type.
+    // in the scene), <path>.txt/.json/.bytes/.xml (TextAsset), <path>.asset (JSON {"type": "GUISkin", members});
+    // anything else gives a blank placeholder named after the path (untyped loads guess the type:
+    // "/Sound/" AudioClip, "/FBX/" GameObject, "Skin" GUISkin, else Texture2D). Cached per path and type.
     public static class Resources
     {
         static readonly Dictionary<(string, Type), Object> sCache = new Dictionary<(string, Type), Object>();
         static readonly string[] sTextExtensions = { ".txt", ".json", ".bytes", ".xml" };
 
-        internal static void ClearCache() { sCache.Clear(); }
+        static readonly Dictionary<string, GameObject> sTemplates = new Dictionary<string, GameObject>();
+        internal static void ClearCache() { sCache.Clear(); sTemplates.Clear(); }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
@@ -33,13 +35,23 @@ namespace UnityEngine
         {
             string file = Path.Combine(Engine.ResourcesRoot, path.Replace('/', Path.DirectorySeparatorChar));
             if ((type == typeof(Object) || type == typeof(GameObject)) && File.Exists(file + ".prefab"))
-                return Prefabs.Build(path, File.ReadAllText(file + ".prefab"));
+            {
+                if (!sTemplates.TryGetValue(path, out GameObject t) || !Object.Alive(t))
+                    sTemplates[path] = t = Prefabs.Build(path, File.ReadAllText(file + ".prefab"));
+                return t;
+            }
             if (type == typeof(Object) || type == typeof(TextAsset))
                 foreach (string ext in sTextExtensions)
                     if (File.Exists(file + ext)) return new TextAsset { name = Path.GetFileName(path), mBytes = File.ReadAllBytes(file + ext) };
             if (type == typeof(TextAsset)) return null;
+            if (File.Exists(file + ".asset"))
+            {
+                Object asset = Prefabs.BuildAsset(path, File.ReadAllText(file + ".asset"));
+                if (type.IsInstanceOfType(asset)) return asset;
+            }
             if (type == typeof(Object))
-                type = path.Contains("/Sound/") ? typeof(AudioClip) : path.Contains("/FBX/") ? typeof(GameObject) : typeof(Texture2D);
+                type = path.Contains("/Sound/") ? typeof(AudioClip) : path.Contains("/FBX/") ? typeof(GameObject)
+                    : path.Contains("Skin") ? typeof(GUISkin) : typeof(Texture2D);
             return Placeholder(path, type, file);
         }
 

@@ -27,12 +27,13 @@ namespace UnityEngine.StandIn
         }
 
         // ---------- components ----------
-        internal static Type FindType(string name)
+        internal static Type FindType(string name) { return FindType(name, typeof(Component)); }
+        internal static Type FindType(string name, Type baseType)
         {
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
                 Type t = a.GetType(name, false) ?? a.GetType("UnityEngine." + name, false);
-                if (t != null && typeof(Component).IsAssignableFrom(t)) return t;
+                if (t != null && baseType.IsAssignableFrom(t)) return t;
             }
             return null;
         }
