@@ -1,6 +1,7 @@
 // Stand-in for Unity's GameObject (UnityEngine), written for this project; not Unity's code.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -67,8 +68,8 @@ namespace UnityEngine
             foreach (Component c in mComponents) if (c.GetType().Name == type && !c.mDestroyed) return c;
             return null;
         }
-        public Component[] GetComponents(Type type) { return World.Collect(new[] { mTransform }, type, true); }
-        public T[] GetComponents<T>() { return (T[])(object)GetComponents(typeof(T)); }
+        public Component[] GetComponents(Type type) { return World.TypedArray(World.Collect(new[] { mTransform }, type, true), type); }
+        public T[] GetComponents<T>() { return World.Collect(new[] { mTransform }, typeof(T), true).Cast<T>().ToArray(); }
 
         public Component GetComponentInChildren(Type type)
         {
@@ -84,10 +85,10 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
-            return World.Collect(mTransform.SelfAndDescendants(), type, includeInactive);
+            return World.TypedArray(World.Collect(mTransform.SelfAndDescendants(), type, includeInactive), type);
         }
-        public T[] GetComponentsInChildren<T>() { return (T[])(object)GetComponentsInChildren(typeof(T), false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return (T[])(object)GetComponentsInChildren(typeof(T), includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return World.Collect(mTransform.SelfAndDescendants(), typeof(T), includeInactive).Cast<T>().ToArray(); }
         public Component GetComponentInParent(Type type)
         {
             for (Transform t = mTransform; t != null; t = t.mParent)

@@ -16,7 +16,8 @@ namespace UnityEngine
         public HideFlags hideFlags { get; set; }
         public int GetInstanceID() { return mId; }
         public override int GetHashCode() { return mId; }
-        public override bool Equals(object o) { return o is Object other ? this == other : o == null && !Alive(this); }
+        // identity (lists and dictionaries of objects stay exact); equal to null once destroyed
+        public override bool Equals(object o) { return o == null ? !Alive(this) : ReferenceEquals(this, o); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         internal Object CloneAsset()
@@ -27,7 +28,8 @@ namespace UnityEngine
             return copy;
         }
 
-        internal static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.mDestroyed; }
+        // Like Unity, a component made with `new` (not by AddComponent) has no object behind it and reads as null.
+        internal static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.mDestroyed && !(o is Component c && c.mGameObject == null); }
         public static implicit operator bool(Object o) { return Alive(o); }
         public static bool operator ==(Object a, Object b)
         {

@@ -75,7 +75,7 @@ namespace UnityEngine.StandIn
             Call(b, "Awake");
         }
 
-        internal static Component[] Collect(IEnumerable<Transform> transforms, Type type, bool includeInactive)
+        internal static List<Component> Collect(IEnumerable<Transform> transforms, Type type, bool includeInactive)
         {
             var found = new List<Component>();
             foreach (Transform t in transforms)
@@ -84,9 +84,16 @@ namespace UnityEngine.StandIn
                 foreach (Component c in t.mGameObject.mComponents)
                     if (type.IsInstanceOfType(c) && !c.mDestroyed) found.Add(c);
             }
+            return found;
+        }
+
+        // an array of the asked element type when it is a component type, so casts to T[] work
+        internal static Component[] TypedArray(List<Component> found, Type type)
+        {
+            if (!typeof(Component).IsAssignableFrom(type)) return found.ToArray();
             Array result = Array.CreateInstance(type, found.Count);
             for (int i = 0; i < found.Count; i++) result.SetValue(found[i], i);
-            return result as Component[] ?? found.ToArray();
+            return (Component[])result;
         }
 
         internal static GameObject FindByName(string name)
