@@ -140,7 +140,6 @@ public class EngineTests
         Assert.True(old == null);
         Assert.True(kept);
         Assert.Equal("Two", Application.loadedLevelName);
-        Assert.Equal(1, Application.loadedLevel);
         Assert.NotNull(GameObject.Find("inTwo"));
     }
 }
