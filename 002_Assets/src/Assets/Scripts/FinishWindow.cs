@@ -111,7 +111,7 @@ public class FinishWindow : ModalBehavior
 		finishButtonRect = new Rect(windowRect.width / 2- 30, windowRect.height - 40, 60, 30);
 	}
 	
-	public override IEnumerator Start()
+	public new IEnumerator Start()
 	{
 		if (this.gameObject.GetComponent(typeof(AudioSource)) == null)
 			this.gameObject.AddComponent(typeof(AudioSource));

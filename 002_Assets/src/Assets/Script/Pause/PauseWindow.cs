@@ -67,7 +67,7 @@ public class PauseWindow : ModalBehavior {
         textRect = windowRect;
     }
 
-    public override IEnumerator Start() {
+    public new IEnumerator Start() {
         if (gameObject.GetComponent<AudioSource>() == null)
             gameObject.AddComponent(typeof(AudioSource));
         if (SettingsManager.sharedInstance.isSoundOn)
