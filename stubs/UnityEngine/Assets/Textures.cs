@@ -136,15 +136,27 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] mMaterials = { new Material((Shader)null) };
+        bool mOwnMaterials;
+        // like Unity, material(s) gives this renderer its own copies on first use
+        Material[] Own()
+        {
+            if (!mOwnMaterials)
+            {
+                mMaterials = Array.ConvertAll(mMaterials, m => m == null ? null : new Material(m));
+                mOwnMaterials = true;
+            }
+            return mMaterials;
+        }
+        internal override void Cloned() { mOwnMaterials = false; }
         public bool enabled { get; set; } = true;
         public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         public bool castShadows { get; set; }
         public bool receiveShadows { get; set; }
         public int sortingOrder { get; set; }
-        public Material material { get { return mMaterials.Length > 0 ? mMaterials[0] : null; } set { mMaterials = new[] { value }; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
-        public Material[] materials { get { return mMaterials; } set { mMaterials = value ?? new Material[0]; } }
-        public Material[] sharedMaterials { get { return mMaterials; } set { materials = value; } }
+        public Material material { get { return Own().Length > 0 ? mMaterials[0] : null; } set { mMaterials = new[] { value }; mOwnMaterials = true; } }
+        public Material sharedMaterial { get { return mMaterials.Length > 0 ? mMaterials[0] : null; } set { mMaterials = new[] { value }; } }
+        public Material[] materials { get { return Own(); } set { mMaterials = value ?? new Material[0]; mOwnMaterials = true; } }
+        public Material[] sharedMaterials { get { return mMaterials; } set { mMaterials = value ?? new Material[0]; } }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
 

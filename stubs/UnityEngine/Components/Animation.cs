@@ -36,7 +36,7 @@ namespace UnityEngine
     // A clip "plays" for its length in scaled time.
     public class Animation : Behaviour, IEnumerable
     {
-        readonly List<AnimationState> mStates = new List<AnimationState>();
+        List<AnimationState> mStates = new List<AnimationState>();
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
@@ -48,6 +48,15 @@ namespace UnityEngine
         {
             get { var r = new List<AnimationClip>(); foreach (var s in mStates) r.Add(s.clip); return r.ToArray(); }
             set { foreach (AnimationClip c in value) AddState(c, c.name); }
+        }
+
+        internal override void Cloned()
+        {
+            var own = new List<AnimationState>();
+            foreach (AnimationState s in mStates)
+                own.Add(new AnimationState { name = s.name, clip = s.clip, speed = s.speed, weight = s.weight, layer = s.layer, wrapMode = s.wrapMode, blendMode = s.blendMode });
+            mStates = own;
+            mAutoPlayed = false;
         }
 
         public AnimationState this[string name] { get { return State(name); } }

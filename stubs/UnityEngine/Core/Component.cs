@@ -8,6 +8,8 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject mGameObject;
+        // after Instantiate copied the fields of an engine component: undo what must not be shared
+        internal virtual void Cloned() { }
 
         public GameObject gameObject { get { return mGameObject; } }
         public Transform transform { get { return mGameObject != null ? mGameObject.mTransform : null; } }

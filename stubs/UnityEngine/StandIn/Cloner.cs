@@ -20,7 +20,7 @@ namespace UnityEngine.StandIn
             foreach (var (src, dst) in pairs)
             {
                 if (dst is MonoBehaviour) Serial.CopyFields(src, dst, map);
-                else Serial.CopyEngineComponent(src, dst, map);
+                else { Serial.CopyEngineComponent(src, dst, map); dst.Cloned(); }
                 if (dst is Behaviour b) b.mEnabled = ((Behaviour)src).mEnabled;
             }
             if (position.HasValue) root.mTransform.position = position.Value;
