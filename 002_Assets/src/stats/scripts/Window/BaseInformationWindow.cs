@@ -1,8 +1,34 @@
+using System.Collections;
 using UnityEngine;
 
 [System.Serializable]
 public class BaseInformationWindow:MonoBehaviour
 {
+	public virtual void Start () {}
+
+	public virtual void OnValidate () {}
+
+	public virtual void windowAction (int windowID) {}
+
+	public virtual void loadTexture () {}
+
+	public virtual IEnumerator closeGame ()
+	{
+		yield break;
+	}
+
+	public virtual void finishGame () {}
+
+	public virtual void finishCharacterMoving () {}
+
+	public virtual void finishBubbleDisplay () {}
+
+	public virtual void destroyChildren () {}
+
+	public virtual void imageAnimationFinished () {}
+
+	public virtual void OnDestroy () {}
+
 	// инициализация компонентов
 	 public virtual void OnGUI ()
 	{
