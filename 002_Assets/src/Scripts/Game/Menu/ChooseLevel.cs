@@ -158,7 +158,7 @@ public class ChooseLevel : MonoBehaviour {
 		Input.multiTouchEnabled = false;
 		
 		mExitButtonBgRect = ScreenController.convertRect( exitButtonBgRect );
-		mLogoRect = GUIUtil.convertRectWithAnchor( gameLogoRect, 4 );
+		mLogoRect = GUIUtil.convertRectWithAnchor( gameLogoRect, GUIUtil.Anchor.CENTER_MIDDLE );
 		mLogoRect.x = Screen.width - mLogoRect.x;
 		
 		mExitButtonRect = ScreenController.convertRect( exitButtonRect );
