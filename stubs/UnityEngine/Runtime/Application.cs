@@ -26,8 +26,9 @@ namespace UnityEngine
         public static bool runInBackground { get; set; }
         public static string version { get { return "1.0"; } }
         public static string bundleIdentifier { get { return "com.game.temple"; } }
-        public static string dataPath { get { return Engine.ResourcesRoot; } }
-        public static string streamingAssetsPath { get { return Path.Combine(Engine.ResourcesRoot, "StreamingAssets"); } }
+        // like Unity's Assets folder: the folder that holds Resources
+        public static string dataPath { get { return Path.GetDirectoryName(Path.GetFullPath(Engine.ResourcesRoot).TrimEnd(Path.DirectorySeparatorChar)); } }
+        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
         public static string persistentDataPath
         {
             get

@@ -18,15 +18,17 @@ namespace UnityEngine.StandIn
         internal static void Run()
         {
             List<Collider> cols = Physics.Colliders();
+            var bodies = cols.ConvertAll(c => c.attachedRigidbody);
+            var bounds = cols.ConvertAll(c => c.WorldBounds());
             var now = new List<(Collider, Collider)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                 {
                     Collider a = cols[i], b = cols[j];
-                    if (a.gameObject == b.gameObject || !(a.isTrigger || b.isTrigger)) continue;
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if (ra == null && rb == null || ra != null && ra == rb) continue;
-                    if (Overlap(a.WorldBounds(), b.WorldBounds())) now.Add((a, b));
+                    if (!(a.isTrigger || b.isTrigger) || ReferenceEquals(a.gameObject, b.gameObject)) continue;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
+                    if (ra == null && rb == null || ra != null && ReferenceEquals(ra, rb)) continue;
+                    if (Overlap(bounds[i], bounds[j])) now.Add((a, b));
                 }
             var live = new HashSet<Collider>(cols);
             List<(Collider, Collider)> before = sPairs;

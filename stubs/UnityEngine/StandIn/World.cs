@@ -28,12 +28,15 @@ namespace UnityEngine.StandIn
 
         // ---------- components ----------
         internal static Type FindType(string name) { return FindType(name, typeof(Component)); }
+        static readonly Dictionary<(string, Type), Type> sTypes = new Dictionary<(string, Type), Type>();
         internal static Type FindType(string name, Type baseType)
         {
+            if (name == null) return null;
+            if (sTypes.TryGetValue((name, baseType), out Type known)) return known;
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
                 Type t = a.GetType(name, false) ?? a.GetType("UnityEngine." + name, false);
-                if (t != null && baseType.IsAssignableFrom(t)) return t;
+                if (t != null && baseType.IsAssignableFrom(t)) return sTypes[(name, baseType)] = t;
             }
             return null;
         }
