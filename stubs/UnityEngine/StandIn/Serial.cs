@@ -50,7 +50,7 @@ namespace UnityEngine.StandIn
             foreach (Type t in chain)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) continue;
+                    if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
                     if (IsSerializableType(f.FieldType)) list.Add(f);
                 }
