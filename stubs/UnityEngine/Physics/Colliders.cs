@@ -122,6 +122,11 @@ namespace UnityEngine
         public const int IgnoreRaycastLayer = 1 << 2;
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
 
+        // the layer collision matrix (a project setting in Unity): ignored pairs get no trigger events
+        static readonly bool[,] sIgnored = new bool[32, 32];
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { sIgnored[layer1, layer2] = sIgnored[layer2, layer1] = ignore; }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return sIgnored[layer1, layer2]; }
+
         public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(ray, out h, float.PositiveInfinity, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, float distance) { RaycastHit h; return Raycast(ray, out h, distance, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, float distance, int layerMask) { RaycastHit h; return Raycast(ray, out h, distance, layerMask); }

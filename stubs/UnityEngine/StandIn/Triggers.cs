@@ -26,6 +26,7 @@ namespace UnityEngine.StandIn
                 {
                     Collider a = cols[i], b = cols[j];
                     if (!(a.isTrigger || b.isTrigger) || ReferenceEquals(a.gameObject, b.gameObject)) continue;
+                    if (Physics.GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
                     Rigidbody ra = bodies[i], rb = bodies[j];
                     if (ra == null && rb == null || ra != null && ReferenceEquals(ra, rb)) continue;
                     if (Overlap(bounds[i], bounds[j])) now.Add((a, b));
