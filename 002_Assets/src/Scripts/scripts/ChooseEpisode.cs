@@ -110,12 +110,12 @@ public class ChooseEpisode : MonoBehaviour
 		if (SettingsManager.sharedInstance.isSoundOn) audio.PlayOneShot(episodeUnlockedClickAudio);
 		MapManager.sharedInstance.setActiveEpizode(index);
 		EpizodeState currentState = MapManager.sharedInstance.stateEpizode(index);
-		if (currentState == EpizodeState.Locked)
+		if (currentState == EpizodeState.VOLNO)
 		{
 			if (MapManager.sharedInstance.getRubinCount() >= MapManager.sharedInstance.getUnlockCostInRubinFor(index))
 			{
-				MapManager.sharedInstance.setStateForEpizode(index - 1, EpizodeState.Played);
-				MapManager.sharedInstance.setStateForEpizode(index, EpizodeState.Current);
+				MapManager.sharedInstance.setStateForEpizode(index - 1, EpizodeState.FINISHED);
+				MapManager.sharedInstance.setStateForEpizode(index, EpizodeState.OPENED);
 				yield return new WaitForSeconds(0.3f);
 				gotoChooseLevel();
 			}
@@ -145,7 +145,7 @@ public class ChooseEpisode : MonoBehaviour
 	{
 		Input.multiTouchEnabled = false;
 		mLogoRect = ScreenController.convertRect(gameLogoRect);
-		mLogoRect = GUIUtil.convertRectWithAnchor(gameLogoRect, Anchor.MiddleCenter);
+		mLogoRect = GUIUtil.convertRectWithAnchor(gameLogoRect, GUIUtil.Anchor.CENTER_MIDDLE);
 		mLogoRect.x = Screen.width - mLogoRect.x;
 		mExitButtonRect = ScreenController.convertRect(exitButtonRect);
 		mExitButtonBgRect = ScreenController.convertRect(exitButtonBgRect);

@@ -229,7 +229,7 @@ public class ActivationOfTheEpisode : MonoBehaviour
         Destroy(mPazzleBoard);
         chooseLevel();
         int currentEpisode = MapManager.sharedInstance.getActiveEpizode();
-        MapManager.sharedInstance.setStateForEpizode(currentEpisode, EpizodeState.start);
+        MapManager.sharedInstance.setStateForEpizode(currentEpisode, EpizodeState.OPENED);
         chooseEpisode();
         (mChooseEpisode.GetComponent(typeof(ChooseEpisode)) as ChooseEpisode).refreshState();
         Destroy(mChooseEpisode);

@@ -204,7 +204,7 @@ public class MainMenu : MonoBehaviour
 		mGameModeOneBtnRect.y = Screen.height - mGameModeOneBtnRect.y;
 		mRatingBtnRect.x = Screen.width - mRatingBtnRect.x;
 		
-		mGameLogoRect = GUIUtil.convertRectWithAnchor(gameLogoRect, 1);
+		mGameLogoRect = GUIUtil.convertRectWithAnchor(gameLogoRect, GUIUtil.Anchor.CENTER_TOP);
 		
 		mGameCharacterRect = ScreenController.convertRect(gameCharacterRect);	
 		mGameCharacterRect.x = Screen.width - mGameCharacterRect.width;	
