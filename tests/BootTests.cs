@@ -77,6 +77,49 @@ public class BootTests : GameTest
     }
 
     [Fact]
+    public void J5_idols_come_back_every_half_hour_up_to_eight_and_are_kept_across_starts()
+    {
+        PlayerPrefs.SetFloat("IdolsManager_IdolsCount", 3);
+        PlayerPrefs.SetString("IdolsManager_lastSaveTime", DateTime.Now.AddSeconds(-2 * 1800 - 60).ToString());
+        Assert.Equal(5, (int)IdolsManager.sharedInstance.idolsCount);
+
+        IdolsManager.sharedInstance.useIdol();
+        Assert.Equal(4, (int)IdolsManager.sharedInstance.idolsCount);
+        LocalNotification reminder = LocalNotifications.Scheduled.Single();
+        Assert.Equal(LocalizationText.GetText("NotificationIdolsRepair"), reminder.Text);
+        Assert.InRange((reminder.FireDate - DateTime.Now).TotalSeconds, 4 * 1800 - 120, 4 * 1800);
+
+        Engine.Wait(31);                 // IdolsManager_Updater saves every 30 s
+        ResetSingletons();
+        Assert.Equal(4, (int)IdolsManager.sharedInstance.idolsCount);
+
+        PlayerPrefs.SetString("IdolsManager_lastSaveTime", DateTime.Now.AddHours(-10).ToString());
+        ResetSingletons();
+        Assert.Equal(8f, IdolsManager.sharedInstance.idolsCount);
+    }
+
+    [Fact]
+    public void J6_a_gold_pack_is_credited_only_when_the_store_is_paid()
+    {
+        Engine.LoadScene("Intro");
+        ShopManager shop = ShopManager.sharedInstance;
+        Assert.Equal(new[] { 10000, 4500, 2000, 500 }, shop.itemList.Select(i => i.itemCount));
+
+        ShopItem pack = shop.itemList[2];
+        pack.state = ShopItem.ShopItemState.STATE_IN_PROCESS;
+        shop.buyItemWithItem(pack);
+        Assert.Equal("com.templetreasure.goldpack2", StoreStandIn.Requests.Single());
+        Assert.Equal(0, StatisticManager.sharedInstance.getMoney());
+        Assert.Equal(ShopItem.ShopItemState.STATE_ACTIVE, pack.state);
+        Assert.Equal(0, PlayerPrefs.GetInt("ADVERT_OFF"));
+
+        StoreStandIn.PayNextPurchase();
+        shop.buyItemWithItem(pack);
+        Assert.Equal(2000, StatisticManager.sharedInstance.getMoney());
+        Assert.Equal(1, PlayerPrefs.GetInt("ADVERT_OFF"));
+    }
+
+    [Fact]
     public void J6_the_stores_answer_rebuilds_the_list_sorted_by_gold()
     {
         ShopManager shop = ShopManager.sharedInstance;
