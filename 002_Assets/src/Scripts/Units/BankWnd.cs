@@ -154,7 +154,7 @@ public class BankWnd : ModalBehavior
         int j = 0;
         foreach (ShopItem item in mList)
         {
-            mIsEnabledItem = item.state == ShopItem.ShopItemState.kEnable;
+            mIsEnabledItem = item.state == ShopItem.ShopItemState.STATE_ACTIVE;
             if (mIsEnabledItem)
             {
                 mIsActive[j] = true;
@@ -231,7 +231,7 @@ public class BankWnd : ModalBehavior
         int counter = 0;
         foreach (ShopItem item in mList)
         {
-            mIsEnabledItem = item.state == ShopItem.ShopItemState.kEnable;
+            mIsEnabledItem = item.state == ShopItem.ShopItemState.STATE_ACTIVE;
             GUI.enabled = mIsEnabledItem;
             
             mToggleRect.y = mTogglePosY * counter + mSpaceBetweenToggle;
@@ -291,7 +291,7 @@ public class BankWnd : ModalBehavior
 
     private void drawLabels(int index, ShopItem item)
     {
-        bool isBuying = item.state == ShopItem.ShopItemState.kBuying;
+        bool isBuying = item.state == ShopItem.ShopItemState.STATE_IN_PROCESS;
         string buyLabelText = LocalizationText.GetText("buyForLabel");
         string buyProcessingLabel = LocalizationText.GetText("buyProcessing");
         string buyLabel = !isBuying ? buyLabelText + item.price : buyProcessingLabel;

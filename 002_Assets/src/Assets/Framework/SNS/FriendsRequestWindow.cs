@@ -191,7 +191,8 @@ public class FriendsRequestWindow : ModalBehavior {
 			var tmpFrindsSelected = new System.Collections.Generic.List<string>();
             var tmpRequestToDelete = new System.Collections.Generic.List<string>();
 			foreach (FacebookRequest friend in tmpList) {
-				if (friend.isSelected) {
+				FacebookFriend fbFriend = FacebookManager.sharedInstance.getFriendFromID(friend.fromID);
+				if (friend.isSelected || (fbFriend != null && fbFriend.IsSelected)) {
                     tmpRequestToDelete.Add(friend.ID);
 					tmpFrindsSelected.Add(friend.fromID);
 					friend.toDelete = true;

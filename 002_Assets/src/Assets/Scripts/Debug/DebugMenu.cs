@@ -82,8 +82,8 @@ public class DebugMenu : MonoBehaviour
         LevelsMapConfiguration.Instance.purge();
 
         EpizodeItem episode = LevelsMapConfiguration.Instance.episodesList[0];
-        episode.state = EpizodeState.opened;
-        episode.levelList[0].state = LevelState.opened;
+        episode.state = EpizodeState.OPENED;
+        episode.levelList[0].state = LevelState.Opened;
         AchivementManager.Instance.ResetAchievements();
     }
     
@@ -98,9 +98,9 @@ public class DebugMenu : MonoBehaviour
             if( iCount == 1 )
                 continue;
             
-			item.state = EpizodeState.completed;
+			item.state = EpizodeState.FINISHED;
             foreach( LevelItem ilevel in item.levelList )
-				ilevel.state = LevelState.completed;
+				ilevel.state = LevelState.Finished;
         }	
     }
 

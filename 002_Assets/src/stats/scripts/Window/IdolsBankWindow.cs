@@ -202,7 +202,7 @@ public class IdolsBankWindow:ModalBehavior
 		}
 		GUI.BeginGroup (new Rect (0, this.mBankWndRect.y, this.mBankWndRect.width, this.mBankWndRect.height));
 		for (int j = 0; j < 4; j++) { 
-			this.mIsEnabledItem = (8 - Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount) != 0) ? (j <= 8 - Mathf.CeilToInt (IdolsManager.sharedInstance.idolsCount)) : false; 
+			this.mIsEnabledItem = (8 - Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount) != 0) ? (this.mCounts [j] <= 8 - Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount)) : false; 
 			GUI.enabled = this.mIsEnabledItem; 
 			this.mToggleRect.y = this.mTogglePosY * j + this.mSpaceBetweenToggle; 		
 			this.drawToggleComponent (j, false); 							
