@@ -29,6 +29,7 @@ public class BootTests : GameTest
     public void J2_intro_goes_through_the_loader_to_the_main_menu_and_restores_the_facebook_login()
     {
         PlayerPrefs.SetInt("UserLogged", 1);
+        Facebook.SetAccount("1", "Ann");
         var scenes = new List<string>();
         Engine.SceneLoaded += scenes.Add;
         try {
@@ -41,7 +42,7 @@ public class BootTests : GameTest
 
         Assert.Equal(new[] { "Intro", "Loader", "MainMenu" }, scenes);
         Assert.Equal("MainMenu", Application.loadedLevelName);
-        Assert.Equal("true", SharedPreferences.getProperty("AutoLoginFacebook"));
+        Assert.True(Facebook.IsLoggedIn);
     }
 
     [Theory]

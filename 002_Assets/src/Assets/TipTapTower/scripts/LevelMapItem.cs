@@ -78,7 +78,7 @@ public class LevelMapItem : MonoBehaviour {
 	
 	private Texture2D currentTexture {
 		get {
-			return mIsDisable || !isActiveState ? mNormalTexture : mActiveTexture;
+			return !isActiveState || mIsDisable ? mNormalTexture : mActiveTexture;
 		}
 	}
 	

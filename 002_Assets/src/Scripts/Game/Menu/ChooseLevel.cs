@@ -66,7 +66,7 @@ public class ChooseLevel : MonoBehaviour {
 					setChildActive( true );
 				}
 			}
-			PlayerPrefs.SetInt( "level_" + MapManager.sharedInstance.getActiveEpizode() + "_start", 0);
+			PlayerPrefs.SetInt( "level_" + MapManager.sharedInstance.getActiveEpizode() + "_start", 1);
 
 		}
 	}
