@@ -10,6 +10,7 @@ public static class Scenes
         Engine.RegisterScene("Intro", Intro);
         Engine.RegisterScene("Loader", Loader);
         Engine.RegisterScene("MainMenu", MainMenu);
+        Engine.DefaultScene = StandInLevel.Build;
         // "BetaScene4" and the level scenes (Engine.DefaultScene: the stand-in level for every level scene
         // name of the levels configuration) are registered here by the menus and level helpers.
     }

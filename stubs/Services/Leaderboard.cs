@@ -23,6 +23,7 @@ namespace Services
         public static int AchievementResets;
         public static readonly List<LeaderboardPlayer> Players = new List<LeaderboardPlayer>();
         public static readonly List<ReportedScore> Reported = new List<ReportedScore>();
+        public static readonly List<string> Achievements = new List<string>();   // reported achievement ids
 
         public static void Authenticate()
         {
@@ -32,6 +33,11 @@ namespace Services
         public static void ReportScore(long score, string board)
         {
             Reported.Add(new ReportedScore { Score = score, Board = board });
+        }
+
+        public static void ReportAchievement(string id)
+        {
+            Achievements.Add(id);
         }
 
         public static void ResetAchievements()
@@ -53,6 +59,7 @@ namespace Services
             AchievementResets = 0;
             Players.Clear();
             Reported.Clear();
+            Achievements.Clear();
         }
     }
 }

@@ -15,6 +15,9 @@ public class BasicFactory : MonoBehaviour, ITileFactory {
         return null;
     }
     public virtual void deselectTile() {}
+    public virtual void Start() {}
+    public virtual void initialize(GameObject trap) {}
+    public virtual void deselectLinkedObjects() {}
     public virtual void refreshLightingScript(Tile tile) {
 	    if (!tile.gameObject.GetComponent<LoaderLightingTile>()) tile.gameObject.AddComponent(typeof(LoaderLightingTile));
     }

@@ -60,7 +60,7 @@ public class FinishTile : MonoBehaviour{
 		MainPlayerFSM mainPlayerFSM = obj.GetComponent<MainPlayerFSM>();
 
 		if (currentFinishTile == currentTile
-			&& obj.GetComponent<Player>().isLastTile && !currentTile.totemLocked) {
+			&& obj.GetComponent<Player>().isLastTile && !currentTile.totemLocked && !mPlayerList.Contains(obj)) {
 			
 			Tile finalTile = TileUtil.tileFromPosition(obj.transform.position);
 			if(finalTile != currentTile){
@@ -113,6 +113,7 @@ public class FinishTile : MonoBehaviour{
 			GameController gameControllerScript = gameController.GetComponent(typeof(GameController)) as GameController;
 			gameControllerScript.winLevel();
 			gameObject.SendMessage("finishLevel", SendMessageOptions.DontRequireReceiver);
+			mPlayerList.Clear();
 		}
 	}
 	

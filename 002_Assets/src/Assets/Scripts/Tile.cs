@@ -57,6 +57,11 @@ public class Tile : MonoBehaviour {
 	[System.NonSerialized()]
 	public const byte TOP_TILE = 8;
 
+	/// <summary>
+	/// Тип клетки для звука шагов (значения TILE_TYPE_*)
+	/// </summary>
+	public enum TileType { Grass1 = TILE_TYPE_GRASS, RockTile = TILE_TYPE_ROCK, Platform = TILE_TYPE_WOOD }
+
 	private bool mIsDynamicCollision;
 	private bool mIsDynamicTotemCollision;
 	[HideInInspector()]

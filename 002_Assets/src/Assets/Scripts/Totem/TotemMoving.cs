@@ -68,7 +68,7 @@ public class TotemMoving : PathProtocol {
         mPathManager.pushFront(targetTile);
         mPathManager.pushFront(GetComponent<Player>().currentTile);
 
-        Func<Tile> block =
+        TweenNextTileHandler block =
         delegate {
             Tile tileUnderTotem = TileUtil.tileFromPosition(gameObject.transform.position);
             tileUnderTotem.locked = false;

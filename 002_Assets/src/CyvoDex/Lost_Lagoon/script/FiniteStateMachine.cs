@@ -50,4 +50,23 @@ public class FiniteStateMachine : MonoBehaviour
 		}
 		events[byEvent] = toState;
 	}
+	
+	// Сообщения Unity и обработчики состояний, которые переопределяют наследники
+	public virtual void Awake () {}
+	public virtual void Start () {}
+	public virtual void Update () {}
+	public virtual void OnTriggerEnter (Collider other) {}
+	public virtual void playAnimation (string name) {}
+	public virtual void onEnterStateIdle () {}
+	public virtual void onLeaveStateIdle () {}
+	public virtual void onEnterStateSearchPath () {}
+	public virtual void onEnterStateOpened () {}
+	public virtual void onLeaveStateOpened () {}
+	public virtual void onEnterStateDefault () {}
+	public virtual void onEnterStatePushed () {}
+	public virtual void onEnterStateMagicUsed () {}
+	public virtual void onEnterStateDefaultAnimation () {}
+	public virtual void onEnterStateSelectRandomAnimation () {}
+	public virtual void onEnterStateRandomAnimation () {}
+	public virtual void onEnterStateFunAnimation () {}
 }

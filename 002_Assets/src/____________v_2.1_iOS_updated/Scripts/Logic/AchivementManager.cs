@@ -36,6 +36,12 @@ public class AchivementManager
             Leaderboard.ReportScore(score, leaderboardID);
     }
 
+    public virtual void ReportAchievement(string achievementID)
+    {
+        if (Leaderboard.Authenticated)
+            Leaderboard.ReportAchievement(achievementID);
+    }
+
     public virtual void ResetAchievements()
     {
         Leaderboard.ResetAchievements();

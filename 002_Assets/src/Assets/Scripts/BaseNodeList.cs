@@ -1,0 +1,6 @@
+/// <summary>
+/// Список клеток (узлов) для поиска пути
+/// </summary>
+public interface BaseNodeList {
+	Tile[] getNodeList();
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Луч из точки касания одного пальца
+/// </summary>
+public class TouchRaycastUtil : RaycastUtil
+{
+    private int mFingerId;
+
+    public TouchRaycastUtil(int fingerId)
+    {
+        mFingerId = fingerId;
+    }
+
+    public virtual int fingerId
+    {
+        get { return mFingerId; }
+    }
+
+    protected override Vector3? screenPoint
+    {
+        get
+        {
+            foreach (Touch touch in Input.touches)
+                if (touch.fingerId == mFingerId)
+                    return touch.position;
+            return null;
+        }
+    }
+}

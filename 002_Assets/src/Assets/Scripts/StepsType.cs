@@ -1,0 +1,26 @@
+/// <summary>
+/// Вид метки шага на клетке пути: откуда и куда идёт путь (имя = имя префаба в Core/prefabs/Steps/...)
+/// </summary>
+public enum StepsType {
+	TYPE_EMPTY,
+	TYPE_CENTER_RIGHT,
+	TYPE_CENTER_LEFT,
+	TYPE_CENTER_BOTTOM,
+	TYPE_CENTER_TOP,
+	TYPE_RIGHT_CENTER,
+	TYPE_LEFT_CENTER,
+	TYPE_BOTTOM_CENTER,
+	TYPE_TOP_CENTER,
+	TYPE_LEFT_RIGHT,
+	TYPE_RIGHT_LEFT,
+	TYPE_BOTTOM_TOP,
+	TYPE_TOP_BOTTOM,
+	TYPE_LEFT_TOP,
+	TYPE_LEFT_BOTTOM,
+	TYPE_BOTTOM_LEFT,
+	TYPE_TOP_LEFT,
+	TYPE_RIGHT_TOP,
+	TYPE_TOP_RIGHT,
+	TYPE_RIGHT_BOTTOM,
+	TYPE_BOTTOM_RIGHT
+}
