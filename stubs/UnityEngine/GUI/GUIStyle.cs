@@ -1,5 +1,4 @@
 // Stand-in for Unity's GUIStyle, GUIStyleState, RectOffset, GUIContent, GUISkin and GUI enums (UnityEngine), written for this project; not Unity's code.
-// Note for the engine: classes here marked [Serializable] are copied field by field by Instantiate and created for null fields.
 using System;
 
 namespace UnityEngine
@@ -45,21 +44,50 @@ namespace UnityEngine
         public float fixedWidth, fixedHeight;
 
         public GUIStyle() { }
+        // Copies the states and offsets too, so changing the copy leaves the original alone.
         public GUIStyle(GUIStyle other)
         {
             if (other == null) return;
-            name = other.name; normal = other.normal; hover = other.hover; active = other.active; focused = other.focused;
-            onNormal = other.onNormal; onHover = other.onHover; onActive = other.onActive; onFocused = other.onFocused;
-            border = other.border; margin = other.margin; padding = other.padding; overflow = other.overflow;
+            name = other.name; normal = Copy(other.normal); hover = Copy(other.hover); active = Copy(other.active); focused = Copy(other.focused);
+            onNormal = Copy(other.onNormal); onHover = Copy(other.onHover); onActive = Copy(other.onActive); onFocused = Copy(other.onFocused);
+            border = Copy(other.border); margin = Copy(other.margin); padding = Copy(other.padding); overflow = Copy(other.overflow);
             font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment;
             wordWrap = other.wordWrap; richText = other.richText; stretchWidth = other.stretchWidth; stretchHeight = other.stretchHeight;
             clipping = other.clipping; imagePosition = other.imagePosition; contentOffset = other.contentOffset;
             fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
         }
+
+        static GUIStyleState Copy(GUIStyleState s) { return new GUIStyleState { background = s.background, textColor = s.textColor }; }
+        static RectOffset Copy(RectOffset o) { return new RectOffset(o.left, o.right, o.top, o.bottom); }
+
         public static GUIStyle none { get { return new GUIStyle(); } }
-        public float lineHeight { get { return fontSize > 0 ? fontSize * 1.2f : 16f; } }
-        public Vector2 CalcSize(GUIContent content) { return Vector2.zero; }
-        public float CalcHeight(GUIContent content, float width) { return 0f; }
+        // Rough text metrics: characters half the font size wide, lines 1.2 font sizes high.
+        float size { get { return fontSize > 0 ? fontSize : 14; } }
+        public float lineHeight { get { return size * 1.2f; } }
+
+        public Vector2 CalcSize(GUIContent content)
+        {
+            float w = 0, h = 0;
+            if (content.image != null) { w = content.image.width; h = content.image.height; }
+            if (!string.IsNullOrEmpty(content.text))
+            {
+                string[] lines = content.text.Split('\n');
+                foreach (string l in lines) w = Math.Max(w, l.Length * size * 0.5f);
+                h = Math.Max(h, lines.Length * lineHeight);
+            }
+            return new Vector2(fixedWidth > 0 ? fixedWidth : w + padding.horizontal, fixedHeight > 0 ? fixedHeight : h + padding.vertical);
+        }
+
+        public float CalcHeight(GUIContent content, float width)
+        {
+            if (fixedHeight > 0) return fixedHeight;
+            if (!wordWrap || string.IsNullOrEmpty(content.text)) return CalcSize(content).y;
+            float perLine = Math.Max(1f, (width - padding.horizontal) / (size * 0.5f));
+            int lines = 0;
+            foreach (string l in content.text.Split('\n')) lines += Math.Max(1, (int)Math.Ceiling(l.Length / perLine));
+            return lines * lineHeight + padding.vertical;
+        }
+
         public static implicit operator GUIStyle(string styleName) { return GUI.skin.GetStyle(styleName); }
     }
 
@@ -83,15 +111,23 @@ namespace UnityEngine
     public class GUISkin : Object
     {
         public Font font;
-        public GUIStyle box = new GUIStyle(), button = new GUIStyle(), toggle = new GUIStyle(), label = new GUIStyle(),
-            textField = new GUIStyle(), textArea = new GUIStyle(), window = new GUIStyle(), horizontalSlider = new GUIStyle(),
-            horizontalSliderThumb = new GUIStyle(), verticalSlider = new GUIStyle(), verticalSliderThumb = new GUIStyle(),
-            horizontalScrollbar = new GUIStyle(), verticalScrollbar = new GUIStyle(), scrollView = new GUIStyle();
+        public GUIStyle box = Named("box"), button = Named("button"), toggle = Named("toggle"), label = Named("label", true),
+            textField = Named("textfield"), textArea = Named("textarea", true), window = Named("window"), horizontalSlider = Named("horizontalslider"),
+            horizontalSliderThumb = Named("horizontalsliderthumb"), verticalSlider = Named("verticalslider"), verticalSliderThumb = Named("verticalsliderthumb"),
+            horizontalScrollbar = Named("horizontalscrollbar"), verticalScrollbar = Named("verticalscrollbar"), scrollView = Named("scrollview");
         public GUIStyle[] customStyles = new GUIStyle[0];
+
+        public GUISkin() { window.padding = new RectOffset(8, 8, 20, 8); }
+
+        static GUIStyle Named(string name, bool wordWrap = false) { return new GUIStyle { name = name, wordWrap = wordWrap }; }
+
         public GUIStyle GetStyle(string styleName) { return FindStyle(styleName) ?? new GUIStyle(); }
         public GUIStyle FindStyle(string styleName)
         {
-            foreach (GUIStyle s in customStyles) if (s != null && s.name == styleName) return s;
+            foreach (GUIStyle s in new[] { box, button, toggle, label, textField, textArea, window, horizontalSlider, horizontalSliderThumb,
+                                           verticalSlider, verticalSliderThumb, horizontalScrollbar, verticalScrollbar, scrollView })
+                if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
+            foreach (GUIStyle s in customStyles) if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
             return null;
         }
     }
