@@ -33,13 +33,14 @@ public static class Scenes
     }
 
     // the menus' scene: MainMenuLoader opens the screen (main menu, episode map or level chooser) over the
-    // background, the top bar and the ambient sound and music
+    // background, the top bar and the ambient sound and music; FacebookLoader shows the friends' requests
     static void MainMenu()
     {
         Camera().AddComponent<MainMenuCameraScript>();
         new GameObject("Background").AddComponent<LevelMapBackground>().backgroundTextureName = "Core/UI/MainMenu/background";
         TopBar();
         Ambient();
+        new GameObject("FacebookLoader").AddComponent<FacebookLoader>();
         new GameObject("MainMenuLoader").AddComponent<MainMenuLoader>();
     }
 
