@@ -85,7 +85,8 @@ public class GuiTests
         Assert.Equal(new Rect(315, 225, 50, 40), Engine.Find("ok").Rect);
         Assert.Equal(new Rect(300, 360, 40, 20), Engine.Find("first").Rect);
         Assert.Equal(new Rect(345, 360, 60, 20), Engine.Find("second").Rect);
-        Assert.Equal(new Rect(300, 380, 300, 20), new Rect(Engine.Find("disabled").Rect.position, new Vector2(300, 20)));
+        Rect below = Engine.Find("disabled").Rect;   // under the row, as wide as the area
+        Assert.Equal((300f, 380f, 300f), (below.x, below.y, below.width));
         Engine.ClickControl("second");
         Engine.ClickControl("disabled");
         Assert.Equal((1, 0, 0), (modal.second, modal.disabled, modal.ok));

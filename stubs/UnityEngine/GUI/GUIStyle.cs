@@ -60,10 +60,9 @@ namespace UnityEngine
         static GUIStyleState Copy(GUIStyleState s) { return new GUIStyleState { background = s.background, textColor = s.textColor }; }
         static RectOffset Copy(RectOffset o) { return new RectOffset(o.left, o.right, o.top, o.bottom); }
 
-        public static GUIStyle none { get { return new GUIStyle(); } }
         // Rough text metrics: characters half the font size wide, lines 1.2 font sizes high.
         float size { get { return fontSize > 0 ? fontSize : 14; } }
-        public float lineHeight { get { return size * 1.2f; } }
+        float lineHeight { get { return size * 1.2f; } }
 
         public Vector2 CalcSize(GUIContent content)
         {
@@ -87,8 +86,6 @@ namespace UnityEngine
             foreach (string l in content.text.Split('\n')) lines += Math.Max(1, (int)Math.Ceiling(l.Length / perLine));
             return lines * lineHeight + padding.vertical;
         }
-
-        public static implicit operator GUIStyle(string styleName) { return GUI.skin.GetStyle(styleName); }
     }
 
     [Serializable]
@@ -96,15 +93,9 @@ namespace UnityEngine
     {
         public string text = "";
         public Texture image;
-        public string tooltip = "";
         public GUIContent() { }
         public GUIContent(string text) { this.text = text; }
         public GUIContent(Texture image) { this.image = image; }
-        public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-        public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
-        public GUIContent(Texture image, string tooltip) { this.image = image; this.tooltip = tooltip; }
-        public GUIContent(string text, Texture image, string tooltip) { this.text = text; this.image = image; this.tooltip = tooltip; }
-        public GUIContent(GUIContent src) { text = src.text; image = src.image; tooltip = src.tooltip; }
         public static GUIContent none { get { return new GUIContent(""); } }
     }
 
@@ -112,23 +103,12 @@ namespace UnityEngine
     {
         public Font font;
         public GUIStyle box = Named("box"), button = Named("button"), toggle = Named("toggle"), label = Named("label", true),
-            textField = Named("textfield"), textArea = Named("textarea", true), window = Named("window"), horizontalSlider = Named("horizontalslider"),
-            horizontalSliderThumb = Named("horizontalsliderthumb"), verticalSlider = Named("verticalslider"), verticalSliderThumb = Named("verticalsliderthumb"),
+            textField = Named("textfield"), textArea = Named("textarea", true), window = Named("window"),
             horizontalScrollbar = Named("horizontalscrollbar"), verticalScrollbar = Named("verticalscrollbar"), scrollView = Named("scrollview");
         public GUIStyle[] customStyles = new GUIStyle[0];
 
         public GUISkin() { window.padding = new RectOffset(8, 8, 20, 8); }
 
         static GUIStyle Named(string name, bool wordWrap = false) { return new GUIStyle { name = name, wordWrap = wordWrap }; }
-
-        public GUIStyle GetStyle(string styleName) { return FindStyle(styleName) ?? new GUIStyle(); }
-        public GUIStyle FindStyle(string styleName)
-        {
-            foreach (GUIStyle s in new[] { box, button, toggle, label, textField, textArea, window, horizontalSlider, horizontalSliderThumb,
-                                           verticalSlider, verticalSliderThumb, horizontalScrollbar, verticalScrollbar, scrollView })
-                if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
-            foreach (GUIStyle s in customStyles) if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
-            return null;
-        }
     }
 }

@@ -11,9 +11,6 @@ namespace UnityEngine
         public static Event current { get; set; }
 
         public EventType type { get; set; }
-        public int button { get; set; }
-        public int clickCount { get; set; }
-        public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseDrag || type == EventType.MouseMove; } }
 
         // The pointer in the coordinates of the current group (after GUI.matrix).
         public Vector2 mousePosition { get { return GuiRunner.ToLocal(InputState.sGuiPosition); } }
@@ -25,22 +22,15 @@ namespace UnityEngine
     {
         // The control holding the pointer since it went down on it (0 = none).
         public static int hotControl { get; set; }
-        public static int keyboardControl { get; set; }
 
         // A modal window was drawn this frame or the last one.
         public static bool hasModalWindow { get { return GuiRunner.sModalThisFrame || GuiRunner.sModalLastFrame; } }
 
-        // Pivots are in the current group's coordinates; angles in degrees, clockwise on screen.
-        public static void RotateAroundPivot(float angle, Vector2 pivotPoint) { AroundPivot(Quaternion.Euler(0, 0, angle), Vector3.one, pivotPoint); }
-        public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint) { AroundPivot(Quaternion.identity, new Vector3(scale.x, scale.y, 1), pivotPoint); }
-
-        static void AroundPivot(Quaternion rotation, Vector3 scale, Vector2 pivotPoint)
+        // The pivot is in the current group's coordinates; the angle in degrees, clockwise on screen.
+        public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
         {
-            Vector3 p = GUIToScreenPoint(pivotPoint);
-            GUI.matrix = Matrix4x4.TRS(p, rotation, scale) * Matrix4x4.TRS(-p, Quaternion.identity, Vector3.one) * GUI.matrix;
+            Vector3 p = GuiRunner.ToScreen(pivotPoint);
+            GUI.matrix = Matrix4x4.TRS(p, Quaternion.Euler(0, 0, angle), Vector3.one) * Matrix4x4.TRS(-p, Quaternion.identity, Vector3.one) * GUI.matrix;
         }
-
-        public static Vector2 GUIToScreenPoint(Vector2 guiPoint) { return GuiRunner.ToScreen(guiPoint); }
-        public static Vector2 ScreenToGUIPoint(Vector2 screenPoint) { return GuiRunner.ToLocal(screenPoint); }
     }
 }

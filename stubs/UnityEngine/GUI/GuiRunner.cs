@@ -61,7 +61,7 @@ namespace UnityEngine.StandIn
             if (InputState.sEvent != EventType.Ignore)
             {
                 sRepaint = false;
-                Event.current = new Event { type = InputState.sEvent, clickCount = 1 };
+                Event.current = new Event { type = InputState.sEvent };
                 foreach (var b in order) Pass(b, callOnGUI);
                 if (InputState.sEvent == EventType.MouseUp) GUIUtility.hotControl = 0;
             }

@@ -10,8 +10,6 @@ namespace UnityEngine
         public int fingerId { get; set; }
         public Vector2 position { get; set; }        // screen pixels, origin bottom-left
         public Vector2 deltaPosition { get; set; }   // since the last frame
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -27,19 +25,18 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return button == 0 && InputState.sEvent == EventType.MouseUp; }
 
         public static int touchCount { get { return InputState.sTouching ? 1 : 0; } }
-        public static Touch[] touches { get { return InputState.sTouching ? new[] { GetTouch(0) } : new Touch[0]; } }
-
-        public static Touch GetTouch(int index)
+        public static Touch[] touches
         {
-            if (index != 0 || !InputState.sTouching) throw new System.IndexOutOfRangeException("Index out of bounds.");
-            return new Touch { fingerId = 0, position = mousePosition, deltaPosition = InputState.sDelta, deltaTime = Time.deltaTime,
-                               tapCount = 1, phase = InputState.sPhase };
+            get
+            {
+                if (!InputState.sTouching) return new Touch[0];
+                return new[] { new Touch { fingerId = 0, position = mousePosition, deltaPosition = InputState.sDelta, phase = InputState.sPhase } };
+            }
         }
     }
 
     public static class SleepTimeout
     {
-        public const int NeverSleep = -1;
         public const int SystemSetting = -2;
     }
 
@@ -49,6 +46,5 @@ namespace UnityEngine
         public static int width { get; set; } = 1024;
         public static int height { get; set; } = 768;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static float dpi { get { return 160f; } }
     }
 }
