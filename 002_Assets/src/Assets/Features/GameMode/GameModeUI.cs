@@ -419,7 +419,7 @@ public class GameModeUI : MonoBehaviour
 			}
 			GUI.Label (rect, animator.texture);
 			
-			GUI.Label (rect, animator.texture);
+			GUI.Label (rect, text, activeTimeStyle);
 		}
 	}
 
@@ -541,8 +541,10 @@ public class GameModeUI : MonoBehaviour
 	private void pauseButtonClick()
 	{
 		//visible pause menu
-		if(GUIUtility.hasModalWindow == false)
+		if(GUIUtility.hasModalWindow == false) {
 			(this.GetComponent(typeof(PauseWindow)) as PauseWindow).enabled = true;
+			Time.timeScale = 0;
+		}
 	}
 
 	/**
