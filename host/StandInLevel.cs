@@ -15,17 +15,21 @@ public static class StandInLevel
             Physics.IgnoreLayerCollision(TouchZoneLayer, layer);
     }
 
-    // the level used for every level scene name: the characters walk around a wall of rocks to the exit
+    // the level used for every level scene name: the heroine walks right past a key, a pool of water and the
+    // door the key opens to the exit; the second character comes down to it
     public static void Build(string sceneName)
     {
         Board("#...#....",
               "....#....",
+              "....#....",
               ".........",
-              ".........",
-              ".........",
-              "....#...#");
-        Character("Player1", 1, 1);
-        Character("Player2", 1, 3);
+              "....#....",
+              "#...#...#");
+        Character("Player1", 1, 2);
+        Character("Player2", 7, 4);
+        GameObject key = Key(2, 2);
+        Trap("WaterTrap", 3, 2);
+        Door(5, 6, 2, key);
         Finish(7, 2);
         Controller();
         MainCamera();
@@ -124,6 +128,52 @@ public static class StandInLevel
         zone.transform.localPosition = offset + new Vector3(0, 0.2f, 0);
         Trigger(zone, new Vector3(1, 0.1f, 1), Vector3.zero);
         return zone;
+    }
+
+    // a key lying on a tile: the heroine picks its item up into her own backpack; returns the item
+    public static GameObject Key(int x, int y)
+    {
+        GameObject go = new GameObject("Key");
+        go.transform.position = new Vector3(x, 0, y);
+        Trigger(go, new Vector3(0.8f, 1, 0.8f), new Vector3(0, 0.5f, 0));
+        GameObject item = new GameObject("KeyItem");
+        item.transform.parent = go.transform;
+        item.transform.localPosition = Vector3.zero;
+        item.AddComponent<Item>().itemTexture = Resources.Load("Core/UI/Items/key") as Texture2D;
+        go.AddComponent<Loot>().item = item;
+        return item;
+    }
+
+    // a fire, lightning or water trap on a tile; its name says which (TrapFactory)
+    public static SimpleTrap Trap(string name, int x, int y)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = new Vector3(x, 0, y);
+        Trigger(go, new Vector3(0.8f, 1, 0.8f), new Vector3(0, 0.5f, 0));
+        SimpleTrap trap = go.AddComponent<SimpleTrap>();
+        trap.trapName = name;
+        return trap;
+    }
+
+    // a door between two tiles of a row, opened by the key; its trigger reaches over both tiles
+    public static DoorFSM Door(int x1, int x2, int y, GameObject key)
+    {
+        GameObject go = new GameObject("Door");
+        go.transform.position = new Vector3((x1 + x2) / 2f, 0, y);
+        Trigger(go, new Vector3(2.2f, 1, 0.8f), new Vector3(0, 0.5f, 0));
+        go.AddComponent<DoorAnimationController>();
+        DoorFSM door = go.AddComponent<DoorFSM>();
+        door.key = key;
+        var parts = new System.Collections.Generic.List<GameObject>();
+        foreach (int x in new[] { x1, x2 }) {
+            GameObject part = new GameObject("DoorPart");
+            part.transform.parent = go.transform;
+            part.transform.position = new Vector3(x, 0, y);
+            parts.Add(part);
+        }
+        // the scene file's value of the door's hidden serialized list
+        typeof(DoorFSM).GetField("doorObjectList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(door, parts);
+        return door;
     }
 
     // the exit: characters that end their path on it leave the level
