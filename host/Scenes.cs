@@ -10,9 +10,11 @@ public static class Scenes
         Engine.RegisterScene("Intro", Intro);
         Engine.RegisterScene("Loader", Loader);
         Engine.RegisterScene("MainMenu", MainMenu);
+        // game mode 2's level (GameModeInformationWindow's Go): a level like the others
+        Engine.RegisterScene("BetaScene4", () => StandInLevel.Build("BetaScene4"));
         Engine.DefaultScene = StandInLevel.Build;
-        // "BetaScene4" and the level scenes (Engine.DefaultScene: the stand-in level for every level scene
-        // name of the levels configuration) are registered here by the menus and level helpers.
+        // the level scenes (Engine.DefaultScene: the stand-in level for every level scene name of the levels
+        // configuration) are registered here by the level helper.
     }
 
     // the first scene: start-up (InitializeGame), the system language (Language) and the intro pictures

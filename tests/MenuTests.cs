@@ -83,6 +83,7 @@ public class MenuTests : GameTest
     public void J10_an_open_episode_opens_its_levels_and_a_bought_one_is_paid_in_gold_and_opened()
     {
         StatisticManager.sharedInstance.increaseMoney(450);
+        PlayerPrefs.SetInt("level_0_start", 1);   // the level chooser's first story seen
         OpenMenu("Episode");
         ClickEpisode(0);
         Assert.Null(GameObject.Find("ChooseEpisode"));

@@ -66,6 +66,8 @@ public class ChooseLevel : MonoBehaviour {
 					setChildActive( true );
 				}
 			}
+			else
+				setChildActive( true );
 			PlayerPrefs.SetInt( "level_" + MapManager.sharedInstance.getActiveEpizode() + "_start", 1);
 
 		}
