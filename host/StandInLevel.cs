@@ -1,6 +1,8 @@
 // The level scene, as Unity's scene file holds it, built from the pieces the level scripts expect to find:
 // a 9x6 TileMap of Tile objects (tile (X, Y) at world (X, 0, Y)), the two characters, the exit tile, the
 // GameController object and the camera. Each piece is public, so tests build their small levels from it.
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 public static class StandInLevel
@@ -164,7 +166,7 @@ public static class StandInLevel
         go.AddComponent<DoorAnimationController>();
         DoorFSM door = go.AddComponent<DoorFSM>();
         door.key = key;
-        var parts = new System.Collections.Generic.List<GameObject>();
+        var parts = new List<GameObject>();
         foreach (int x in new[] { x1, x2 }) {
             GameObject part = new GameObject("DoorPart");
             part.transform.parent = go.transform;
@@ -172,7 +174,7 @@ public static class StandInLevel
             parts.Add(part);
         }
         // the scene file's value of the door's hidden serialized list
-        typeof(DoorFSM).GetField("doorObjectList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(door, parts);
+        typeof(DoorFSM).GetField("doorObjectList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(door, parts);
         return door;
     }
 

@@ -7,7 +7,6 @@ using UnityEngine;
 [System.Serializable]
 public class TileAnimationController : MonoBehaviour {
 
-	[System.NonSerialized]
 	private const float FADE_SPEED = 4f; // альфа в секунду
 
 	private float mFinishAlpha;
