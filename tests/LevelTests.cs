@@ -112,6 +112,7 @@ public class LevelTests : LevelTest
         Assert.NotNull(Engine.Find("Core/UI/Items/jewel"));
         Assert.Equal(LevelState.Finished, MapManager.sharedInstance.stateForLevel(1));
         Assert.Equal(LevelState.Opened, MapManager.sharedInstance.stateForLevel(2));
+        Assert.Equal(1, MapManager.sharedInstance.getTreasureForLevel(1));
         Assert.Single(Analytics.Events, e => e.Name.StartsWith("level_finish"));
 
         AssertButtonLeadsTo("FinishWindow/" + button, scene, idolsAfter);

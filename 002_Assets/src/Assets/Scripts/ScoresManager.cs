@@ -11,6 +11,7 @@ public class ScoresManager {
 	private bool mIsMainGameMode;
 	private int mLevelScore;
 	private int mTime;
+	private int mTreasure;
 
 	public static ScoresManager instance {
 		get {
@@ -24,6 +25,7 @@ public class ScoresManager {
 		mIsMainGameMode = isMainGameMode;
 		mLevelScore = 0;
 		mTime = 0;
+		mTreasure = 0;
 	}
 
 	public virtual int levelScore {
@@ -39,9 +41,17 @@ public class ScoresManager {
 		mTime = seconds;
 	}
 
+	// сокровища уровня (их получает карта уровней); лучший счёт уровня пополняет общий счёт
+	public virtual int treasure {
+		get { return mTreasure; }
+	}
+
 	public virtual void setTreasure(int treasure) {
-		if (isScoreBetter)
+		mTreasure = treasure;
+		if (isScoreBetter) {
+			StatisticManager.sharedInstance.increaseGlobalScore(scoreDiff);
 			PlayerPrefs.SetInt(bestScoreKey, mLevelScore);
+		}
 	}
 
 	public virtual bool isScoreBetter {

@@ -35,7 +35,6 @@ public class LevelItem
 {
     public string sceneName;
     public LevelState state;
-    public int treasure;        // jewels the level gives when it is finished without magic
     public bool isMessage;      // the level has a story (ep * 100 + level)
     public bool isNeedStory;    // the story is shown once the level is finished
 }
@@ -86,7 +85,6 @@ public class LevelsMapConfiguration
                 LevelItem level = new LevelItem();
                 level.sceneName = (string)lv["scene"];
                 level.state = (LevelState)PlayerPrefs.GetInt(MapManager.levelKey(e, l), (int)Enum.Parse(typeof(LevelState), (string)lv["state"]));
-                level.treasure = Convert.ToInt32(lv["treasure"]);
                 level.isMessage = lv.ContainsKey("isMessage") && (bool)lv["isMessage"];
                 level.isNeedStory = lv.ContainsKey("isNeedStory") && (bool)lv["isNeedStory"];
                 item.levelList[l] = level;

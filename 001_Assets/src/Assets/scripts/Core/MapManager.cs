@@ -169,7 +169,8 @@ public class MapManager
         PlayerPrefs.Save();
     }
 
-    // The active level is finished: its jewels (one fewer with magic) are earned when better than before,
+    // The active level is finished: the treasures found on it (ScoresManager; one fewer with magic) are its
+    // jewels, earned when better than before,
     // the next level opens; after the last level the episode is finished and the next one can be bought.
     public virtual void finishActiveLevel(bool isMagicUsed)
     {
@@ -181,7 +182,7 @@ public class MapManager
             return;
         setLevelState(ep, index, LevelState.Finished);
 
-        int treasure = Mathf.Max(0, current.treasure - (isMagicUsed ? 1 : 0));
+        int treasure = Mathf.Max(0, ScoresManager.instance.treasure - (isMagicUsed ? 1 : 0));
         int earned = getTreasureForLevel(index);
         if (treasure > earned) {
             PlayerPrefs.SetInt(treasureKey(ep, index), treasure);

@@ -43,6 +43,12 @@ public class StatisticManager
         return PlayerPrefs.GetInt(GLOBAL_SCORE_KEY, 0);
     }
 
+    public virtual void increaseGlobalScore(int count)
+    {
+        PlayerPrefs.SetInt(GLOBAL_SCORE_KEY, getGlobalScore() + count);
+        PlayerPrefs.Save();
+    }
+
     public virtual void purge()
     {
         PlayerPrefs.DeleteKey(MONEY_KEY);
