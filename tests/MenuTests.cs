@@ -23,6 +23,65 @@ public class MenuTests : GameTest
         Engine.Wait(1);
     }
 
+    // J7..J10 and J12 as a new user meets them, from the start of the program, only by what the screen shows
+    [Fact]
+    public void A_new_user_clicks_from_the_intro_through_the_menus_into_the_first_level()
+    {
+        Engine.LoadScene("Intro");
+        Engine.Wait(12);
+        Assert.NotNull(Engine.Find("150"));                          // J9: the first-run gold in the top bar
+        Engine.ClickControl("btn_idol_plus");                        // J9: the idol bank (all 8 idols: OK closes it)
+        Engine.Frame();
+        GuiControl ok = Engine.Controls.First(c => c.Kind == "Button" && c.Text == "OK");
+        Engine.Click(ok.Rect.center.x, ok.Rect.center.y);
+        Engine.Frames(2);
+        Engine.ClickControl("music_on");                             // J8
+        Assert.NotNull(Engine.Find("music_off"));
+
+        Engine.ClickControl("Play");                                 // J7: story 1000, then the episode map
+        Engine.Wait(1);
+        Engine.ClickControl("DialogueScreen/btn_close");
+        Engine.Wait(1);
+        Engine.ClickControl("LevelMap/episode_2");                   // J10: 500 gold, 150 in hand
+        Engine.Wait(1);
+        Assert.NotNull(Engine.Find("Not enough gold"));
+        Engine.ClickControl("btn_ok");
+        Engine.Wait(1);
+        Engine.ClickControl("LevelMap/episode_1");                   // J10 -> J12: the level chooser, its story 1001
+        Engine.Wait(1);
+        Engine.ClickControl("DialogueScreen/btn_close");
+        Engine.Wait(1);
+        Engine.ClickControl("level_story");                          // level 1
+        Engine.Wait(3);
+        Assert.Equal("Level_1_1", Application.loadedLevelName);
+        Assert.False(SettingsManager.sharedInstance.isMusicOn);
+    }
+
+    [Fact]
+    public void J7_play_sets_the_main_mode_and_shows_story_1000_only_the_first_time_around_the_ads()
+    {
+        OpenMenu(null);
+        Assert.False(AdNetwork.BannerVisible);
+        Engine.Wait(4);
+        Assert.Equal(1, AdNetwork.InterstitialsShown);
+        Engine.ClickControl("MainMenu/btn_play");
+        Engine.Wait(1);
+        Assert.Equal(true, SharedPreferences.getProperty("PrimaryGameMode"));
+        Assert.Null(GameObject.Find("MainMenu"));
+        Assert.Equal(1000, Object.FindObjectOfType<DialogueScreen>().storyIndex);
+        Engine.ClickControl("DialogueScreen/btn_close");
+        Engine.Wait(1);
+        Assert.NotNull(GameObject.Find("ChooseEpisode"));
+        Assert.True(AdNetwork.BannerVisible);
+
+        ResetSingletons();
+        OpenMenu(null);
+        Engine.ClickControl("MainMenu/btn_play");
+        Engine.Wait(1);
+        Assert.Null(Object.FindObjectOfType<DialogueScreen>());
+        Assert.NotNull(GameObject.Find("ChooseEpisode"));
+    }
+
     [Fact]
     public void J8_music_and_sound_stay_off_after_a_restart_and_the_facebook_switch_logs_in_and_out()
     {
@@ -102,6 +161,37 @@ public class MenuTests : GameTest
         Assert.NotNull(GameObject.Find("ChooseLevel"));
     }
 
+    [Fact]
+    public void A_locked_episode_only_sounds_and_one_without_the_gold_stays_for_sale()
+    {
+        OpenMenu("Episode");
+        ClickEpisode(2);
+        Assert.Contains("Core/Sound/episode_locked", Engine.SoundsPlayed);
+        Assert.Null(GameObject.Find("UnlockEpizodeWindow(Clone)"));
+
+        ClickEpisode(1);
+        Assert.NotNull(Engine.Find(LocalizationText.GetText("noMoneyText")));
+        Engine.ClickControl("btn_ok");
+        Engine.Wait(1);
+        Assert.Null(Engine.Find("btn_unlock"));
+        Assert.Equal(150, StatisticManager.sharedInstance.getMoney());
+        Assert.Equal(EpizodeState.VOLNO, MapManager.sharedInstance.stateEpizode(1));
+        Assert.NotNull(GameObject.Find("ChooseEpisode"));
+    }
+
+    [Fact]
+    public void With_the_rubins_an_episode_for_sale_opens_at_once_and_the_one_before_counts_as_finished()
+    {
+        PlayerPrefs.SetInt("MapManager_RubinCount", 30);
+        OpenMenu("Episode");
+        ClickEpisode(1);
+        Assert.Null(GameObject.Find("UnlockEpizodeWindow(Clone)"));
+        Assert.Equal(EpizodeState.OPENED, MapManager.sharedInstance.stateEpizode(1));
+        Assert.Equal(EpizodeState.FINISHED, MapManager.sharedInstance.stateEpizode(0));
+        Assert.Equal(150, StatisticManager.sharedInstance.getMoney());
+        Assert.NotNull(GameObject.Find("ChooseLevel"));
+    }
+
     // the episode activation screen in the menus' scene (in place of the episode map), for episode 2 (500 gold),
     // paid for with Start and Yes
     static void ActivateEpisode(int gold)
@@ -166,21 +256,78 @@ public class MenuTests : GameTest
         Assert.Null(GameObject.FindGameObjectWithTag("JigsawPuzzleBoard"));
     }
 
-    [Fact]
-    public void A_locked_episode_only_sounds_and_one_without_the_gold_stays_for_sale()
+    static GuiControl[] LevelButtons()
     {
-        OpenMenu("Episode");
-        ClickEpisode(2);
-        Assert.Contains("Core/Sound/episode_locked", Engine.SoundsPlayed);
-        Assert.Null(GameObject.Find("UnlockEpizodeWindow(Clone)"));
+        return Engine.Controls.Where(c => c.Owner == "ChooseLevelItem" && c.Kind == "Button" && c.Rect.width == 110).ToArray();
+    }
 
-        ClickEpisode(1);
-        Assert.NotNull(Engine.Find(LocalizationText.GetText("noMoneyText")));
-        Engine.ClickControl("btn_ok");
+    [Fact]
+    public void J12_the_level_chooser_shows_states_and_stars_and_an_open_level_loads_with_enter_from_map()
+    {
+        MapManager.sharedInstance.finishActiveLevel(false);   // level 1 finished with its 1 jewel, level 2 open
+        OpenMenu("MainMenu");
+        Assert.Equal(1001, Object.FindObjectOfType<DialogueScreen>().storyIndex);
+        Engine.ClickControl("DialogueScreen/btn_close");
         Engine.Wait(1);
-        Assert.Null(Engine.Find("btn_unlock"));
-        Assert.Equal(150, StatisticManager.sharedInstance.getMoney());
-        Assert.Equal(EpizodeState.VOLNO, MapManager.sharedInstance.stateEpizode(1));
+
+        GuiControl[] levels = LevelButtons();
+        Assert.Equal(new[] { "level_story", "level_open" }, levels.Take(2).Select(c => c.Texture.Substring(20)));
+        Assert.All(levels.Skip(2), c => Assert.Equal("Core/UI/ChooseLevel/level_locked", c.Texture));
+        Assert.Equal(1, Engine.Controls.Count(c => c.Texture == "Core/UI/ChooseLevel/star_on"));
+        Assert.Equal(2, Engine.Controls.Count(c => c.Texture == "Core/UI/ChooseLevel/star_off"));
+        Assert.Equal(levels[1].Rect.center.x, Engine.Find("ChooseLevel/magic").Rect.center.x);
+
+        Engine.ClickControl("ChooseLevel/btn_exit");
+        Engine.Wait(1);
         Assert.NotNull(GameObject.Find("ChooseEpisode"));
+
+        ClickEpisode(0);
+        Assert.Null(Object.FindObjectOfType<DialogueScreen>());   // story 1001 only the first time
+        Engine.Click(LevelButtons()[1].Rect.center.x, LevelButtons()[1].Rect.center.y);
+        Engine.Wait(3);
+        Assert.Equal("Level_1_2", Application.loadedLevelName);
+        Assert.Equal(true, SharedPreferences.getProperty("enter_from_map"));
+        Assert.Equal(1, MapManager.sharedInstance.getActiveLevel());
+    }
+
+    [Fact]
+    public void The_cinema_button_opens_the_levels_story_and_its_end_goes_on_to_the_next_level()
+    {
+        PlayerPrefs.SetInt("level_0_start", 1);
+        OpenMenu("MainMenu");
+        Engine.ClickControl("btn_cinema");
+        Engine.Wait(1);
+        Assert.Equal(0, Object.FindObjectOfType<DialogueScreen>().storyIndex);
+        Engine.ClickControl("DialogueScreen/btn_close");
+        Engine.Wait(3);
+        Assert.Equal("Level_1_2", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void Without_an_idol_an_open_level_opens_the_idol_bank()
+    {
+        PlayerPrefs.SetFloat("IdolsManager_IdolsCount", 0);
+        PlayerPrefs.SetString("IdolsManager_lastSaveTime", System.DateTime.Now.ToString());
+        PlayerPrefs.SetInt("level_0_start", 1);
+        OpenMenu("MainMenu");
+        Engine.ClickControl("level_story");
+        Engine.Wait(3);
+        Assert.NotNull(GameObject.Find("IdolsBankWindow"));
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.Null(SharedPreferences.getProperty("enter_from_map"));
+    }
+
+    [Fact]
+    public void J13_the_game_mode_2_window_goes_to_BetaScene4()
+    {
+        GameModeInformationWindow window = new GameObject("GameModeInformation").AddComponent<GameModeInformationWindow>();
+        window.windowRect = new Rect(0, 0, 500, 350);   // as the scene's inspector sets it
+        window.goBtnRect = new Rect(0, 30, 160, 70);
+        Engine.Frame();
+        Assert.NotNull(Engine.Find(LocalizationText.GetText("gameMode2BtnMsg")));
+        Engine.ClickControl("Go");
+        Engine.Wait(3);
+        Assert.Equal("BetaScene4", Application.loadedLevelName);
+        Assert.NotNull(GameObject.FindWithTag("GameController"));
     }
 }
