@@ -264,7 +264,8 @@ public class MenuTests : GameTest
     [Fact]
     public void J12_the_level_chooser_shows_states_and_stars_and_an_open_level_loads_with_enter_from_map()
     {
-        MapManager.sharedInstance.finishActiveLevel(false);   // level 1 finished with its 1 jewel, level 2 open
+        ScoresManager.instance.setTreasure(2);
+        MapManager.sharedInstance.finishActiveLevel(false);   // level 1 finished with 2 jewels, level 2 open
         OpenMenu("MainMenu");
         Assert.Equal(1001, Object.FindObjectOfType<DialogueScreen>().storyIndex);
         Engine.ClickControl("DialogueScreen/btn_close");
@@ -273,8 +274,8 @@ public class MenuTests : GameTest
         GuiControl[] levels = LevelButtons();
         Assert.Equal(new[] { "level_story", "level_open" }, levels.Take(2).Select(c => c.Texture.Substring(20)));
         Assert.All(levels.Skip(2), c => Assert.Equal("Core/UI/ChooseLevel/level_locked", c.Texture));
-        Assert.Equal(1, Engine.Controls.Count(c => c.Texture == "Core/UI/ChooseLevel/star_on"));
-        Assert.Equal(2, Engine.Controls.Count(c => c.Texture == "Core/UI/ChooseLevel/star_off"));
+        Assert.Equal(2, Engine.Controls.Count(c => c.Texture == "Core/UI/ChooseLevel/star_on"));
+        Assert.Equal(1, Engine.Controls.Count(c => c.Texture == "Core/UI/ChooseLevel/star_off"));
         Assert.Equal(levels[1].Rect.center.x, Engine.Find("ChooseLevel/magic").Rect.center.x);
 
         Engine.ClickControl("ChooseLevel/btn_exit");
