@@ -9,12 +9,14 @@ public static class StandInLevel
 {
     public const int TilesLayer = 8;
     public const int TouchZoneLayer = 9;
+    public const int TotemLayer = 10;
 
-    // the project's layer collision matrix: the touch layer is for the path-drawing raycasts only
+    // the project's layer collision matrix: the touch layer is for the path-drawing raycasts, and for the totems,
+    // which feel a character by its start square (TotemController takes the square's parent for the character)
     static StandInLevel()
     {
         for (int layer = 0; layer < 32; layer++)
-            Physics.IgnoreLayerCollision(TouchZoneLayer, layer);
+            Physics.IgnoreLayerCollision(TouchZoneLayer, layer, layer != TotemLayer);
     }
 
     // the level used for every level scene name: the heroine walks right past a key, a pool of water and the
@@ -90,9 +92,9 @@ public static class StandInLevel
         animation.clip = animation.GetClip("idle2");
 
         GameObject startQuad = TouchZone("StartQuad", go.transform, Vector3.zero);
+        // the path's touch zones keep to the board's directions: not a child of the character, which turns as it walks
         GameObject listenerObject = new GameObject("TouchZone");
-        listenerObject.transform.parent = go.transform;
-        listenerObject.transform.localPosition = Vector3.zero;
+        listenerObject.transform.position = go.transform.position;
         TouchZoneListener listener = listenerObject.AddComponent<TouchZoneListener>();
         listener.leftObject = TouchZone("Left", listenerObject.transform, Vector3.left);
         listener.topObject = TouchZone("Top", listenerObject.transform, Vector3.forward);
