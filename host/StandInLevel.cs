@@ -148,14 +148,15 @@ public static class StandInLevel
         return item;
     }
 
-    // a fire, lightning or water trap on a tile; its name says which (TrapFactory)
+    // a fire, lightning or water trap on a tile; its name says which (TrapFactory); its trapName, the event a deadly
+    // crossing sends the heroine, is MainPlayerFSM's: "FireTrap" burns, "DeathFromRay" strikes
     public static SimpleTrap Trap(string name, int x, int y)
     {
         GameObject go = new GameObject(name);
         go.transform.position = new Vector3(x, 0, y);
         Trigger(go, new Vector3(0.8f, 1, 0.8f), new Vector3(0, 0.5f, 0));
         SimpleTrap trap = go.AddComponent<SimpleTrap>();
-        trap.trapName = name;
+        trap.trapName = name == "LightingTrap" ? "DeathFromRay" : name;
         return trap;
     }
 

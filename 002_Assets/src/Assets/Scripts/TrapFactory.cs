@@ -144,9 +144,11 @@ public class TrapFactory : BasicFactory
 
     private void deselectTrap(UnityEngine.GameObject trap)
     {
+        (TileUtil.tileFromPosition(trap.transform.position).GetComponent(typeof(LoaderLightingTile)) as LoaderLightingTile).deleteObjectLightingTile();
     }
     
     private void loadLightingTile(UnityEngine.Vector3 position , String path)
     {
+        (TileUtil.tileFromPosition(position).GetComponent(typeof(LoaderLightingTile)) as LoaderLightingTile).loadLightingTileForObject(path);
     }
 }

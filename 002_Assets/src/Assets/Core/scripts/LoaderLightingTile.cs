@@ -28,11 +28,11 @@ public class LoaderLightingTile : MonoBehaviour {
 		if(mLightingStack.Count > 0){
 			mLightingStack.RemoveAt(mLightingStack.Count-1);
 			  		
-				if(mLightingStack.Count > 1){
+				if(mLightingStack.Count > 0){
 					mExistingPath = mLightingStack[mLightingStack.Count-1];
 					
 			        Destroy(mLightingTile);
-					setupTile(mLightingStack[mLightingStack.Count-2]);
+					setupTile(mLightingStack[mLightingStack.Count-1]);
 			}else{
 				mExistingPath = string.Empty;
 				

@@ -28,6 +28,17 @@ public class PlayerPathFSM : MonoBehaviour
 	{
 		mIsWet = value;
 	}
+
+	// running onto a trap (BasicTrap's message) keeps to the path's rules (TrapFactory): water wets her, fire dries her
+	// when wet and burns her when dry, lightning strikes her when wet; a deadly trap sends her its trapName as the event
+	public virtual void onTrapEnter (GameObject trap)
+	{
+		if (trap.name == "WaterTrap" || trap.name == "FireTrap" && mIsWet) {
+			mIsWet = trap.name == "WaterTrap";
+		} else if (trap.name == "FireTrap" || trap.name == "LightingTrap" && mIsWet) {
+			FSMUtil.fireEvent(gameObject, ((SimpleTrap)trap.GetComponent(typeof(SimpleTrap))).trapName);
+		}
+	}
 	
 	public virtual void addTile (Tile tile)
 	{
