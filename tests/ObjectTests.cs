@@ -73,4 +73,124 @@ public class ObjectTests : LevelTest
         Engine.Wait(2);
         Assert.Equal(withKey, heroine.activeSelf);
     }
+
+    // the wooden bridge on (1,2) breaks behind her; with magic on, touching the tile under it rebuilds it for money
+    [Fact]
+    public void J29_ABridgeCollapsesBehindHerAndMagicRebuildsItForMoney()
+    {
+        StartLevel(Row, () => Bridge(1, 2));
+        BridgeTrap bridge = GameObject.Find("Bridge").GetComponent<BridgeTrap>();
+        Tile under = GameObject.Find("Tile_1_2").GetComponent<Tile>();
+        DrawPath(0, 2, 1, 2, 2, 2, 3, 2);
+        Engine.Wait(1);
+        Assert.True(bridge.getIsBridgeDestroyed());
+        Assert.True(under.impassable);
+
+        StatisticManager.sharedInstance.increaseMoney(100);
+        Engine.Frames(1);
+        GuiControl magic = Engine.Controls.Single(c => c.Kind == "Toggle");
+        Engine.Click(magic.Rect.center.x, magic.Rect.center.y);
+        Vector2 p = OnScreen(1, 2);
+        Engine.PointerDown(p.x, p.y);
+        Engine.PointerUp(p.x, p.y);
+        Assert.False(bridge.getIsBridgeDestroyed());
+        Assert.Equal(0, StatisticManager.sharedInstance.getMoney());
+        Assert.False(GameController.sharedInstance().isMagicItemActivated);
+        Engine.Wait(1.1f);   // the rebuilding animation
+        Assert.False(under.impassable);
+        Assert.NotNull(GameObject.Find("1_brige_wood_anim(Clone)"));
+    }
+
+    // she stops on a bridge of two tiles ((1,2) and (2,2); a path's last step onto a bridge is not taken): it breaks
+    // under her and she falls, unless a monster stands on its other tile
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void J29_ABridgeCollapsesUnderHerWhenSheStandsStillUnlessAMonsterIsOnIt(bool monster)
+    {
+        StartLevel(Row, () =>
+        {
+            BridgeTrap trap = Bridge(1, 2).GetComponent<BridgeTrap>();
+            trap.tilesCount = 2;
+            trap.isHorizontalBridge = true;
+            BoxCollider box = trap.GetComponent<BoxCollider>();
+            box.center = new Vector3(0.5f, 0, 0);
+            box.size = new Vector3(1.8f, 1, 0.8f);
+            if (monster)
+            {
+                GameObject mob = new GameObject("Monster");
+                mob.transform.position = new Vector3(2, 0, 2);
+                mob.AddComponent<Rigidbody>().isKinematic = true;
+                mob.AddComponent<BoxCollider>();
+                mob.AddComponent<MonsterBridgeFSM>();
+            }
+        });
+        GameObject heroine = Player(1);
+        DrawPath(0, 2, 1, 2, 2, 2);
+        Engine.Wait(3.5f);
+        Assert.Equal(monster ? "Idle" : "FallingOnTheBridge", heroine.GetComponent<MainPlayerFSM>().state);
+        Assert.Equal(monster, heroine.transform.position.y == 0);
+        Assert.Equal(!monster, GameObject.Find("Bridge").GetComponent<BridgeTrap>().getIsBridgeDestroyed());
+        Engine.Wait(2);
+        Assert.Equal(monster, heroine.activeSelf);
+    }
+
+    // the key on (1,2) opens the door between (3,2) and (4,2) when she reaches it and is used up; a closed door
+    // stops her run
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void J30_AKeyOpensItsDoorAndIsUsedUpAClosedDoorStopsTheRun(bool withKey)
+    {
+        GameObject key = null;
+        DoorFSM door = null;
+        StartLevel(Row, () => { key = withKey ? StandInLevel.Key(1, 2) : new GameObject("KeyItem"); door = StandInLevel.Door(3, 4, 2, key); });
+        GameObject heroine = Player(1);
+        DrawPath(0, 2, 1, 2, 2, 2, 3, 2, 4, 2, 5, 2);
+        Engine.Wait(2);
+        Assert.Equal(withKey ? 5 : 3, heroine.transform.position.x);
+        Assert.Equal(withKey ? "Opened" : "Closed", door.state);
+        Assert.False(heroine.GetComponent<Backpack>().hasItem(key));
+    }
+
+    // the companion holds the plate on (2,2) down: the door between (4,2) and (5,2) stays open while she is on it and
+    // the heroine goes through, onto a rotating plate that turns its parent; the companion leaves: the door closes
+    [Fact]
+    public void J30_APressurePlateHoldsItsDoorOpenAndARotatingPlateTurnsItsParent()
+    {
+        DoorFSM door = null;
+        GameObject rotor = null;
+        StartLevel(new[] { ".........", ".........", "...1.....", "2........", ".........", "........." }, () =>
+        {
+            door = StandInLevel.Door(4, 5, 2, null);
+            GameObject plate = new GameObject("Plate");
+            plate.transform.position = new Vector3(2, 0, 2);
+            plate.AddComponent<BoxCollider>().isTrigger = true;
+            TriggerTile trigger = plate.AddComponent<TriggerTile>();
+            trigger.trapName = "DoorTrigger";
+            trigger.linkedObjects = new[] { door.gameObject };
+            rotor = new GameObject("Rotor");
+            rotor.transform.position = new Vector3(6, 0, 2);
+            GameObject turner = new GameObject("RotatingPlate");
+            turner.transform.parent = rotor.transform;
+            turner.transform.localPosition = Vector3.zero;
+            turner.AddComponent<BoxCollider>().isTrigger = true;
+            turner.AddComponent<RotateTrigger>();
+        });
+        Tile before = GameObject.Find("Tile_4_2").GetComponent<Tile>(), after = GameObject.Find("Tile_5_2").GetComponent<Tile>();
+        Assert.False(before.isAccessibleTile(after));
+        DrawPath(0, 2, 1, 2, 2, 2);
+        Engine.Wait(1);
+        Assert.Equal("TemporaryOpened", door.state);
+
+        DrawPath(3, 3, 3, 2, 4, 2, 5, 2, 6, 2);
+        Engine.Wait(2);
+        Assert.Equal(new Vector3(6, 0, 2), Player(1).transform.position);
+        Assert.Equal(270, rotor.transform.eulerAngles.y, 3);
+
+        DrawPath(2, 2, 2, 3, 2, 4);
+        Engine.Wait(1);
+        Assert.Equal("Closed", door.state);
+        Assert.False(before.isAccessibleTile(after));
+    }
 }
