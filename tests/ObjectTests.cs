@@ -193,4 +193,62 @@ public class ObjectTests : LevelTest
         Assert.Equal("Closed", door.state);
         Assert.False(before.isAccessibleTile(after));
     }
+
+    // a thing lying on a tile that she picks up or reads when she walks onto it
+    static GameObject Pickup<T>(int x, int y) where T : Component
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.transform.position = new Vector3(x, 0, y);
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        go.AddComponent<T>();
+        return go;
+    }
+
+    // on her way: the key (1,2) goes into her own backpack; a jewel (2,2) flies up to the HUD into the shared one;
+    // a rating (3,2) scores; a scroll (4,2) opens its window and stops time until OK, which scores too
+    [Fact]
+    public void J33_LootGoesIntoTheBackpacksRatingsScoreAndAScrollStopsTimeUntilOk()
+    {
+        GameObject key = null, jewel = null;
+        StartLevel(Row, () =>
+        {
+            key = StandInLevel.Key(1, 2);
+            jewel = new GameObject("Jewel");
+            jewel.transform.parent = Pickup<Loot>(2, 2).transform;
+            jewel.transform.localPosition = Vector3.zero;
+            jewel.transform.parent.GetComponent<Loot>().item = jewel;
+            Item item = jewel.AddComponent<Item>();
+            item.itemTexture = Resources.Load("Core/UI/Items/jewel") as Texture2D;
+            item.isPersonal = false;
+            GameObject fx = new GameObject("FX");
+            fx.transform.parent = jewel.transform;
+            fx.SetActive(false);
+            jewel.AddComponent<ItemFX>().fxEffects = fx;
+            Pickup<Rating>(3, 2).GetComponent<Rating>().rating = 10;
+            GameObject scroll = Pickup<RollItem>(4, 2);
+            scroll.GetComponent<RollItem>().rating = 5;
+            scroll.GetComponent<ScrollItemWindow>().enabled = false;
+        });
+        GameObject heroine = Player(1);
+        DrawPath(0, 2, 1, 2, 2, 2, 3, 2, 4, 2, 5, 2, 6, 2);
+        Engine.Wait(0.6f);
+        Assert.True(heroine.GetComponent<Backpack>().hasItem(key));
+        Assert.True(GameObject.Find("FX").activeSelf);
+        Engine.Wait(0.4f);
+        Assert.True(GameController.sharedInstance().GetComponent<Backpack>().hasItem(jewel));
+        Assert.Equal(604, Engine.Find("Items/jewel").Rect.x);     // the HUD's shared slot
+        Assert.Equal(10, ScoresManager.instance.levelScore);
+
+        Engine.Wait(0.2f);
+        Assert.NotNull(Engine.Find("History"));
+        Assert.Equal(0, Time.timeScale);
+        Vector3 stopped = heroine.transform.position;
+        Engine.Wait(1);
+        Assert.Equal(stopped, heroine.transform.position);
+        Engine.ClickControl("OK");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(15, ScoresManager.instance.levelScore);
+        Engine.Wait(1);
+        Assert.Equal(new Vector3(6, 0, 2), heroine.transform.position);
+    }
 }

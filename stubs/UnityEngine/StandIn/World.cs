@@ -41,17 +41,23 @@ namespace UnityEngine.StandIn
             return null;
         }
 
+        // the components being added whose requirements are being added first: types that require each other
+        // (RollItem and ScrollItemWindow) are added once each
+        static readonly List<(GameObject, Type)> sAdding = new List<(GameObject, Type)>();
+
         internal static Component AddComponent(GameObject go, Type type)
         {
             if (type == null) { Debug.LogError("AddComponent: unknown component type"); return null; }
             if (type == typeof(Transform)) return go.mTransform;
+            sAdding.Add((go, type));
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                 {
-                    if (req == null || go.GetComponent(req) != null) continue;
+                    if (req == null || go.GetComponent(req) != null || sAdding.Contains((go, req))) continue;
                     Type add = req.IsAbstract ? (req == typeof(Collider) ? typeof(BoxCollider) : null) : req;
                     if (add != null) AddComponent(go, add);
                 }
+            sAdding.Remove((go, type));
             var c = (Component)Activator.CreateInstance(type, true);
             c.mGameObject = go;
             go.mComponents.Add(c);
