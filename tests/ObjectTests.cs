@@ -43,6 +43,19 @@ public class ObjectTests : LevelTest
         Assert.Equal(state == "Idle", heroine.activeSelf);   // a death ends the level
     }
 
+    // a tile's highlights stack up: taking the top one off shows the one below again
+    [Fact]
+    public void RemovingATileHighlightShowsTheOneBelow()
+    {
+        StartLevel(Row);
+        LoaderLightingTile loader = GameObject.Find("Tile_5_5").AddComponent<LoaderLightingTile>();
+        loader.loadLightingTileForObject("Core/prefabs/LightingTile/BlockedGreenLightingTileWithArrow");
+        loader.loadLightingTileForObject("Core/prefabs/LightingTile/BlockedRedLightingTileWithArrow");
+        loader.deleteObjectLightingTile();
+        Engine.Frames(1);
+        Assert.Equal("5:5 Green", Highlights());
+    }
+
     // an item trap over a pit (2,2): the key picked up on (1,2) is taken and she runs on, the pit falling behind her;
     // without the key the trap stops her on the pit, which drops her after its delay: the level is lost
     [Theory]
