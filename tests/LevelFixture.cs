@@ -87,4 +87,44 @@ public abstract class LevelTest : GameTest, IDisposable
         glow.AddComponent<GlowEffectController>();
         return bridge;
     }
+
+    // a sleeping monster on a tile with the components its prefab carries; it wakes for the two characters and
+    // dies from a hit only when the heroine holds its bullet
+    protected static GameObject Monster(int x, int y, GameObject bullet)
+    {
+        GameObject go = new GameObject("Monster");
+        go.transform.position = new Vector3(x, 0, y);
+        go.AddComponent<Rigidbody>().isKinematic = true;
+        go.AddComponent<BoxCollider>().size = new Vector3(0.6f, 1, 0.6f);
+        go.AddComponent<AudioSource>();
+        Animation animation = go.AddComponent<Animation>();
+        foreach (string clip in new[] { "savage_empty_idle_00", "savage_wakeup_idle_02", "run", "abuse", "idle", "attack", "shoot_death", "electro_death" })
+            animation.AddClip(new AnimationClip { name = clip }, clip);
+        animation.clip = animation.GetClip("savage_empty_idle_00");
+        go.AddComponent<MobAI>().bullet = bullet;
+        go.AddComponent<FindTarget>().allowedTargets = new[] { GameObject.Find("Player1"), GameObject.Find("Player2") };
+        go.AddComponent<FollowTarget>().enabled = false;   // the monster's states turn these on
+        go.AddComponent<FollowBack>().enabled = false;
+        go.AddComponent<CheckPlayer>();
+        go.AddComponent<SearchPathComponent>();
+        MobAnimationController effects = go.AddComponent<MobAnimationController>();
+        effects.sleepEffect = Child(go, "SleepEffect");
+        effects.abuseEffect = Child(go, "AbuseEffect");
+        effects.abuseRotator = Child(go, "AbuseRotator");
+        go.AddComponent<TileDetecting>();
+        go.AddComponent<MonsterBridgeFSM>();
+        go.AddComponent<DynamicCollision>();
+        GameObject lightning = Child(go, "Lightning");
+        lightning.AddComponent<MeshRenderer>().enabled = false;
+        lightning.AddComponent<LightningController>();
+        return go;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        child.transform.localPosition = Vector3.zero;
+        return child;
+    }
 }

@@ -15,6 +15,8 @@ public class MoverTests : LevelTest
         "1........",
         "........." };
 
+    static Tile TileAt(int x, int y) { return TileMap.getSingleton().getTileAt((uint)x, (uint)y); }
+
     static void SetHidden(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
@@ -113,7 +115,94 @@ public class MoverTests : LevelTest
         Assert.Equal(new Vector3(4, 0, 1), GameObject.Find("Totem").transform.position);
         Assert.Equal(new Vector3(3, 0, 1), Player(1).transform.position);
         Assert.Equal(new[] { false, false, false, true },   // the tiles it left are free again
-                     new[] { 1, 2, 3, 4 }.Select(x => GameObject.Find("Tile_" + x + "_1").GetComponent<Tile>().totemLocked));
-        Assert.True(GameObject.Find("Tile_4_1").GetComponent<Tile>().locked);
+                     new[] { 1, 2, 3, 4 }.Select(x => TileAt(x, 1).totemLocked));
+        Assert.True(TileAt(4, 1).locked);
+    }
+
+    static GameObject Spear()
+    {
+        GameObject spear = new GameObject("Spear");
+        spear.AddComponent<Item>().itemTexture = Resources.Load("Core/UI/Items/spear") as Texture2D;
+        return spear;
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void J34_ASleepingMonsterWakesNextToTheHeroineChasesHerRoundARockAndAttacks(bool holdsItsBullet)
+    {
+        GameObject spear = null, monster = null;
+        StartLevel(new[] {
+            "........2",
+            ".........",
+            "...#.....",
+            "1........",
+            ".........",
+            "........." }, () => monster = Monster(2, 3, spear = Spear()));
+        if (holdsItsBullet)
+            Player(1).SendMessage("pickUpItem", spear);
+        DrawPath(0, 2, 1, 2, 2, 2, 3, 2, 4, 2);   // past the monster's side
+        Engine.Wait(3);
+        Assert.Equal(new Vector3(3, 0, 2), monster.transform.position);   // round the rock, next to her
+        Engine.Wait(2);
+        if (holdsItsBullet)
+        {
+            Assert.False(monster);
+            Assert.Equal("Idle", Player(1).GetComponent<MainPlayerFSM>().state);
+            Assert.False(TileAt(3, 2).locked);
+        }
+        else
+        {
+            Assert.Null(Player(1));
+            Assert.Contains(Services.Analytics.Events, e => e.Name.StartsWith("level_lose"));
+        }
+    }
+
+    [Fact]
+    public void AMonsterWhoseTargetGetsOutOfReachWalksHomeAndSleepsAgain()
+    {
+        GameObject monster = null;
+        StartLevel(new[] {
+            "........2",
+            ".........",
+            ".........",
+            "1........",
+            ".........",
+            "......F.." }, () => monster = Monster(1, 3, null));
+        DrawPath(0, 2, 1, 2, 2, 2, 3, 2, 4, 2, 5, 2, 6, 2, 7, 2, 8, 2, 8, 1, 8, 0, 7, 0, 6, 0);   // past it, on to the exit
+        Engine.Wait(5);
+        Assert.Equal("FollowBack", monster.GetComponent<MobAI>().state);
+        Assert.NotNull(GameObject.Find("temporaryStarMarker(Clone)"));
+        Engine.Wait(3);
+        Assert.Equal(new Vector3(1, 0, 3), monster.transform.position);
+        Assert.Equal("SeekingTarget", monster.GetComponent<MobAI>().state);
+        Assert.Null(GameObject.Find("temporaryStarMarker(Clone)"));
+    }
+
+    [Fact]
+    public void AMonsterStruckByLightningDiesAndFreesItsTile()
+    {
+        GameObject monster = null;
+        StartLevel(Row, () => monster = Monster(4, 3, null));
+        FSMUtil.fireEvent(monster, "OnLighting");   // the event of the scene's lightning: nothing in the scripts sends it
+        Assert.True(monster.transform.Find("Lightning").GetComponent<Renderer>().enabled);
+        Engine.Wait(2);
+        Assert.False(monster);
+        Assert.False(TileAt(4, 3).locked);
+    }
+
+    [Fact]
+    public void TheMonstersSearchTakesTheShortestWayRoundBlockedTiles()
+    {
+        StandInLevel.Board(
+            ".........",
+            "..#......",
+            "..#......",
+            "..#......",
+            "..#......",
+            ".........");
+        var path = new GameObject("Monster").AddComponent<SearchPathComponent>().StartSearch(TileAt(1, 2), TileAt(3, 2));
+        Assert.Equal(new[] { "3:2", "3:1", "3:0", "2:0", "1:0", "1:1" },   // from the goal back to the first step
+                     path.Select(node => node.SelectedTile.locationX + ":" + node.SelectedTile.locationY));
     }
 }
