@@ -17,8 +17,8 @@ public class ObjectTests : LevelTest
     // the trap highlights on the board: "x:y Green" or "x:y Red"
     static string Highlights()
     {
-        return string.Join(", ", Engine.Objects.Where(o => o.name.StartsWith("Blocked")).Select(o => o.transform.parent.GetComponent<Tile>())
-            .OrderBy(t => t.locationX).Select(t => t.locationX + ":" + t.locationY + " " + (t.GetComponentInChildren<MeshRenderer>().name.Contains("Green") ? "Green" : "Red")));
+        return string.Join(", ", Engine.Objects.Where(o => o.name.StartsWith("Blocked")).Select(o => o.transform.parent.name.Substring(5).Replace('_', ':')
+            + " " + (o.name.Contains("Green") ? "Green" : "Red")).OrderBy(h => h));
     }
 
     // water (1,2), fire (2,2) and lightning (3,2) in a row from the heroine: the drawn path follows the traps' rules
