@@ -30,10 +30,7 @@ public static class Program
                 if (!Run(line.Trim()))
                     break;
             }
-            catch (FormatException) {
-                Console.WriteLine("? " + Usage);
-            }
-            catch (IndexOutOfRangeException) {
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) {
                 Console.WriteLine("? " + Usage);
             }
             catch (Exception e) {
@@ -89,8 +86,9 @@ public static class Program
         foreach (GameObject go in Engine.Objects.Where(o => o.activeInHierarchy)) {
             string components = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name));
             Vector3 p = go.transform.position;
+            Vector3 s = camera != null ? camera.WorldToScreenPoint(p) : p;
             string position = camera != null
-                ? string.Format(CultureInfo.InvariantCulture, "screen ({0:0},{1:0})", camera.WorldToScreenPoint(p).x, Screen.height - camera.WorldToScreenPoint(p).y)
+                ? string.Format(CultureInfo.InvariantCulture, "screen ({0:0},{1:0})", s.x, Screen.height - s.y)
                 : string.Format(CultureInfo.InvariantCulture, "world ({0:0.##},{1:0.##},{2:0.##})", p.x, p.y, p.z);
             Console.WriteLine(go.name + " [" + components + "] " + position);
         }
