@@ -21,14 +21,7 @@ public abstract class LevelTest : GameTest, IDisposable
     {
         Engine.RegisterScene(Scene, () =>
         {
-            StandInLevel.Board(Array.ConvertAll(rows, row => row.Replace('1', '.').Replace('2', '.').Replace('F', '.')));
-            for (int y = 0; y < 6; y++)
-                for (int x = 0; x < 9; x++)
-                {
-                    char c = rows[5 - y][x];
-                    if (c == '1' || c == '2') StandInLevel.Character("Player" + c, x, y);
-                    if (c == 'F') StandInLevel.Finish(x, y);
-                }
+            StandInLevel.Layout(rows);
             StandInLevel.Controller();
             StandInLevel.MainCamera();
             more?.Invoke();
@@ -66,65 +59,5 @@ public abstract class LevelTest : GameTest, IDisposable
     {
         Vector2 p = PressAndDrag(xy);
         Engine.PointerUp(p.x, p.y);
-    }
-
-    // a one-tile wooden bridge (tag "Bridge") with its glow for the magic
-    protected static GameObject Bridge(int x, int y)
-    {
-        GameObject bridge = new GameObject("Bridge");
-        bridge.tag = "Bridge";
-        bridge.transform.position = new Vector3(x, 0, y);
-        BoxCollider box = bridge.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = new Vector3(0.8f, 1, 0.8f);
-        BridgeTrap trap = bridge.AddComponent<BridgeTrap>();
-        trap.tilesCount = 1;
-        trap.startPos = bridge;
-        bridge.AddComponent<MagicItemForBridge>().enabled = false;
-        GameObject glow = new GameObject("Glow");
-        glow.transform.parent = bridge.transform;
-        glow.AddComponent<MeshRenderer>().enabled = false;
-        glow.AddComponent<GlowEffectController>();
-        return bridge;
-    }
-
-    // a sleeping monster on a tile with the components its prefab carries; it wakes for the two characters and
-    // dies from a hit only when the heroine holds its bullet
-    protected static GameObject Monster(int x, int y, GameObject bullet)
-    {
-        GameObject go = new GameObject("Monster");
-        go.transform.position = new Vector3(x, 0, y);
-        go.AddComponent<Rigidbody>().isKinematic = true;
-        go.AddComponent<BoxCollider>().size = new Vector3(0.6f, 1, 0.6f);
-        go.AddComponent<AudioSource>();
-        Animation animation = go.AddComponent<Animation>();
-        foreach (string clip in new[] { "savage_empty_idle_00", "savage_wakeup_idle_02", "run", "abuse", "idle", "attack", "shoot_death", "electro_death" })
-            animation.AddClip(new AnimationClip { name = clip }, clip);
-        animation.clip = animation.GetClip("savage_empty_idle_00");
-        go.AddComponent<MobAI>().bullet = bullet;
-        go.AddComponent<FindTarget>().allowedTargets = new[] { GameObject.Find("Player1"), GameObject.Find("Player2") };
-        go.AddComponent<FollowTarget>().enabled = false;   // the monster's states turn these on
-        go.AddComponent<FollowBack>().enabled = false;
-        go.AddComponent<CheckPlayer>();
-        go.AddComponent<SearchPathComponent>();
-        MobAnimationController effects = go.AddComponent<MobAnimationController>();
-        effects.sleepEffect = Child(go, "SleepEffect");
-        effects.abuseEffect = Child(go, "AbuseEffect");
-        effects.abuseRotator = Child(go, "AbuseRotator");
-        go.AddComponent<TileDetecting>();
-        go.AddComponent<MonsterBridgeFSM>();
-        go.AddComponent<DynamicCollision>();
-        GameObject lightning = Child(go, "Lightning");
-        lightning.AddComponent<MeshRenderer>().enabled = false;
-        lightning.AddComponent<LightningController>();
-        return go;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        child.transform.localPosition = Vector3.zero;
-        return child;
     }
 }

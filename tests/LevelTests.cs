@@ -165,7 +165,7 @@ public class LevelTests : LevelTest
     [Fact]
     public void J26_TheHudShowsMoneyPetsItemsFireTimerAndTurnsMagicOnForADestroyedBridge()
     {
-        StartLevel(Field, () => Bridge(1, 2));
+        StartLevel(Field, () => StandInLevel.Bridge(1, 2));
         Player(1).SendMessage("pickUpItem", ItemWith("key"));
         GameController.sharedInstance().SendMessage("pickUpItem", ItemWith("jewel"));
         Player(1).SendMessage("isFireEnabled", true);
@@ -189,8 +189,8 @@ public class LevelTests : LevelTest
         Assert.True(GameObject.Find("Bridge").GetComponent<MagicItemForBridge>().enabled);
     }
 
-    [Fact]
-    public void J27_TheStoryShowsTheTutorialArrowsAndDrawingAPathRemovesThePathArrow()
+    // the level's story up to message 30001's arrow over the tiles
+    static void StoryToThePathArrow()
     {
         SharedPreferences.setProperty("enter_from_map", true);
         StartLevel(Field);
@@ -203,9 +203,48 @@ public class LevelTests : LevelTest
         Engine.Frames(1);
         Assert.Null(Engine.Find("Tutorial/arrow"));
         Assert.Equal(1, GameObject.Find("TutorialArrow").transform.position.z);
+    }
 
+    [Fact]
+    public void J27_TheStoryShowsTheTutorialArrowsAndDrawingAPathRemovesThePathArrow()
+    {
+        StoryToThePathArrow();
         PressAndDrag(1, 1);
         Assert.Null(GameObject.Find("TutorialArrow"));
+    }
+
+    // the level restarted while the path arrow is up: the arrow goes with the level and paths start as before
+    [Fact]
+    public void APathStartsAsUsualAfterALevelLeftWithItsPathArrowUp()
+    {
+        StoryToThePathArrow();
+        Engine.LoadScene(Scene);
+        Engine.Frames(3);
+        DrawPath(1, 1, 1, 2, 2, 2);
+        Engine.Wait(1);
+        Assert.Equal(new Vector3(2, 0, 2), Player(1).transform.position);
+    }
+
+    // a character walking onto the launcher (2,2) of the teleports' level shows its story's bubbles one by one with
+    // time stopped; after the last she runs on to the pad, which sends her beyond the wall
+    [Fact]
+    public void J21_ABubbleLauncherShowsEveryBubbleOfItsStoryWithTimeStopped()
+    {
+        Engine.LoadScene("Level_1_4");
+        Engine.Wait(3);
+        DrawPath(1, 2, 2, 2, 3, 2);
+        Engine.Wait(0.5f);
+        Assert.Equal(0, Time.timeScale);
+        Assert.NotNull(Engine.Find("A wall of stone"));
+        Engine.ClickControl("Next");
+        Engine.Frames(1);
+        Assert.Null(Engine.Find("A wall of stone"));
+        Assert.NotNull(Engine.Find("Step onto the pad"));
+        Assert.Equal(0, Time.timeScale);
+        Engine.ClickControl("Next");
+        Assert.Equal(1, Time.timeScale);
+        Engine.Wait(1);
+        Assert.Equal(new Vector3(6, 0, 2), Player(1).transform.position);
     }
 
     // the path grows only onto a neighbour of its end and shrinks when the finger goes back

@@ -17,44 +17,6 @@ public class MoverTests : LevelTest
 
     static Tile TileAt(int x, int y) { return TileMap.getSingleton().getTileAt((uint)x, (uint)y); }
 
-    static void SetHidden(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-    }
-
-    // an object standing on a tile, felt by what comes onto the tile
-    static GameObject OnTile(string name, int x, int y)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.position = new Vector3(x, 0, y);
-        BoxCollider box = go.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = new Vector3(0.8f, 1, 0.8f);
-        box.center = new Vector3(0, 0.5f, 0);
-        return go;
-    }
-
-    // a teleport pad on a tile: a trigger with its own texture and an effect the pad switches
-    static TeleportTile Pad(int x, int y)
-    {
-        GameObject go = OnTile("Teleport_" + x + "_" + y, x, y);
-        go.AddComponent<MeshRenderer>();
-        GameObject fx = new GameObject("TeleportFX");
-        fx.transform.parent = go.transform;
-        TeleportTile pad = go.AddComponent<TeleportTile>();
-        pad.enabledTeleportTexture = Resources.Load("Core/Teleport/teleport_on") as Texture2D;
-        pad.disabledTeleportTexture = Resources.Load("Core/Teleport/teleport_off") as Texture2D;
-        SetHidden(pad, "mFxObject", fx);
-        return pad;
-    }
-
-    static void Pads(int x1, int y1, int x2, int y2)
-    {
-        TeleportTile a = Pad(x1, y1), b = Pad(x2, y2);
-        a.destination = b.transform;
-        b.destination = a.transform;
-    }
-
     static bool IsOn(string pad)
     {
         GameObject go = GameObject.Find(pad);
@@ -62,21 +24,10 @@ public class MoverTests : LevelTest
             && go.GetComponent<Renderer>().material.mainTexture.name.EndsWith("teleport_on");
     }
 
-    // a totem standing on a tile: it locks the tile and is pushed by a character running into it
-    static GameObject Totem(int x, int y)
-    {
-        GameObject go = OnTile("Totem", x, y);
-        go.layer = StandInLevel.TotemLayer;
-        go.AddComponent<AudioSource>();
-        go.AddComponent<TotemController>().movementSpeed = 0.8f;   // the pushing character's pace (TotemMoving)
-        go.AddComponent<TotemDynamicCollision>();
-        return go;
-    }
-
     [Fact]
     public void J31_ACharacterOnAPadArrivesOnItsPartnersTileAndGoesOnFromThere()
     {
-        StartLevel(Row, () => Pads(2, 1, 6, 1));
+        StartLevel(Row, () => StandInLevel.Pads(2, 1, 6, 1));
         Engine.Wait(0.5f);
         Assert.True(IsOn("Teleport_2_1"));
         DrawPath(0, 1, 1, 1, 2, 1);
@@ -92,7 +43,7 @@ public class MoverTests : LevelTest
     [Fact]
     public void APadWhosePartnersTileIsBlockedStaysOffAndKeepsTheCharacter()
     {
-        StartLevel(Row, () => { Pads(2, 1, 6, 1); Totem(6, 1); });
+        StartLevel(Row, () => { StandInLevel.Pads(2, 1, 6, 1); StandInLevel.Totem(6, 1); });
         DrawPath(0, 1, 1, 1, 2, 1);
         Engine.Wait(1);
         Assert.Equal(new Vector3(2, 0, 1), Player(1).transform.position);
@@ -109,7 +60,7 @@ public class MoverTests : LevelTest
             ".........",
             ".........",
             "1....2...",
-            "........." }, () => Totem(2, 1));
+            "........." }, () => StandInLevel.Totem(2, 1));
         DrawPath(0, 1, 1, 1, 2, 1, 3, 1, 4, 1, 5, 1, 6, 1);   // on through the second character's tile
         Engine.Wait(4);
         Assert.Equal(new Vector3(4, 0, 1), GameObject.Find("Totem").transform.position);
@@ -119,28 +70,19 @@ public class MoverTests : LevelTest
         Assert.True(TileAt(4, 1).locked);
     }
 
-    static GameObject Spear()
-    {
-        GameObject spear = new GameObject("Spear");
-        spear.AddComponent<Item>().itemTexture = Resources.Load("Core/UI/Items/spear") as Texture2D;
-        return spear;
-    }
-
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
     public void J34_ASleepingMonsterWakesNextToTheHeroineChasesHerRoundARockAndAttacks(bool holdsItsBullet)
     {
-        GameObject spear = null, monster = null;
+        GameObject monster = null;
         StartLevel(new[] {
             "........2",
             ".........",
             "...#.....",
             "1........",
             ".........",
-            "........." }, () => monster = Monster(2, 3, spear = Spear()));
-        if (holdsItsBullet)
-            Player(1).SendMessage("pickUpItem", spear);
+            "........." }, () => monster = StandInLevel.Monster(2, 3, StandInLevel.Loot("Spear", "spear", 1, holdsItsBullet ? 2 : 0)));   // on her way or not
         DrawPath(0, 2, 1, 2, 2, 2, 3, 2, 4, 2);   // past the monster's side
         Engine.Wait(3);
         Assert.Equal(new Vector3(3, 0, 2), monster.transform.position);   // round the rock, next to her
@@ -158,17 +100,20 @@ public class MoverTests : LevelTest
         }
     }
 
+    // the heroine's way along row 2 passes a monster on (1,3)
+    static readonly string[] PastAMonster = {
+        "........2",
+        ".........",
+        ".........",
+        "1........",
+        ".........",
+        "......F.." };
+
     [Fact]
     public void AMonsterWhoseTargetGetsOutOfReachWalksHomeAndSleepsAgain()
     {
         GameObject monster = null;
-        StartLevel(new[] {
-            "........2",
-            ".........",
-            ".........",
-            "1........",
-            ".........",
-            "......F.." }, () => monster = Monster(1, 3, null));
+        StartLevel(PastAMonster, () => monster = StandInLevel.Monster(1, 3, null));
         DrawPath(0, 2, 1, 2, 2, 2, 3, 2, 4, 2, 5, 2, 6, 2, 7, 2, 8, 2, 8, 1, 8, 0, 7, 0, 6, 0);   // past it, on to the exit
         Engine.Wait(5);
         Assert.Equal("FollowBack", monster.GetComponent<MobAI>().state);
@@ -179,16 +124,19 @@ public class MoverTests : LevelTest
         Assert.Null(GameObject.Find("temporaryStarMarker(Clone)"));
     }
 
+    // she crosses a lightning trap dry; the monster that follows her onto it is struck and dies, freeing its tile
     [Fact]
-    public void AMonsterStruckByLightningDiesAndFreesItsTile()
+    public void J34_AMonsterFollowingHerOntoALightningTrapIsStruckAndDies()
     {
         GameObject monster = null;
-        StartLevel(Row, () => monster = Monster(4, 3, null));
-        FSMUtil.fireEvent(monster, "OnLighting");   // the event of the scene's lightning: nothing in the scripts sends it
-        Assert.True(monster.transform.Find("Lightning").GetComponent<Renderer>().enabled);
+        StartLevel(PastAMonster, () => { monster = StandInLevel.Monster(1, 3, null); StandInLevel.Trap("LightingTrap", 3, 2); });
+        DrawPath(0, 2, 1, 2, 2, 2, 3, 2, 4, 2, 5, 2, 6, 2);
+        Engine.Wait(3.5f);
+        Assert.Equal("LightingAttack", monster.GetComponent<MobAI>().state);
         Engine.Wait(2);
         Assert.False(monster);
-        Assert.False(TileAt(4, 3).locked);
+        Assert.False(TileAt(3, 2).locked);
+        Assert.Equal("Idle", Player(1).GetComponent<MainPlayerFSM>().state);
     }
 
     [Fact]

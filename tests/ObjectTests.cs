@@ -67,11 +67,8 @@ public class ObjectTests : LevelTest
         StartLevel(Row, () =>
         {
             key = withKey ? StandInLevel.Key(1, 2) : new GameObject("Key");
-            GameObject trap = new GameObject("ItemTrap");
-            trap.transform.position = new Vector3(2, 0, 2);
-            trap.AddComponent<BoxCollider>().isTrigger = true;
-            trap.AddComponent<ItemTrap>().key = key;
-            GameObject.Find("Tile_2_2").AddComponent<PitTrap>();
+            StandInLevel.ItemTrap(2, 2, key);
+            StandInLevel.Pit(2, 2);
         });
         GameObject heroine = Player(1);
         DrawPath(0, 2, 1, 2, 2, 2, 3, 2, 4, 2);
@@ -91,7 +88,7 @@ public class ObjectTests : LevelTest
     [Fact]
     public void J29_ABridgeCollapsesBehindHerAndMagicRebuildsItForMoney()
     {
-        StartLevel(Row, () => Bridge(1, 2));
+        StartLevel(Row, () => StandInLevel.Bridge(1, 2));
         BridgeTrap bridge = GameObject.Find("Bridge").GetComponent<BridgeTrap>();
         Tile under = GameObject.Find("Tile_1_2").GetComponent<Tile>();
         DrawPath(0, 2, 1, 2, 2, 2, 3, 2);
@@ -123,7 +120,7 @@ public class ObjectTests : LevelTest
     {
         StartLevel(Row, () =>
         {
-            BridgeTrap trap = Bridge(1, 2).GetComponent<BridgeTrap>();
+            BridgeTrap trap = StandInLevel.Bridge(1, 2);
             trap.tilesCount = 2;
             trap.isHorizontalBridge = true;
             BoxCollider box = trap.GetComponent<BoxCollider>();
@@ -176,19 +173,8 @@ public class ObjectTests : LevelTest
         StartLevel(new[] { ".........", ".........", "...1.....", "2........", ".........", "........." }, () =>
         {
             door = StandInLevel.Door(4, 5, 2, null);
-            GameObject plate = new GameObject("Plate");
-            plate.transform.position = new Vector3(2, 0, 2);
-            plate.AddComponent<BoxCollider>().isTrigger = true;
-            TriggerTile trigger = plate.AddComponent<TriggerTile>();
-            trigger.trapName = "DoorTrigger";
-            trigger.linkedObjects = new[] { door.gameObject };
-            rotor = new GameObject("Rotor");
-            rotor.transform.position = new Vector3(6, 0, 2);
-            GameObject turner = new GameObject("RotatingPlate");
-            turner.transform.parent = rotor.transform;
-            turner.transform.localPosition = Vector3.zero;
-            turner.AddComponent<BoxCollider>().isTrigger = true;
-            turner.AddComponent<RotateTrigger>();
+            StandInLevel.Plate(2, 2, door.gameObject);
+            rotor = StandInLevel.RotatingPlate(6, 2);
         });
         Tile before = GameObject.Find("Tile_4_2").GetComponent<Tile>(), after = GameObject.Find("Tile_5_2").GetComponent<Tile>();
         Assert.False(before.isAccessibleTile(after));
@@ -207,16 +193,6 @@ public class ObjectTests : LevelTest
         Assert.False(before.isAccessibleTile(after));
     }
 
-    // a thing lying on a tile that she picks up or reads when she walks onto it
-    static GameObject Pickup<T>(int x, int y) where T : Component
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.transform.position = new Vector3(x, 0, y);
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        go.AddComponent<T>();
-        return go;
-    }
-
     // on her way: the key (1,2) goes into her own backpack; a jewel (2,2) flies up to the HUD into the shared one;
     // a rating (3,2) scores; a scroll (4,2) opens its window and stops time until OK, which scores too
     [Fact]
@@ -226,21 +202,9 @@ public class ObjectTests : LevelTest
         StartLevel(Row, () =>
         {
             key = StandInLevel.Key(1, 2);
-            jewel = new GameObject("Jewel");
-            jewel.transform.parent = Pickup<Loot>(2, 2).transform;
-            jewel.transform.localPosition = Vector3.zero;
-            jewel.transform.parent.GetComponent<Loot>().item = jewel;
-            Item item = jewel.AddComponent<Item>();
-            item.itemTexture = Resources.Load("Core/UI/Items/jewel") as Texture2D;
-            item.isPersonal = false;
-            GameObject fx = new GameObject("FX");
-            fx.transform.parent = jewel.transform;
-            fx.SetActive(false);
-            jewel.AddComponent<ItemFX>().fxEffects = fx;
-            Pickup<Rating>(3, 2).GetComponent<Rating>().rating = 10;
-            GameObject scroll = Pickup<RollItem>(4, 2);
-            scroll.GetComponent<RollItem>().rating = 5;
-            scroll.GetComponent<ScrollItemWindow>().enabled = false;
+            jewel = StandInLevel.Jewel(2, 2);
+            StandInLevel.Rating(3, 2, 10);
+            StandInLevel.Scroll(4, 2, 5);
         });
         GameObject heroine = Player(1);
         DrawPath(0, 2, 1, 2, 2, 2, 3, 2, 4, 2, 5, 2, 6, 2);

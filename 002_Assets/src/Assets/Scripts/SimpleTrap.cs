@@ -42,6 +42,8 @@ public class SimpleTrap : BasicTrap {
 		    audio.PlayOneShot(mTrapWorkAudio, 1f);
 		}
 		fireTrapEvent(other.gameObject, true);
+		if (name == "LightingTrap" && other.GetComponent<MobAI>() != null)
+			FSMUtil.fireEvent(other.gameObject, "OnLighting");
 		StartCoroutine(setActiveEffects(true, true));
 		CoroutineUtil.runWithDelay(this, 2f, "closeEffects");
 	}

@@ -44,6 +44,7 @@ public class TutorialManager {
 
     public void messageFinished(int episodeIndex, int levelIndex, int messageID) {
         GameObject finishedArrow = null;
+        mStartedObject.RemoveAll(arrow => arrow == null);
         foreach (GameObject arrow in mStartedObject) {
             TutorialMessage mess = arrow.GetComponent<TutorialArrow>().message;
             if (mess.epizodeIndex == episodeIndex && mess.levelIndex == levelIndex || mess.messageID == messageID) {

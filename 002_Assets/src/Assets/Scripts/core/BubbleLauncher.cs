@@ -38,8 +38,8 @@ public class BubbleLauncher : MonoBehaviour
     public virtual void recreateBubble()
     {
         if ((mCurrentStory != null) && 
-            (mCurPictureIndex < mCurrentStory.list.Length - 1) &&
-             mCurMessageIndex < mCurrentStory.list[mCurPictureIndex].messageList.Length - 1)
+            (mCurPictureIndex < mCurrentStory.list.Length) &&
+             mCurMessageIndex < mCurrentStory.list[mCurPictureIndex].messageList.Length)
         { 
             BubbleMessage msgData = mCurrentStory.list[mCurPictureIndex].messageList[mCurMessageIndex];
             if (msgData != null)
