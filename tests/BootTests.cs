@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Services;
 using Soomla.Store;
@@ -64,12 +65,19 @@ public class BootTests : GameTest
     }
 
     [Theory]
-    [InlineData(SystemLanguage.Russian, "Загрузка")]
-    [InlineData(SystemLanguage.English, "Loading")]
-    [InlineData(SystemLanguage.German, "Loading")]
-    public void J4_the_system_language_picks_the_texts(SystemLanguage system, string loading)
+    [InlineData("ru-RU", "Загрузка")]
+    [InlineData("en-US", "Loading")]
+    [InlineData("de-DE", "Loading")]
+    public void J4_the_system_language_picks_the_texts(string culture, string loading)
     {
-        Application.systemLanguage = system;
+        CultureInfo machine = CultureInfo.CurrentUICulture;
+        CultureInfo.CurrentUICulture = new CultureInfo(culture);
+        try {
+            Engine.Reset();
+        }
+        finally {
+            CultureInfo.CurrentUICulture = machine;
+        }
         Engine.LoadScene("Intro");
         Engine.Frame();
 

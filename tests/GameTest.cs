@@ -3,6 +3,7 @@ using System.Collections;
 using System.Reflection;
 using Services;
 using Soomla.Store;
+using UnityEngine;
 using UnityEngine.StandIn;
 
 // Base of every test class: a fresh engine (PlayerPrefs in memory), fresh service stand-ins, the game's
@@ -14,6 +15,7 @@ public abstract class GameTest
         Engine.PrefsFile = null;
         Engine.DefaultScene = null;
         Engine.Reset();
+        Application.systemLanguage = SystemLanguage.English;
         AdNetwork.Reset();
         Analytics.Reset();
         LocalNotifications.Reset();

@@ -1,6 +1,7 @@
 // Stand-in for Unity's player loop and scene manager (UnityEngine internals), written for this project; not Unity's code.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -51,7 +52,9 @@ namespace UnityEngine.StandIn
             Random.seed = 0;
             Debug.isDebugBuild = false;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            Application.systemLanguage = SystemLanguage.English;
+            // the device's language, as Unity takes it: the machine's UI culture (LANG), by its English name
+            CultureInfo culture = CultureInfo.CurrentUICulture;
+            Application.systemLanguage = Enum.TryParse((culture.IsNeutralCulture ? culture : culture.Parent).EnglishName, out SystemLanguage language) ? language : SystemLanguage.Unknown;
             Application.platform = RuntimePlatform.Android;
             InputState.Reset();
             GuiRunner.Reset();
