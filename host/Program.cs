@@ -37,6 +37,7 @@ public static class Program
                 Console.WriteLine("! " + e);
             }
         }
+        PlayerPrefs.Save();   // as Unity writes PlayerPrefs when the application quits
         return 0;
     }
 
