@@ -2,12 +2,14 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
+using Services;
 using UnityEngine;
 using UnityEngine.StandIn;
 
 // The start: does Unity's part (scenes, frames, input) and runs the game from the "Intro" scene, then
 // takes commands from standard input, one a line (see Usage). Progress is kept in PlayerPrefs in the
-// user's data folder.
+// user's data folder, where facebook.json, if the user writes one, gives the device a Facebook account.
 public static class Program
 {
     const string Usage = "commands: frames N | wait SECONDS | click X Y | drag X1 Y1 X2 Y2 [STEPS] | show | objects | quit";
@@ -20,6 +22,9 @@ public static class Program
         Engine.EchoLog = true;
         Engine.SceneLoaded += name => Console.WriteLine("== scene " + name);
         Engine.Reset();
+        string facebook = Path.Combine(folder, "facebook.json");
+        if (File.Exists(facebook))
+            FacebookAccount(File.ReadAllText(facebook));
         Scenes.Register();
         Console.WriteLine(Usage);
         Engine.LoadScene("Intro");
@@ -39,6 +44,18 @@ public static class Program
         }
         PlayerPrefs.Save();   // as Unity writes PlayerPrefs when the application quits
         return 0;
+    }
+
+    // the device's Facebook account, its friends and the app requests waiting for it (facebook.json):
+    // {"id": "1", "name": "Me", "friends": [{"id": "2", "name": "Ann"}], "requests": [{"from": "2", "data": "NEED_IDOL"}]}
+    public static void FacebookAccount(string json)
+    {
+        JsonElement account = JsonDocument.Parse(json).RootElement;
+        Facebook.SetAccount(account.GetProperty("id").GetString(), account.GetProperty("name").GetString());
+        foreach (JsonElement friend in account.GetProperty("friends").EnumerateArray())
+            Facebook.AddFriend(friend.GetProperty("id").GetString(), friend.GetProperty("name").GetString());
+        foreach (JsonElement request in account.GetProperty("requests").EnumerateArray())
+            Facebook.AddRequest(request.GetProperty("from").GetString(), request.GetProperty("data").GetString());
     }
 
     // false on quit

@@ -142,12 +142,11 @@ public class WalletTests : GameTest
     [InlineData(true, new[] { "f1", "f2" })]
     public void J18_waiting_requests_open_the_window_and_the_chosen_friends_get_an_idol(bool all, string[] sentTo)
     {
-        Facebook.SetAccount("me", "Me");
-        Facebook.AddFriend("f1", "Ann");
-        Facebook.AddFriend("f2", "Bob");
-        string annRequest = Facebook.AddRequest("f1", "NEED_IDOL").Id;
-        Facebook.AddRequest("f2", "NEED_IDOL");
-        Facebook.AddRequest("f2", "TAKE_IDOL");
+        Program.FacebookAccount("""
+            {"id": "me", "name": "Me", "friends": [{"id": "f1", "name": "Ann"}, {"id": "f2", "name": "Bob"}],
+             "requests": [{"from": "f1", "data": "NEED_IDOL"}, {"from": "f2", "data": "NEED_IDOL"}, {"from": "f2", "data": "TAKE_IDOL"}]}
+            """);
+        string annRequest = Facebook.Requests[0].Id;
         FacebookManager.sharedInstance.fbInit();
         Engine.LoadScene("MainMenu");
         Engine.Wait(4.5f);

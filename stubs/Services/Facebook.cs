@@ -1,5 +1,6 @@
-// Stands in for the Facebook SDK: nobody is signed in and login fails until a test gives the device an
-// account (SetAccount) or signs a user in (SignIn), with the friends and app requests it adds. Sent
+// Stands in for the Facebook SDK: nobody is signed in and login fails until a test or the host (from the
+// user's facebook.json) gives the device an account (SetAccount) or signs a user in (SignIn), with the
+// friends and app requests it adds. Sent
 // requests, deleted requests and feed posts are recorded; nothing goes to the network.
 using System.Collections.Generic;
 
@@ -82,6 +83,7 @@ namespace Services
             if (!IsLoggedIn) return;
             foreach (string id in to)
                 SentRequests.Add(new FacebookSentRequest { To = id, Message = message, Data = data });
+            UnityEngine.Debug.Log("Facebook: request \"" + message + "\" (" + data + ") sent to " + string.Join(", ", to));
         }
 
         public static void DeleteRequest(string id)
@@ -95,7 +97,7 @@ namespace Services
             if (IsLoggedIn) FeedPosts.Add(new FacebookFeedPost { Message = message, Picture = picture });
         }
 
-        // Test side: the account the device signs in with.
+        // Test and host side: the account the device signs in with.
         public static void SetAccount(string id, string name)
         {
             mAccount = new FacebookUser { Id = id, Name = name };
