@@ -22,6 +22,7 @@ public static class Program
         Engine.EchoLog = true;
         Engine.SceneLoaded += name => Console.WriteLine("== scene " + name);
         Engine.Reset();
+        Debug.isDebugBuild = args.Contains("--development");   // Unity's development build
         string facebook = Path.Combine(folder, "facebook.json");
         if (File.Exists(facebook))
             FacebookAccount(File.ReadAllText(facebook));

@@ -35,7 +35,8 @@ public static class Scenes
     }
 
     // the menus' scene: MainMenuLoader opens the screen (main menu, episode map or level chooser) over the
-    // background, the top bar and the ambient sound and music; FacebookLoader shows the friends' requests
+    // background, the top bar and the ambient sound and music; FacebookLoader shows the friends' requests;
+    // DebugMenu shows in a development build only
     static void MainMenu()
     {
         Camera().AddComponent<MainMenuCameraScript>();
@@ -44,6 +45,7 @@ public static class Scenes
         Ambient();
         new GameObject("FacebookLoader").AddComponent<FacebookLoader>();
         new GameObject("MainMenuLoader").AddComponent<MainMenuLoader>();
+        new GameObject("DebugMenu").AddComponent<DebugMenu>();
     }
 
     // right-aligned: the bank button, the gold, 5 + 3 idol slots around the idol bank's "+" (or the rubins), the timer

@@ -185,7 +185,7 @@ public class WalletTests : GameTest
     [Fact]
     public void J20_the_debug_menu_adds_money_unlocks_drops_the_data_and_opens_the_requests()
     {
-        new GameObject("DebugMenu").AddComponent<DebugMenu>();
+        Engine.LoadScene("MainMenu");
         Engine.Frame();
         Assert.Null(Engine.Find("Debug menu"));
         Debug.isDebugBuild = true;
@@ -194,7 +194,7 @@ public class WalletTests : GameTest
 
         Tap("Debug menu");
         Tap("Add 100 money");
-        Assert.Equal(100, StatisticManager.sharedInstance.getMoney());
+        Assert.Equal(250, StatisticManager.sharedInstance.getMoney());   // the main menu's 150 and 100
         Tap("Unlock all levels");
         Assert.Equal(EpizodeState.FINISHED, MapManager.sharedInstance.stateEpizode(3));
         Tap("Debug menu");
