@@ -90,7 +90,7 @@ public class LevelTests : LevelTest
             Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(IdolsBankWindow)));
         else
             Assert.Equal(scene, Application.loadedLevelName);
-        Assert.Equal(idolsAfter, (int)IdolsManager.sharedInstance.idolsCount);
+        Assert.Equal(idolsAfter, Mathf.FloorToInt(IdolsManager.sharedInstance.idolsCount));
     }
 
     [Theory]
@@ -137,6 +137,7 @@ public class LevelTests : LevelTest
     [Theory]
     [InlineData("btn_close", 8, Scene)]
     [InlineData("PauseWindow/btn_map", 7, "MainMenu")]
+    [InlineData("PauseWindow/btn_map", 0, "MainMenu")]
     [InlineData("PauseWindow/btn_restart", 7, Scene)]
     [InlineData("btn_restart_idol", 0, "IdolsBankWindow")]
     public void J25_ThePauseButtonStopsTheLevelAndThePauseWindowLeadsOn(string button, int idolsAfter, string scene)

@@ -222,7 +222,7 @@ public class PauseWindow : ModalBehavior {
             }
 
             Time.timeScale = 1.0f;
-            IdolsManager.sharedInstance.useIdol();
+            if (IdolsManager.sharedInstance.canUseIdol) IdolsManager.sharedInstance.useIdol();
             SharedPreferences.setProperty("MainMenuMode", "MainMenu");
             LoaderUtil.loadScene("MainMenu");
             
