@@ -44,6 +44,9 @@ public class WalletTests : GameTest
         Assert.Equal(7, (int)IdolsManager.sharedInstance.idolsCount);
         Assert.Equal("3", Analytics.Events.Single(e => e.Name == "Purchase_idols").Parameters["count"]);
         Assert.Null(GameObject.Find("IdolsBankWindow"));
+        ResetSingletons();   // a new start keeps both the gold paid and the idols bought
+        Assert.Equal(50, StatisticManager.sharedInstance.getMoney());
+        Assert.Equal(7, (int)IdolsManager.sharedInstance.idolsCount);
     }
 
     [Fact]

@@ -159,6 +159,7 @@ public class IdolsManager
     {
         if (mIdolsCount + count <= MAX_IDOLS_COUNT) mIdolsCount += count;
         else mIdolsCount = MAX_IDOLS_COUNT;
+        save();
     }
 
 
