@@ -44,6 +44,9 @@ public class WalletTests : GameTest
         Assert.Equal(7, (int)IdolsManager.sharedInstance.idolsCount);
         Assert.Equal("3", Analytics.Events.Single(e => e.Name == "Purchase_idols").Parameters["count"]);
         Assert.Null(GameObject.Find("IdolsBankWindow"));
+        ResetSingletons();   // a new start keeps both the gold paid and the idols bought
+        Assert.Equal(50, StatisticManager.sharedInstance.getMoney());
+        Assert.Equal(7, (int)IdolsManager.sharedInstance.idolsCount);
     }
 
     [Fact]
@@ -142,12 +145,11 @@ public class WalletTests : GameTest
     [InlineData(true, new[] { "f1", "f2" })]
     public void J18_waiting_requests_open_the_window_and_the_chosen_friends_get_an_idol(bool all, string[] sentTo)
     {
-        Facebook.SetAccount("me", "Me");
-        Facebook.AddFriend("f1", "Ann");
-        Facebook.AddFriend("f2", "Bob");
-        string annRequest = Facebook.AddRequest("f1", "NEED_IDOL").Id;
-        Facebook.AddRequest("f2", "NEED_IDOL");
-        Facebook.AddRequest("f2", "TAKE_IDOL");
+        Program.FacebookAccount("""
+            {"id": "me", "name": "Me", "friends": [{"id": "f1", "name": "Ann"}, {"id": "f2", "name": "Bob"}],
+             "requests": [{"from": "f1", "data": "NEED_IDOL"}, {"from": "f2", "data": "NEED_IDOL"}, {"from": "f2", "data": "TAKE_IDOL"}]}
+            """);
+        string annRequest = Facebook.Requests[0].Id;
         FacebookManager.sharedInstance.fbInit();
         Engine.LoadScene("MainMenu");
         Engine.Wait(4.5f);
@@ -186,7 +188,7 @@ public class WalletTests : GameTest
     [Fact]
     public void J20_the_debug_menu_adds_money_unlocks_drops_the_data_and_opens_the_requests()
     {
-        new GameObject("DebugMenu").AddComponent<DebugMenu>();
+        Engine.LoadScene("MainMenu");
         Engine.Frame();
         Assert.Null(Engine.Find("Debug menu"));
         Debug.isDebugBuild = true;
@@ -195,7 +197,7 @@ public class WalletTests : GameTest
 
         Tap("Debug menu");
         Tap("Add 100 money");
-        Assert.Equal(100, StatisticManager.sharedInstance.getMoney());
+        Assert.Equal(250, StatisticManager.sharedInstance.getMoney());   // the main menu's 150 and 100
         Tap("Unlock all levels");
         Assert.Equal(EpizodeState.FINISHED, MapManager.sharedInstance.stateEpizode(3));
         Tap("Debug menu");
