@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-// The store of one platform, as ShopManager uses it.
 public interface IPlatformShopManager
 {
     void buyItemWithItem(ShopItem item);

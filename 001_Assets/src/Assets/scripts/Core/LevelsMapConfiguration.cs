@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using MiniJSON;
 
-// Episode states (LevelMapItem's names): VOLNO = not open yet, but can be bought.
 public enum EpizodeState
 {
     LOCKED,
@@ -44,18 +43,18 @@ public class LevelsMapConfiguration
 {
     public const string CONFIGURATION_PATH = "Core/Configuration/LevelsMap";
 
-    static LevelsMapConfiguration msInstance;
+    static LevelsMapConfiguration gsInstance;
 
     public EpizodeItem[] episodesList;
 
     public static LevelsMapConfiguration Instance
     {
         get {
-            if (msInstance == null) {
-                msInstance = new LevelsMapConfiguration();
-                msInstance.load();
+            if (gsInstance == null) {
+                gsInstance = new LevelsMapConfiguration();
+                gsInstance.load();
             }
-            return msInstance;
+            return gsInstance;
         }
     }
 

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The game's texts in the chosen language, from Resources "Core/Localization/<language>" (lines "key=value",
-// "\n" for a line break, "#" starts a comment). A text missing in the language comes from English; an
-// unknown key gives the key itself.
 public static class LocalizationText
 {
     public const string DEFAULT_LANGUAGE = "EN";

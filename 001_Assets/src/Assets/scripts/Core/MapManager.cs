@@ -1,21 +1,19 @@
 using UnityEngine;
 
-// The player's way through the episodes: which episode and level are active, their states, the jewels
-// (rubins) earned. Progress is kept in PlayerPrefs and laid over LevelsMapConfiguration.
 public class MapManager
 {
     const string ACTIVE_EPIZODE_KEY = "MapManager_ActiveEpizode";
     const string ACTIVE_LEVEL_KEY = "MapManager_ActiveLevel";
     const string RUBIN_COUNT_KEY = "MapManager_RubinCount";
 
-    static MapManager msSharedInstance;
+    static MapManager gsSharedInstance;
 
     public static MapManager sharedInstance
     {
         get {
-            if (msSharedInstance == null)
-                msSharedInstance = new MapManager();
-            return msSharedInstance;
+            if (gsSharedInstance == null)
+                gsSharedInstance = new MapManager();
+            return gsSharedInstance;
         }
     }
 
@@ -46,96 +44,96 @@ public class MapManager
         return item != null && index >= 0 && index < item.levelList.Length ? item.levelList[index] : null;
     }
 
-    public virtual int getActiveEpizode()
+    public int getActiveEpizode()
     {
         return PlayerPrefs.GetInt(ACTIVE_EPIZODE_KEY, 0);
     }
 
-    public virtual void setActiveEpizode(int index)
+    public void setActiveEpizode(int index)
     {
         PlayerPrefs.SetInt(ACTIVE_EPIZODE_KEY, index);
         PlayerPrefs.Save();
     }
 
-    public virtual int getActiveLevel()
+    public int getActiveLevel()
     {
         return PlayerPrefs.GetInt(ACTIVE_LEVEL_KEY, 0);
     }
 
-    public virtual void setLevelActive(int index)
+    public void setLevelActive(int index)
     {
         PlayerPrefs.SetInt(ACTIVE_LEVEL_KEY, index);
         PlayerPrefs.Save();
     }
 
     // "" when the active episode has no such level
-    public virtual string getSceneForLevel(int index)
+    public string getSceneForLevel(int index)
     {
         LevelItem item = level(index);
         return item != null ? item.sceneName : string.Empty;
     }
 
-    public virtual LevelState stateForLevel(int index)
+    public LevelState stateForLevel(int index)
     {
         LevelItem item = level(index);
         return item != null ? item.state : LevelState.Locked;
     }
 
-    public virtual bool isMessage(int index)
+    public bool isMessage(int index)
     {
         LevelItem item = level(index);
         return item != null && item.isMessage;
     }
 
-    public virtual bool isNeedStory(int index)
+    public bool isNeedStory(int index)
     {
         LevelItem item = level(index);
         return item != null && item.isNeedStory;
     }
 
     // jewels earned on a level of the active episode
-    public virtual int getTreasureForLevel(int index)
+    public int getTreasureForLevel(int index)
     {
         return PlayerPrefs.GetInt(treasureKey(getActiveEpizode(), index), 0);
     }
 
-    public virtual int getTreasureForCurrentLevel()
+    public int getTreasureForCurrentLevel()
     {
         return getTreasureForLevel(getActiveLevel());
     }
 
     // -1: the episode cannot be opened
-    public virtual int getUnlockCostInGoldFor(int index)
+    public int getUnlockCostInGoldFor(int index)
     {
         EpizodeItem item = epizode(index);
         return item != null ? item.unlockCostInGold : -1;
     }
 
-    public virtual int getUnlockCostInGold()
+    public int getUnlockCostInGold()
     {
         return getUnlockCostInGoldFor(getActiveEpizode());
     }
 
-    public virtual int getUnlockCostInRubinFor(int index)
+    public int getUnlockCostInRubinFor(int index)
     {
         EpizodeItem item = epizode(index);
         return item != null ? item.unlockCostInRubin : -1;
     }
 
-    public virtual string getPictureURLForEpisode(int index)
+    public string getPictureURLForEpisode(int index)
     {
         EpizodeItem item = epizode(index);
         return item != null ? item.pictureURL : string.Empty;
     }
 
-    public virtual EpizodeState stateEpizode(int index)
+    public EpizodeState stateEpizode(int index)
     {
         EpizodeItem item = epizode(index);
         return item != null ? item.state : EpizodeState.LOCKED;
     }
 
     // an episode that opens has its first level open
-    public virtual void setStateForEpizode(int index, EpizodeState state)
+    public void setStateForEpizode(int index, EpizodeState state)
     {
         EpizodeItem item = epizode(index);
         if (item == null)
@@ -153,12 +151,12 @@ public class MapManager
         PlayerPrefs.SetInt(levelKey(epizodeIndex, index), (int)state);
     }
 
-    public virtual int getRubinCount()
+    public int getRubinCount()
     {
         return PlayerPrefs.GetInt(RUBIN_COUNT_KEY, 0);
     }
 
-    public virtual void increaseRubinCount()
+    public void increaseRubinCount()
     {
         addRubins(1);
     }
@@ -169,10 +167,10 @@ public class MapManager
         PlayerPrefs.Save();
     }
 
-    // The active level is finished: the treasures found on it (ScoresManager; one fewer with magic) are its
-    // jewels, earned when better than before,
+    // The active level is finished: the treasures found on it (ScoresManager) are its jewels, earned when
+    // better than before,
     // the next level opens; after the last level the episode is finished and the next one can be bought.
-    public virtual void finishActiveLevel(bool isMagicUsed)
+    public void finishActiveLevel(bool isMagicUsed)
     {
         int ep = getActiveEpizode();
         int index = getActiveLevel();
@@ -182,7 +180,7 @@ public class MapManager
             return;
         setLevelState(ep, index, LevelState.Finished);
 
-        int treasure = Mathf.Max(0, ScoresManager.instance.treasure - (isMagicUsed ? 1 : 0));
+        int treasure = ScoresManager.instance.treasure;
         int earned = getTreasureForLevel(index);
         if (treasure > earned) {
             PlayerPrefs.SetInt(treasureKey(ep, index), treasure);
@@ -202,7 +200,7 @@ public class MapManager
     }
 
     // drops the saved progress (LevelsMapConfiguration.purge then reloads the shipped states)
-    public virtual void purge()
+    public void purge()
     {
         PlayerPrefs.DeleteKey(ACTIVE_EPIZODE_KEY);
         PlayerPrefs.DeleteKey(ACTIVE_LEVEL_KEY);

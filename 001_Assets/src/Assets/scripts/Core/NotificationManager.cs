@@ -1,34 +1,33 @@
 using System;
 using Services;
 
-// Local notifications of the device (the idols-restored reminder).
 public class NotificationManager
 {
-    static NotificationManager msSharedInstance;
+    static NotificationManager gsSharedInstance;
 
     public static NotificationManager sharedInstance
     {
         get {
-            if (msSharedInstance == null) {
-                msSharedInstance = new NotificationManager();
+            if (gsSharedInstance == null) {
+                gsSharedInstance = new NotificationManager();
                 LocalNotifications.Register();
             }
-            return msSharedInstance;
+            return gsSharedInstance;
         }
     }
 
     // notifications that came while the game runs are cleared
-    public virtual void Update()
+    public void Update()
     {
         LocalNotifications.ClearDelivered(DateTime.Now);
     }
 
-    public virtual void createLocalNotification(string text, int seconds)
+    public void createLocalNotification(string text, int seconds)
     {
         LocalNotifications.Schedule(text, DateTime.Now.AddSeconds(seconds));
     }
 
-    public virtual void cancelLocalNotification()
+    public void cancelLocalNotification()
     {
         LocalNotifications.CancelAll();
     }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Services;
 
-// Analytics events: a name and key/value pairs, handed to the analytics service.
 public static class ReportManager
 {
     public static void reportEvent(string eventName, params string[] keysAndValues)

@@ -1,29 +1,28 @@
 using UnityEngine;
 
-// Sound and music switches, kept in PlayerPrefs (both on at first).
 public class SettingsManager
 {
     const string SOUND_KEY = "SettingsManager_SoundOn";
     const string MUSIC_KEY = "SettingsManager_MusicOn";
 
-    static SettingsManager msSharedInstance;
+    static SettingsManager gsSharedInstance;
 
     public static SettingsManager sharedInstance
     {
         get {
-            if (msSharedInstance == null)
-                msSharedInstance = new SettingsManager();
-            return msSharedInstance;
+            if (gsSharedInstance == null)
+                gsSharedInstance = new SettingsManager();
+            return gsSharedInstance;
         }
     }
 
-    public virtual bool isSoundOn
+    public bool isSoundOn
     {
         get { return PlayerPrefs.GetInt(SOUND_KEY, 1) == 1; }
         set { setSwitch(SOUND_KEY, value); }
     }
 
-    public virtual bool isMusicOn
+    public bool isMusicOn
     {
         get { return PlayerPrefs.GetInt(MUSIC_KEY, 1) == 1; }
         set { setSwitch(MUSIC_KEY, value); }

@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using Soomla.Store;
 
-// Component of prefab "Core/prefabs/ShopListener": hands the store's answers to ShopManager. It lives
-// as long as the game, like the ShopManager that creates it.
 [Serializable]
 public class ShopListener : MonoBehaviour
 {

@@ -1,9 +1,9 @@
 // What IntroScreen is doing with the current picture.
 public enum IntroPartState
 {
-    IntroPartState_None,
-    IntroPartState_FadeIn,
-    IntroPartState_Alive,
-    IntroPartState_FadeOut,
-    IntroPartState_Pause
+	IntroPartState_None,
+	IntroPartState_FadeIn,
+	IntroPartState_Alive,
+	IntroPartState_FadeOut,
+	IntroPartState_Pause
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Луч из точки экрана под пальцем (мышью) в сцену, по всем слоям или по одному слою
+/// A ray into the scene from the screen point under the finger (the mouse), over all layers or one
 /// </summary>
 public class RaycastUtil
 {
@@ -23,7 +23,7 @@ public class RaycastUtil
     }
 
     /// <summary>
-    /// Точка экрана, из которой идёт луч; null, когда касания нет
+    /// The screen point the ray starts from; null when nothing touches the screen
     /// </summary>
     protected virtual Vector3? screenPoint
     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Луч из точки касания одного пальца
+/// A ray from the touch point of one finger
 /// </summary>
 public class TouchRaycastUtil : RaycastUtil
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// Компонент, который ведёт объект по клеткам своим MovementTween (монстр идёт за целью или домой)
+/// A component that moves its object over the tiles with its MovementTween (a monster following its target or walking home)
 /// </summary>
 public interface IMovementTween
 {

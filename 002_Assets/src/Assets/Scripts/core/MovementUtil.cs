@@ -1,12 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Шаг объекта к центру клетки и поворот к ней (высота объекта не меняется)
+/// A step of an object towards the centre of a tile, turning to it (the object keeps its height)
 /// </summary>
 public static class MovementUtil
 {
     /// <summary>
-    /// Сдвигает объект к клетке; возвращает клетку, пока объект до неё не дошёл, и null, когда дошёл
+    /// Moves the object towards the tile; returns the tile until the object has reached it, then null
     /// </summary>
     public static Tile moveTowards(Transform target, Tile tile, float deltaTime, float speed)
     {

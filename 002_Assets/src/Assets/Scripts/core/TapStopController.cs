@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Пока персонаж идёт, нажатие на него (его зону касания) обрывает путь: он встаёт на следующей клетке
+/// While the character walks, a tap on it (its touch zone) cuts the path short: it stops on the next tile
 /// </summary>
 [System.Serializable]
 public class TapStopController : MonoBehaviour

@@ -5,8 +5,6 @@ using UnityEngine;
 [System.Serializable]
 public class ModalBehavior : MonoBehaviour
 {
-	private bool mIsOnlyNextBtn;
-
 	public virtual void Start () {}
 
 	public virtual void OnValidate () {}
@@ -29,10 +27,7 @@ public class ModalBehavior : MonoBehaviour
 
 	public virtual void loadTexture () {}
 
-	public virtual void reportLevel (string message)
-	{
-		ReportManager.reportEvent (message);
-	}
+	public virtual void reportLevel (string message) {}
 
 	public virtual bool drawStar (int index)
 	{
@@ -41,10 +36,7 @@ public class ModalBehavior : MonoBehaviour
 
 	public virtual void imageAnimationFinished () {}
 
-	public virtual bool isOnlyNextBtn {
-		set { mIsOnlyNextBtn = value; }
-		get { return mIsOnlyNextBtn; }
-	}
+	public virtual bool isOnlyNextBtn { get; set; }
 
 	public virtual bool validateKeys ()
 	{

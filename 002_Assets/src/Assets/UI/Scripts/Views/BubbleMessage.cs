@@ -2,8 +2,8 @@
 [System.Serializable]
 public class BubbleMessage
 {
-	public int ID;
-	public string message;
-	public bool isLeftCharacter;
-	public string pathToCharacterPrefab;
+    public int ID;
+    public string message;
+    public bool isLeftCharacter;
+    public string pathToCharacterPrefab;
 }

@@ -4,33 +4,33 @@ using UnityEngine;
 [System.Serializable]
 public class MessageManager : MonoBehaviour
 {
-	private static MessageManager msSharedInstance;
+    private static MessageManager msSharedInstance;
 
-	// истории экрана диалогов: 1000, 1001, эпизод * 100 + уровень
-	public Story[] storyList;
-	// облачка внутри уровня: эпизод * 100 + уровень
-	public Story[] levelStoryList;
+    // истории экрана диалогов: 1000, 1001, эпизод * 100 + уровень
+    public Story[] storyList;
+    // облачка внутри уровня: эпизод * 100 + уровень
+    public Story[] levelStoryList;
 
-	public static MessageManager sharedInstance {
-		get {
-			if (msSharedInstance == null)
-				msSharedInstance = ((GameObject) Resources.Load("Core/prefabs/MessageManager")).GetComponent<MessageManager>();
-			return msSharedInstance;
-		}
-	}
+    public static MessageManager sharedInstance {
+        get {
+            if (msSharedInstance == null)
+                msSharedInstance = ((GameObject) Resources.Load("Core/prefabs/MessageManager")).GetComponent<MessageManager>();
+            return msSharedInstance;
+        }
+    }
 
-	public virtual Story getStoryWithIndex(int index) {
-		return findStory(storyList, index);
-	}
+    public virtual Story getStoryWithIndex(int index) {
+        return findStory(storyList, index);
+    }
 
-	public virtual Story getLevelStoryWithIndex(int index) {
-		return findStory(levelStoryList, index);
-	}
+    public virtual Story getLevelStoryWithIndex(int index) {
+        return findStory(levelStoryList, index);
+    }
 
-	private static Story findStory(Story[] list, int index) {
-		foreach (Story story in list)
-			if (story.index == index)
-				return story;
-		return null;
-	}
+    private static Story findStory(Story[] list, int index) {
+        foreach (Story story in list)
+            if (story.index == index)
+                return story;
+        return null;
+    }
 }

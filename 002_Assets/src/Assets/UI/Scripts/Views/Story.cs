@@ -2,13 +2,13 @@
 [System.Serializable]
 public class Story
 {
-	public int index;
-	public StoryPage[] list;
+    public int index;
+    public StoryPage[] list;
 }
 
 [System.Serializable]
 public class StoryPage
 {
-	public string pathToBackground;
-	public BubbleMessage[] messageList;
+    public string pathToBackground;
+    public BubbleMessage[] messageList;
 }

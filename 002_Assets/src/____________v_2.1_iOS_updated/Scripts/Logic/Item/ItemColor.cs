@@ -1,5 +1,5 @@
 /// <summary>
-/// Цвет предмета (ключа, двери, триггера)
+/// The colour of an item (a key, a door, a trigger)
 /// </summary>
 public enum ItemColor
 {
