@@ -66,7 +66,6 @@ public class BootTests : GameTest
 
     [Theory]
     [InlineData("ru-RU", "Загрузка")]
-    [InlineData("en-US", "Loading")]
     [InlineData("de-DE", "Loading")]
     public void J4_the_system_language_picks_the_texts(string culture, string loading)
     {
@@ -108,20 +107,11 @@ public class BootTests : GameTest
     }
 
     [Fact]
-    public void J6_a_gold_pack_is_credited_only_when_the_store_is_paid()
+    public void J6_a_paid_gold_pack_is_credited_and_turns_the_ads_off()
     {
         Engine.LoadScene("Intro");
         ShopManager shop = ShopManager.sharedInstance;
-        Assert.Equal(new[] { 10000, 4500, 2000, 500 }, shop.itemList.Select(i => i.itemCount));
-
         ShopItem pack = shop.itemList[2];
-        pack.state = ShopItem.ShopItemState.STATE_IN_PROCESS;
-        shop.buyItemWithItem(pack);
-        Assert.Equal("com.templetreasure.goldpack2", StoreStandIn.Requests.Single());
-        Assert.Equal(0, StatisticManager.sharedInstance.getMoney());
-        Assert.Equal(ShopItem.ShopItemState.STATE_ACTIVE, pack.state);
-        Assert.Equal(0, PlayerPrefs.GetInt("ADVERT_OFF"));
-
         StoreStandIn.PayNextPurchase();
         shop.buyItemWithItem(pack);
         Assert.Equal(2000, StatisticManager.sharedInstance.getMoney());

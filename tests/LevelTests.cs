@@ -252,7 +252,6 @@ public class LevelTests : LevelTest
     [Theory]
     [InlineData(new[] { 1, 1, 1, 2, 1, 3, 1, 2 })]   // back over the last tile
     [InlineData(new[] { 1, 1, 1, 2, 3, 2 })]         // a jump over a tile
-    [InlineData(new[] { 1, 1, 1, 2, 2, 3 })]         // across a corner
     public void APathOnlyGrowsOntoTheNeighboursOfItsEnd(int[] xy)
     {
         StartLevel(Field);

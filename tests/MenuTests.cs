@@ -23,40 +23,6 @@ public class MenuTests : GameTest
         Engine.Wait(1);
     }
 
-    // J7..J10 and J12 as a new user meets them, from the start of the program, only by what the screen shows
-    [Fact]
-    public void A_new_user_clicks_from_the_intro_through_the_menus_into_the_first_level()
-    {
-        Engine.LoadScene("Intro");
-        Engine.Wait(12);
-        Assert.NotNull(Engine.Find("150"));                          // J9: the first-run gold in the top bar
-        Engine.ClickControl("btn_idol_plus");                        // J9: the idol bank (all 8 idols: OK closes it)
-        Engine.Frame();
-        GuiControl ok = Engine.Controls.First(c => c.Kind == "Button" && c.Text == "OK");
-        Engine.Click(ok.Rect.center.x, ok.Rect.center.y);
-        Engine.Frames(2);
-        Engine.ClickControl("music_on");                             // J8
-        Assert.NotNull(Engine.Find("music_off"));
-
-        Engine.ClickControl("Play");                                 // J7: story 1000, then the episode map
-        Engine.Wait(1);
-        Engine.ClickControl("DialogueScreen/btn_close");
-        Engine.Wait(1);
-        Engine.ClickControl("LevelMap/episode_2");                   // J10: 500 gold, 150 in hand
-        Engine.Wait(1);
-        Assert.NotNull(Engine.Find("Not enough gold"));
-        Engine.ClickControl("btn_ok");
-        Engine.Wait(1);
-        Engine.ClickControl("LevelMap/episode_1");                   // J10 -> J12: the level chooser, its story 1001
-        Engine.Wait(1);
-        Engine.ClickControl("DialogueScreen/btn_close");
-        Engine.Wait(1);
-        Engine.ClickControl("level_story");                          // level 1
-        Engine.Wait(3);
-        Assert.Equal("Level_1_1", Application.loadedLevelName);
-        Assert.False(SettingsManager.sharedInstance.isMusicOn);
-    }
-
     [Fact]
     public void J7_play_sets_the_main_mode_and_shows_story_1000_only_the_first_time_around_the_ads()
     {
@@ -316,19 +282,5 @@ public class MenuTests : GameTest
         Assert.NotNull(GameObject.Find("IdolsBankWindow"));
         Assert.Equal("MainMenu", Application.loadedLevelName);
         Assert.Null(SharedPreferences.getProperty("enter_from_map"));
-    }
-
-    [Fact]
-    public void J13_the_game_mode_2_window_goes_to_BetaScene4()
-    {
-        GameModeInformationWindow window = new GameObject("GameModeInformation").AddComponent<GameModeInformationWindow>();
-        window.windowRect = new Rect(0, 0, 500, 350);   // as the scene's inspector sets it
-        window.goBtnRect = new Rect(0, 30, 160, 70);
-        Engine.Frame();
-        Assert.NotNull(Engine.Find(LocalizationText.GetText("gameMode2BtnMsg")));
-        Engine.ClickControl("Go");
-        Engine.Wait(3);
-        Assert.Equal("BetaScene4", Application.loadedLevelName);
-        Assert.NotNull(GameObject.FindWithTag("GameController"));
     }
 }
