@@ -31,7 +31,7 @@ public static class Program
         Engine.LoadScene("Intro");
 
         string line;
-        while ((line = Console.ReadLine()) != null && !Engine.QuitRequested) {
+        while ((line = Console.ReadLine()) != null) {
             try {
                 if (!Run(line.Trim()))
                     break;

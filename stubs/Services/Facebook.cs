@@ -1,7 +1,6 @@
 // Stands in for the Facebook SDK: nobody is signed in and login fails until a test or the host (from the
-// user's facebook.json) gives the device an account (SetAccount) or signs a user in (SignIn), with the
-// friends and app requests it adds. Sent
-// requests, deleted requests and feed posts are recorded; nothing goes to the network.
+// user's facebook.json) gives the device an account (SetAccount), with the friends and app requests it adds.
+// Sent and deleted requests are recorded, sent requests and feed posts printed; nothing goes to the network.
 using System.Collections.Generic;
 
 namespace Services
@@ -17,7 +16,6 @@ namespace Services
         public string Id;
         public string FromId;
         public string FromName;
-        public string Message;
         public string Data;
     }
 
@@ -26,12 +24,6 @@ namespace Services
         public string To;
         public string Message;
         public string Data;
-    }
-
-    public class FacebookFeedPost
-    {
-        public string Message;
-        public string Picture;
     }
 
     public static class Facebook
@@ -43,7 +35,6 @@ namespace Services
         public static readonly List<FacebookAppRequest> Requests = new List<FacebookAppRequest>();      // waiting for the user
         public static readonly List<FacebookSentRequest> SentRequests = new List<FacebookSentRequest>(); // one per recipient
         public static readonly List<string> DeletedRequests = new List<string>();
-        public static readonly List<FacebookFeedPost> FeedPosts = new List<FacebookFeedPost>();
         static FacebookUser mAccount;
         static int mNextRequestId;
 
@@ -94,20 +85,13 @@ namespace Services
 
         public static void PostToFeed(string message, string picture)
         {
-            if (IsLoggedIn) FeedPosts.Add(new FacebookFeedPost { Message = message, Picture = picture });
+            if (IsLoggedIn) UnityEngine.Debug.Log("Facebook: posted \"" + message + "\" (" + picture + ")");
         }
 
         // Test and host side: the account the device signs in with.
         public static void SetAccount(string id, string name)
         {
             mAccount = new FacebookUser { Id = id, Name = name };
-        }
-
-        public static void SignIn(string id, string name)
-        {
-            SetAccount(id, name);
-            Init();
-            User = mAccount;
         }
 
         public static FacebookUser AddFriend(string id, string name)
@@ -136,7 +120,6 @@ namespace Services
             Requests.Clear();
             SentRequests.Clear();
             DeletedRequests.Clear();
-            FeedPosts.Clear();
         }
     }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine.StandIn
         public static List<string> Log = new List<string>();
         public static bool EchoLog;
         public static List<string> SoundsPlayed = new List<string>();
-        public static List<string> OpenedUrls = new List<string>();
-        public static bool QuitRequested;
         public static event Action<string> SceneLoaded;
         public static Action<string> DefaultScene;
         public static IEnumerable<GameObject> Objects { get { return World.LiveObjects(); } }
@@ -26,7 +24,6 @@ namespace UnityEngine.StandIn
         internal static string PendingScene;
         internal static int LoadedLevel = -1;
         internal static string LoadedLevelName = "";
-        internal static int SceneCount { get { return sScenes.Count; } }
         internal static string SceneName(int index) { return index >= 0 && index < sScenes.Count ? sScenes[index].name : "#" + index; }
 
         internal static void Write(string line)
@@ -42,10 +39,9 @@ namespace UnityEngine.StandIn
             Triggers.Clear();
             Resources.ClearCache();
             PendingScene = null;
-            QuitRequested = false;
             LoadedLevel = -1;
             LoadedLevelName = "";
-            Time.sTime = Time.sRealtime = Time.sLevelStart = 0;
+            Time.sTime = Time.sRealtime = 0;
             Time.frameCount = 0;
             Time.deltaTime = 0;
             Time.timeScale = 1f;
@@ -61,7 +57,6 @@ namespace UnityEngine.StandIn
             PlayerPrefs.Reload();
             Log.Clear();
             SoundsPlayed.Clear();
-            OpenedUrls.Clear();
         }
 
         public static void RegisterScene(string name, Action build)
@@ -90,7 +85,6 @@ namespace UnityEngine.StandIn
             Triggers.Clear();
             LoadedLevel = index;
             LoadedLevelName = name;
-            Time.sLevelStart = Time.sTime;
             sScenes[index].build();
             SceneLoaded?.Invoke(name);
         }
