@@ -14,8 +14,6 @@ namespace UnityEngine
         public virtual int width { get { return mWidth; } set { mWidth = value; } }
         public virtual int height { get { return mHeight; } set { mHeight = value; } }
         public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public int anisoLevel { get; set; } = 1;
     }
 
     // real pixel array, row 0 at the bottom like Unity
@@ -38,8 +36,6 @@ namespace UnityEngine
             else { x = ((x % mWidth) + mWidth) % mWidth; y = ((y % mHeight) + mHeight) % mHeight; }
             return mPixels[y * mWidth + x];
         }
-        public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * mWidth), (int)(v * mHeight)); }
-        public Color[] GetPixels() { return (Color[])mPixels.Clone(); }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
             var r = new Color[blockWidth * blockHeight];
@@ -48,29 +44,13 @@ namespace UnityEngine
             return r;
         }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < mWidth && y < mHeight) mPixels[y * mWidth + x] = c; }
-        public void SetPixels(Color[] colors) { SetPixels(0, 0, mWidth, mHeight, colors); }
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
             if (colors == null || colors.Length < blockWidth * blockHeight) throw new ArgumentException("Array size must be at least width*height");
             for (int j = 0; j < blockHeight; j++)
                 for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
         }
-        public Color32[] GetPixels32()
-        {
-            var r = new Color32[mPixels.Length];
-            for (int i = 0; i < r.Length; i++) r[i] = mPixels[i];
-            return r;
-        }
-        public void SetPixels32(Color32[] colors) { for (int i = 0; i < mPixels.Length && i < colors.Length; i++) mPixels[i] = colors[i]; }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-        public bool Resize(int width, int height)
-        {
-            mWidth = width; mHeight = height; mPixels = new Color[width * height];
-            return true;
-        }
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; return Resize(width, height); }
 
         internal static Texture2D Blank(string name, int width, int height)
         {
@@ -86,7 +66,6 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Rect textureRect { get { return rect; } }
         public Vector2 pivot { get; private set; }
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0)); } }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
@@ -94,10 +73,7 @@ namespace UnityEngine
         }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
+    public class Shader : Object { }
 
     public class Material : Object
     {
@@ -106,13 +82,6 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
-        public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
-        public void SetColor(string propertyName, Color c) { if (propertyName == "_Color") color = c; }
-        public Color GetColor(string propertyName) { return color; }
-        public void SetTexture(string propertyName, Texture t) { if (propertyName == "_MainTex") mainTexture = t; }
-        public Texture GetTexture(string propertyName) { return mainTexture; }
-        public void SetFloat(string propertyName, float value) { }
     }
 
     public class Font : Object { }
@@ -121,16 +90,12 @@ namespace UnityEngine
     {
         internal byte[] mBytes = new byte[0];
         public string text { get { return Encoding.UTF8.GetString(mBytes); } }
-        public byte[] bytes { get { return mBytes; } }
         public override string ToString() { return text; }
     }
 
     public class AudioClip : Object
     {
         public float length { get; internal set; } = 1f;
-        public int samples { get { return (int)(length * frequency); } }
-        public int frequency { get { return 44100; } }
-        public int channels { get { return 1; } }
     }
 
     public class Renderer : Component
@@ -149,38 +114,18 @@ namespace UnityEngine
         }
         internal override void Cloned() { mOwnMaterials = false; }
         public bool enabled { get; set; } = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-        public bool castShadows { get; set; }
-        public bool receiveShadows { get; set; }
-        public int sortingOrder { get; set; }
         public Material material { get { return Own().Length > 0 ? mMaterials[0] : null; } set { mMaterials = new[] { value }; mOwnMaterials = true; } }
-        public Material sharedMaterial { get { return mMaterials.Length > 0 ? mMaterials[0] : null; } set { mMaterials = new[] { value }; } }
-        public Material[] materials { get { return Own(); } set { mMaterials = value ?? new Material[0]; mOwnMaterials = true; } }
-        public Material[] sharedMaterials { get { return mMaterials; } set { mMaterials = value ?? new Material[0]; } }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
 
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
-    public class MeshFilter : Component { }
 
     // legacy particle system: emits nothing visible
     public class ParticleEmitter : Component
     {
         public bool enabled { get; set; } = true;
-        public bool emit { get; set; } = true;
-        public float minEmission { get; set; }
-        public float maxEmission { get; set; }
-        public int particleCount { get { return 0; } }
-        public void Emit() { }
-        public void Emit(int count) { }
-        public void ClearParticles() { }
     }
-    public class ParticleRenderer : Renderer { }
-    public class ParticleAnimator : Component { public bool autodestruct { get; set; } }
 }

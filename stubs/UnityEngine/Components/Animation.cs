@@ -7,13 +7,11 @@ namespace UnityEngine
 {
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
     public enum AnimationBlendMode { Blend = 0, Additive = 1 }
 
     public class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
-        public float frameRate { get; set; } = 30f;
         public WrapMode wrapMode { get; set; }
     }
 
@@ -29,7 +27,6 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
         public AnimationBlendMode blendMode { get; set; }
         public float length { get { return clip.length; } }
-        public float normalizedTime { get { return length > 0 ? time / length : 1f; } set { time = value * length; } }
     }
 
     // Clips are known by name; a name the prefab did not list plays as a 1 s clip (the art is not here).
@@ -40,15 +37,7 @@ namespace UnityEngine
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool animatePhysics { get; set; }
         internal bool mAutoPlayed;
-
-        // prefab data: the clips of this animation
-        public AnimationClip[] clips
-        {
-            get { var r = new List<AnimationClip>(); foreach (var s in mStates) r.Add(s.clip); return r.ToArray(); }
-            set { foreach (AnimationClip c in value) AddState(c, c.name); }
-        }
 
         internal override void Cloned()
         {
@@ -61,7 +50,6 @@ namespace UnityEngine
 
         public AnimationState this[string name] { get { return State(name); } }
         public bool isPlaying { get { foreach (var s in mStates) if (s.enabled) return true; return false; } }
-        public int GetClipCount() { return mStates.Count; }
         public AnimationClip GetClip(string name) { return State(name).clip; }
 
         AnimationState State(string name)
@@ -79,10 +67,8 @@ namespace UnityEngine
             return st;
         }
         public void AddClip(AnimationClip c, string newName) { AddState(c, newName); }
-        public void RemoveClip(string name) { mStates.RemoveAll(s => s.name == name); }
 
         public bool Play() { return clip != null && Play(clip.name); }
-        public bool Play(PlayMode mode) { return Play(); }
         public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
         public bool Play(string animation, PlayMode mode)
         {
@@ -94,18 +80,6 @@ namespace UnityEngine
         }
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-        public AnimationState PlayQueued(string animation) { if (!isPlaying) Play(animation); return State(animation); }
-        public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
-        public void Blend(string animation) { State(animation).enabled = true; }
-        public void Blend(string animation, float targetWeight) { Blend(animation); }
-        public void Blend(string animation, float targetWeight, float fadeLength) { Blend(animation); }
-        public void Stop() { foreach (var s in mStates) { s.enabled = false; s.time = 0; } }
-        public void Stop(string name) { AnimationState s = State(name); s.enabled = false; s.time = 0; }
-        public void Rewind() { foreach (var s in mStates) s.time = 0; }
-        public void Rewind(string name) { State(name).time = 0; }
-        public void Sample() { }
-        public bool IsPlaying(string name) { foreach (var s in mStates) if (s.name == name) return s.enabled; return false; }
         public IEnumerator GetEnumerator() { return mStates.ToArray().GetEnumerator(); }
 
         internal void Tick(float dt)
@@ -126,16 +100,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> mParams = new Dictionary<string, object>();
-        public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
         public void SetBool(string name, bool value) { mParams[name] = value; }
-        public bool GetBool(string name) { return mParams.TryGetValue(name, out object v) && v is bool b && b; }
-        public void SetFloat(string name, float value) { mParams[name] = value; }
-        public float GetFloat(string name) { return mParams.TryGetValue(name, out object v) && v is float f ? f : 0f; }
-        public void SetInteger(string name, int value) { mParams[name] = value; }
-        public int GetInteger(string name) { return mParams.TryGetValue(name, out object v) && v is int i ? i : 0; }
         public void SetTrigger(string name) { mParams[name] = true; }
-        public void ResetTrigger(string name) { mParams.Remove(name); }
-        public void Play(string stateName) { mParams["__state"] = stateName; }
     }
 }

@@ -10,18 +10,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
-        public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
-        public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
 
         public static Camera main
         {
@@ -39,8 +28,6 @@ namespace UnityEngine
                 return first;
             }
         }
-        public static Camera current { get { return main; } }
-        public static Camera[] allCameras { get { return (Camera[])FindObjectsOfType(typeof(Camera)); } }
 
         float PixelsPerUnit { get { return Screen.height / (2f * orthographicSize); } }
 
@@ -62,12 +49,5 @@ namespace UnityEngine
             float ppu = PixelsPerUnit;
             return new Vector3(Screen.width / 2f + (w.x - c.x) * ppu, Screen.height / 2f + (w.z - c.z) * ppu, c.y - w.y);
         }
-        public Vector3 WorldToViewportPoint(Vector3 w)
-        {
-            Vector3 s = WorldToScreenPoint(w);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        }
-        public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z)); }
-        public Ray ViewportPointToRay(Vector3 v) { return ScreenPointToRay(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z)); }
     }
 }

@@ -17,10 +17,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, World.BuildingTemplate == 0) { }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool live)
         {
             this.name = name;
@@ -31,11 +27,9 @@ namespace UnityEngine
             if (live) World.Register(this);
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return mTransform; } }
         public int layer { get; set; }
         public string tag { get { return mTag; } set { mTag = value ?? "Untagged"; } }
-        public bool CompareTag(string t) { return mTag == t; }
 
         public bool activeSelf { get { return mActiveSelf; } }
         public bool activeInHierarchy
@@ -50,12 +44,10 @@ namespace UnityEngine
         // Unity 4's deprecated flag: reads as activeInHierarchy, writes as SetActive.
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public void SetActive(bool value) { World.SetActive(this, value, false); }
-        public void SetActiveRecursively(bool value) { World.SetActive(this, value, true); }
 
         // components
         public Component AddComponent(Type type) { return World.AddComponent(this, type); }
         public T AddComponent<T>() where T : Component { return (T)World.AddComponent(this, typeof(T)); }
-        public Component AddComponent(string className) { return World.AddComponent(this, World.FindType(className)); }
 
         public Component GetComponent(Type type)
         {
@@ -68,25 +60,8 @@ namespace UnityEngine
             foreach (Component c in mComponents) if (c.GetType().Name == type && !c.mDestroyed) return c;
             return null;
         }
-        public Component[] GetComponents(Type type) { return World.TypedArray(World.Collect(new[] { mTransform }, type, true), type); }
         public T[] GetComponents<T>() { return World.Collect(new[] { mTransform }, typeof(T), true).Cast<T>().ToArray(); }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            foreach (Transform t in mTransform.SelfAndDescendants())
-            {
-                if (!t.mGameObject.activeInHierarchy) continue;
-                Component c = t.mGameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-        public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            return World.TypedArray(World.Collect(mTransform.SelfAndDescendants(), type, includeInactive), type);
-        }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return World.Collect(mTransform.SelfAndDescendants(), typeof(T), includeInactive).Cast<T>().ToArray(); }
         public Component GetComponentInParent(Type type)
@@ -109,10 +84,6 @@ namespace UnityEngine
         public void BroadcastMessage(string methodName, object parameter) { Messages.Broadcast(this, methodName, parameter, true, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { Messages.Broadcast(this, methodName, null, false, options); }
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Messages.Broadcast(this, methodName, parameter, true, options); }
-        public void SendMessageUpwards(string methodName) { Messages.Upwards(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, object value) { Messages.Upwards(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Messages.Upwards(this, methodName, value, true, options); }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { Messages.Upwards(this, methodName, null, false, options); }
 
         // Unity 4 shortcuts
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
@@ -121,7 +92,6 @@ namespace UnityEngine
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
 
         // lookups among live objects
         public static GameObject Find(string name) { return World.FindByName(name); }

@@ -13,8 +13,6 @@ namespace UnityEngine
         string mName = "";
 
         public virtual string name { get { return mName; } set { mName = value; } }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() { return mId; }
         public override int GetHashCode() { return mId; }
         // identity (lists and dictionaries of objects stay exact); equal to null once destroyed
         public override bool Equals(object o) { return o == null ? !Alive(this) : ReferenceEquals(this, o); }
@@ -40,13 +38,9 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
         public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, null); }
 
         public static void Destroy(Object obj) { World.Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { World.Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { World.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { World.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target) { World.KeepOnLoad(target); }
 
         public static Object FindObjectOfType(Type type)
@@ -55,7 +49,6 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : null;
         }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
 
         // Returns an array of the asked element type, so (T[])FindObjectsOfType(typeof(T)) works.
         public static Object[] FindObjectsOfType(Type type)

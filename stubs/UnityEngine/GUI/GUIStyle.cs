@@ -101,10 +101,8 @@ namespace UnityEngine
 
     public class GUISkin : Object
     {
-        public Font font;
         public GUIStyle box = Named("box"), button = Named("button"), toggle = Named("toggle"), label = Named("label", true),
-            textField = Named("textfield"), textArea = Named("textarea", true), window = Named("window"),
-            horizontalScrollbar = Named("horizontalscrollbar"), verticalScrollbar = Named("verticalscrollbar"), scrollView = Named("scrollview");
+            textField = Named("textfield"), textArea = Named("textarea", true), window = Named("window");
         public GUIStyle[] customStyles = new GUIStyle[0];
 
         public GUISkin() { window.padding = new RectOffset(8, 8, 20, 8); }
