@@ -8,7 +8,6 @@ namespace UnityEngine
         float mX, mY, mW, mH;
         public Rect(float x, float y, float width, float height) { mX = x; mY = y; mW = width; mH = height; }
         public Rect(Rect r) { mX = r.mX; mY = r.mY; mW = r.mW; mH = r.mH; }
-        public Rect(Vector2 position, Vector2 size) { mX = position.x; mY = position.y; mW = size.x; mH = size.y; }
 
         public float x { get { return mX; } set { mX = value; } }
         public float y { get { return mY; } set { mY = value; } }
@@ -20,14 +19,11 @@ namespace UnityEngine
         public float yMax { get { return mY + mH; } set { mH = value - mY; } }
         public Vector2 center { get { return new Vector2(mX + mW / 2f, mY + mH / 2f); } set { mX = value.x - mW / 2f; mY = value.y - mH / 2f; } }
         public Vector2 position { get { return new Vector2(mX, mY); } set { mX = value.x; mY = value.y; } }
-        public Vector2 size { get { return new Vector2(mW, mH); } set { mW = value.x; mH = value.y; } }
 
         public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) { return new Rect(xmin, ymin, xmax - xmin, ymax - ymin); }
-        public void Set(float x, float y, float width, float height) { mX = x; mY = y; mW = width; mH = height; }
 
         public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
         public bool Contains(Vector3 p) { return Contains(new Vector2(p.x, p.y)); }
-        public bool Overlaps(Rect o) { return o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax; }
 
         public static bool operator ==(Rect a, Rect b) { return a.mX == b.mX && a.mY == b.mY && a.mW == b.mW && a.mH == b.mH; }
         public static bool operator !=(Rect a, Rect b) { return !(a == b); }
