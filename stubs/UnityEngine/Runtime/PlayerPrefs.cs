@@ -13,14 +13,11 @@ namespace UnityEngine
 
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return sValues.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return sValues.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return sValues.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static void SetInt(string key, int value) { sValues[key] = value; }
         public static void SetFloat(string key, float value) { sValues[key] = value; }
         public static void SetString(string key, string value) { sValues[key] = value; }
-        public static bool HasKey(string key) { return sValues.ContainsKey(key); }
         public static void DeleteKey(string key) { sValues.Remove(key); }
         public static void DeleteAll() { sValues.Clear(); }
 

@@ -23,14 +23,6 @@ namespace UnityEngine.StandIn
             if (!found && options == SendMessageOptions.RequireReceiver) NoReceiver(go, name);
         }
 
-        internal static void Upwards(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-        {
-            bool found = false;
-            for (Transform t = go.mTransform; t != null; t = t.mParent)
-                found |= Deliver(t.mGameObject, name, value, hasValue);
-            if (!found && options == SendMessageOptions.RequireReceiver) NoReceiver(go, name);
-        }
-
         static void NoReceiver(GameObject go, string name)
         {
             Debug.LogError("SendMessage " + name + " has no receiver! (" + go.name + ")");

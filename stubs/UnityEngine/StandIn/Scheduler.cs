@@ -96,9 +96,6 @@ namespace UnityEngine.StandIn
             }
         }
 
-        internal static void Stop(MonoBehaviour b, string name) { StopWhere(co => co.owner == (object)b && co.method == name); }
-        internal static void Stop(MonoBehaviour b, IEnumerator routine) { StopWhere(co => co.owner == (object)b && co.root == routine); }
-        internal static void Stop(MonoBehaviour b, Coroutine routine) { StopWhere(co => co == routine); }
         internal static void StopAll(MonoBehaviour b) { StopWhere(co => co.owner == (object)b); }
         static void StopWhere(Func<Coroutine, bool> match)
         {
@@ -112,10 +109,6 @@ namespace UnityEngine.StandIn
         internal static void CancelInvoke(MonoBehaviour b, string name)
         {
             sTimers.RemoveAll(t => t.owner == (object)b && (name == null || t.method == name));
-        }
-        internal static bool IsInvoking(MonoBehaviour b, string name)
-        {
-            return sTimers.Any(t => t.owner == (object)b && (name == null || t.method == name));
         }
     }
 }

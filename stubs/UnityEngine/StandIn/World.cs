@@ -96,15 +96,6 @@ namespace UnityEngine.StandIn
             return found;
         }
 
-        // an array of the asked element type when it is a component type, so casts to T[] work
-        internal static Component[] TypedArray(List<Component> found, Type type)
-        {
-            if (!typeof(Component).IsAssignableFrom(type)) return found.ToArray();
-            Array result = Array.CreateInstance(type, found.Count);
-            for (int i = 0; i < found.Count; i++) result.SetValue(found[i], i);
-            return (Component[])result;
-        }
-
         internal static GameObject FindByName(string name)
         {
             if (name == null) return null;
