@@ -1,5 +1,5 @@
 // Stands in for the leaderboard/achievement service (Game Center / Google Play games): the local player is
-// signed in at once; the ranked players are what a test puts in Players; scores and resets are recorded.
+// signed in at once; the ranked players are what a test puts in Players; resets are counted.
 using System.Collections.Generic;
 
 namespace Services
@@ -11,19 +11,11 @@ namespace Services
         public long Value;
     }
 
-    public class ReportedScore
-    {
-        public long Score;
-        public string Board;
-    }
-
     public static class Leaderboard
     {
         public static bool Authenticated;
         public static int AchievementResets;
         public static readonly List<LeaderboardPlayer> Players = new List<LeaderboardPlayer>();
-        public static readonly List<ReportedScore> Reported = new List<ReportedScore>();
-        public static readonly List<string> Achievements = new List<string>();   // reported achievement ids
 
         public static void Authenticate()
         {
@@ -32,12 +24,10 @@ namespace Services
 
         public static void ReportScore(long score, string board)
         {
-            Reported.Add(new ReportedScore { Score = score, Board = board });
         }
 
         public static void ReportAchievement(string id)
         {
-            Achievements.Add(id);
         }
 
         public static void ResetAchievements()
@@ -58,8 +48,6 @@ namespace Services
             Authenticated = false;
             AchievementResets = 0;
             Players.Clear();
-            Reported.Clear();
-            Achievements.Clear();
         }
     }
 }
