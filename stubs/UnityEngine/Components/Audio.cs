@@ -3,24 +3,16 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
-    // No sound: plays are recorded in Engine.SoundsPlayed; a clip "plays" for its length in scaled time.
+    // No sound: plays are recorded in Engine.SoundsPlayed.
     public class AudioSource : Behaviour
     {
-        float mUntil = -1f;
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
 
-        public void Play() { Start(clip, 0f); }
+        public void Play() { Record(clip); }
         public void PlayOneShot(AudioClip c) { Record(c); }
         public void PlayOneShot(AudioClip c, float volumeScale) { Record(c); }
-        public void Stop() { mUntil = -1f; }
-
-        void Start(AudioClip c, float delay)
-        {
-            if (c == null) return;
-            Record(c);
-            mUntil = Time.time + delay + c.length;
-        }
+        public void Stop() { }
         static void Record(AudioClip c) { if (c != null) Engine.SoundsPlayed.Add(c.name); }
     }
 

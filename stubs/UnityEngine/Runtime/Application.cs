@@ -35,7 +35,6 @@ namespace UnityEngine
         internal static double sTime, sRealtime;
         public static float time { get { return (float)sTime; } }
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float realtimeSinceStartup { get { return (float)sRealtime; } }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }

@@ -40,9 +40,7 @@ namespace UnityEngine.StandIn
             object result;
             try { result = m.Invoke(b, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
-            Coroutine co = result is IEnumerator it ? Start(b, it) : null;
-            if (co != null) co.method = name;
-            return co;
+            return result is IEnumerator it ? Start(b, it) : null;
         }
 
         static void Step(Coroutine co)
