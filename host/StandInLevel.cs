@@ -99,7 +99,7 @@ public static class StandInLevel
     }
 
     // the index of the level bubbles of the teleports' level in MessageManager's levelStoryList
-    public const int LevelBubbles = 50;
+    const int LevelBubbles = 50;
 
     // the heroine picks up a spear, the monster beside her way wakes, chases her round a rock and dies by the spear;
     // a rating and a scroll on her way on; a second monster follows the companion, who leaves by the exit, and
@@ -122,7 +122,7 @@ public static class StandInLevel
     // 'F' the exit
     public static void Layout(params string[] rows)
     {
-        Board(System.Array.ConvertAll(rows, row => row.Replace('1', '.').Replace('2', '.').Replace('F', '.')));
+        Board(rows);   // every cell but '#' is a tile to walk on
         for (int y = 0; y < 6; y++)
             for (int x = 0; x < 9; x++) {
                 char c = rows[5 - y][x];
