@@ -103,7 +103,7 @@ public static class StandInLevel
 
     // the heroine picks up a spear, the monster beside her way wakes, chases her round a rock and dies by the spear;
     // a rating and a scroll on her way on; a second monster follows the companion, who leaves by the exit, and
-    // walks home
+    // walks home, or follows her onto a lightning trap
     static void Monsters()
     {
         Layout(".........",
@@ -116,6 +116,7 @@ public static class StandInLevel
         Rating(5, 3, 10);
         Scroll(6, 3, 5);
         Monster(2, 1, null).GetComponent<FindTarget>().awakePause = 0.5f;   // quick to wake
+        Trap("LightingTrap", 5, 1);   // the second monster comes onto it after the companion along row 2
     }
 
     // a level of rows from the top (y = 5) down: the board ('#' a rock), '1' and '2' the characters on their tiles,

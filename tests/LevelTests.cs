@@ -181,7 +181,10 @@ public class LevelTests : LevelTest
         GuiControl magic = Engine.Controls.Single(c => c.Kind == "Toggle");
         Assert.False(magic.Enabled);
 
-        StatisticManager.sharedInstance.increaseMoney(100);
+        StatisticManager.sharedInstance.increaseMoney(80);   // below the 100 that magic takes
+        Engine.Frames(1);
+        Assert.False(Engine.Controls.Single(c => c.Kind == "Toggle").Enabled);
+        StatisticManager.sharedInstance.increaseMoney(20);
         Engine.Frames(1);
         Assert.NotNull(Engine.Find("100"));
         Engine.Click(magic.Rect.center.x, magic.Rect.center.y);

@@ -360,7 +360,7 @@ public class GameModeUI : MonoBehaviour
 	 */
 	public void OnGUI ()
 	{
-		GUI.skin = !StatisticManager.sharedInstance.haveMoney(75) ? magicGraySkin : magicItemSkin;
+		GUI.skin = !StatisticManager.sharedInstance.haveMoney(100) ? magicGraySkin : magicItemSkin;
 		labelsStyle.fontSize = ScreenController.convertFontSize(28);
 
 		drawCharactersIcon ();
@@ -429,7 +429,7 @@ public class GameModeUI : MonoBehaviour
 	 */
 	private void drawButtons()
 	{
-		bool magicButtonAvaliable = StatisticManager.sharedInstance.haveMoney(75);
+		bool magicButtonAvaliable = StatisticManager.sharedInstance.haveMoney(100);
 		bool oldBtnState = magicButtonAvaliable && GameController.sharedInstance().isMagicItemActivated;
 		GUI.enabled = magicButtonAvaliable;
 		bool buttonPress = GUI.Toggle (mMagicButtonRect, oldBtnState, string.Empty);
