@@ -26,15 +26,7 @@ public class LevelTests : LevelTest
         Assert.True(AdNetwork.BannerVisible);
 
         Engine.Wait(2);   // the camera comes down, then the story starts
-        Assert.Equal(0, Time.timeScale);
-        Assert.NotNull(Engine.Find("Welcome to the temple"));
-        Engine.ClickControl("Next");
-        Engine.Frames(1);
-        Assert.Null(Engine.Find("Welcome to the temple"));
-        Assert.NotNull(Engine.Find("Draw a path from Lara"));
-        Assert.Equal(0, Time.timeScale);
-        Engine.ClickControl("Next");
-        Assert.Equal(1, Time.timeScale);
+        ReadTwoBubblesWithTimeStopped("Welcome to the temple", "Draw a path from Lara");
 
         Engine.LoadScene(Scene);
         Engine.Frames(3);
@@ -63,6 +55,20 @@ public class LevelTests : LevelTest
     }
 
     // both characters walk to the exit, one after the other
+    // the bubbles of a two-message story, one by one with time stopped, closed with Next; time runs again after
+    static void ReadTwoBubblesWithTimeStopped(string first, string second)
+    {
+        Assert.Equal(0, Time.timeScale);
+        Assert.NotNull(Engine.Find(first));
+        Engine.ClickControl("Next");
+        Engine.Frames(1);
+        Assert.Null(Engine.Find(first));
+        Assert.NotNull(Engine.Find(second));
+        Assert.Equal(0, Time.timeScale);
+        Engine.ClickControl("Next");
+        Assert.Equal(1, Time.timeScale);
+    }
+
     static void WinLevel()
     {
         DrawPath(1, 1, 1, 2, 2, 2, 2, 1);
@@ -238,15 +244,7 @@ public class LevelTests : LevelTest
         Engine.Wait(3);
         DrawPath(1, 2, 2, 2, 3, 2);
         Engine.Wait(0.5f);
-        Assert.Equal(0, Time.timeScale);
-        Assert.NotNull(Engine.Find("A wall of stone"));
-        Engine.ClickControl("Next");
-        Engine.Frames(1);
-        Assert.Null(Engine.Find("A wall of stone"));
-        Assert.NotNull(Engine.Find("Step onto the pad"));
-        Assert.Equal(0, Time.timeScale);
-        Engine.ClickControl("Next");
-        Assert.Equal(1, Time.timeScale);
+        ReadTwoBubblesWithTimeStopped("A wall of stone", "Step onto the pad");
         Engine.Wait(1);
         Assert.Equal(new Vector3(6, 0, 2), Player(1).transform.position);
     }
