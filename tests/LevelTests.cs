@@ -124,6 +124,18 @@ public class LevelTests : LevelTest
         AssertButtonLeadsTo("FinishWindow/" + button, scene, idolsAfter);
     }
 
+    // Next after the episode's last level (20) reports the "hard way" achievement and leads to the menu
+    [Fact]
+    public void J23_NextAfterTheEpisodesLastLevelReportsTheHardWay()
+    {
+        AchivementManager.Instance.Initialize();
+        MapManager.sharedInstance.setLevelActive(19);
+        StartMainModeLevel(8);
+        WinLevel();
+        AssertButtonLeadsTo("FinishWindow/btn_next", "MainMenu", 8);
+        Assert.Contains("Leaderboard: achievement hard_way", Engine.Log);
+    }
+
     [Theory]
     [InlineData("btn_map", 8, "MainMenu")]
     [InlineData("btn_restart", 7, Scene)]

@@ -1,5 +1,5 @@
 // Stands in for the leaderboard/achievement service (Game Center / Google Play games): the local player is
-// signed in at once; the ranked players are what a test puts in Players; resets are counted.
+// signed in at once; the ranked players are what a test puts in Players; achievements are printed, resets counted.
 using System.Collections.Generic;
 
 namespace Services
@@ -28,6 +28,7 @@ namespace Services
 
         public static void ReportAchievement(string id)
         {
+            UnityEngine.Debug.Log("Leaderboard: achievement " + id);
         }
 
         public static void ResetAchievements()

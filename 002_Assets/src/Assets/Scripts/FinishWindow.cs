@@ -353,7 +353,7 @@ public class FinishWindow : ModalBehavior
 			EpizodeItem itemInfo = LevelsMapConfiguration.Instance.episodesList[mm.getActiveEpizode()];
 			var nextLevel = mm.getActiveLevel() + 1;
 							
-			if (itemInfo.levelList.Length < nextLevel)
+			if (itemInfo.levelList.Length <= nextLevel)
 				AchivementHelper.sharedInstance().reportHardWay();
 			
 			if (itemInfo.levelList.Length > nextLevel || MapManager.sharedInstance.isNeedStory(mm.getActiveLevel()))
