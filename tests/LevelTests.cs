@@ -198,6 +198,7 @@ public class LevelTests : LevelTest
         Assert.Equal("00:03", Engine.Controls.Single(c => c.Kind == "Label" && c.Text.StartsWith("00:")).Text);
         GuiControl magic = Engine.Controls.Single(c => c.Kind == "Toggle");
         Assert.False(magic.Enabled);
+        Assert.Equal("Core/UI/GameMode/magic_gray", magic.Texture);
 
         StatisticManager.sharedInstance.increaseMoney(80);   // below the 100 that magic takes
         Engine.Frames(1);
@@ -205,6 +206,7 @@ public class LevelTests : LevelTest
         StatisticManager.sharedInstance.increaseMoney(20);
         Engine.Frames(1);
         Assert.NotNull(Engine.Find("100"));
+        Assert.NotNull(Engine.Find("Core/UI/GameMode/magic_off"));
         Engine.Click(magic.Rect.center.x, magic.Rect.center.y);
         Assert.True(GameController.sharedInstance().isMagicItemActivated);
         Assert.True(GameObject.Find("Glow").GetComponent<MeshRenderer>().enabled);
