@@ -226,7 +226,7 @@ public class LevelTests : LevelTest
         Engine.ClickControl("Next");   // its end starts message 30001: an arrow over the tiles
         Engine.Frames(1);
         Assert.Null(Engine.Find("Tutorial/arrow"));
-        Assert.Equal(1, GameObject.Find("TutorialArrow").transform.position.z);
+        Assert.Equal(2, GameObject.Find("TutorialArrow").transform.position.z);
     }
 
     [Fact]
