@@ -96,6 +96,10 @@ public class BootTests : GameTest
         LocalNotification reminder = LocalNotifications.Scheduled.Single();
         Assert.Equal(LocalizationText.GetText("NotificationIdolsRepair"), reminder.Text);
         Assert.InRange((reminder.FireDate - DateTime.Now).TotalSeconds, 4 * 1800 - 120, 4 * 1800);
+        int toRepair = IdolsManager.sharedInstance.secondsToRepair;
+        System.Threading.Thread.Sleep(2000);   // a frame that stalls two seconds counts both
+        IdolsManager.sharedInstance.update(0);
+        Assert.True(IdolsManager.sharedInstance.secondsToRepair <= toRepair - 2);
 
         Engine.Wait(31);                 // IdolsManager_Updater saves every 30 s
         ResetSingletons();

@@ -197,12 +197,15 @@ public class LevelTests : LevelTest
         Assert.Equal(604, Engine.Find("Items/jewel").Rect.x);      // the shared slots at the bottom
         Assert.Equal("00:03", Engine.Controls.Single(c => c.Kind == "Label" && c.Text.StartsWith("00:")).Text);
         GuiControl magic = Engine.Controls.Single(c => c.Kind == "Toggle");
-        Assert.False(magic.Enabled);
         Assert.Equal("Core/UI/GameMode/magic_gray", magic.Texture);
 
-        StatisticManager.sharedInstance.increaseMoney(80);   // below the 100 that magic takes
+        StatisticManager.sharedInstance.increaseMoney(80);   // below the 100 that magic takes: the grey toggle opens the bank
         Engine.Frames(1);
-        Assert.False(Engine.Controls.Single(c => c.Kind == "Toggle").Enabled);
+        Engine.Click(magic.Rect.center.x, magic.Rect.center.y);
+        Assert.False(GameController.sharedInstance().isMagicItemActivated);
+        Assert.Equal(80, StatisticManager.sharedInstance.getMoney());
+        Assert.NotNull(GameObject.Find("BankWindow"));
+        UnityEngine.Object.Destroy(GameObject.Find("BankWindow"));
         StatisticManager.sharedInstance.increaseMoney(20);
         Engine.Frames(1);
         Assert.NotNull(Engine.Find("100"));

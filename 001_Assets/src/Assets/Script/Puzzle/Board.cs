@@ -142,7 +142,7 @@ namespace JigsawPuzzle
 
                     if (piece.Flashing)
                     {
-                        GUI.color = new Color(1f, 1f, 1f, Mathf.Sin(piece.FlashTime * 2f * Mathf.PI * Mathf.Rad2Deg));
+                        GUI.color = new Color(1f, 1f, 1f, Mathf.Sin(piece.FlashTime * 2f * Mathf.PI));
                         GUI.DrawTextureWithTexCoords(piece.CurrentRect, atlasFlash, piece.AtlasFlashRect);
                         piece.FlashTime += Time.deltaTime;
                         if (piece.FlashTime > 1)

@@ -60,12 +60,12 @@ public class IdolsManager
             int countIndols = delay / SECONDS_TO_REPAIR;
 
             mIdolsCount += countIndols;
+            mCurrentSecondCount = delay % SECONDS_TO_REPAIR;
             if (mIdolsCount > MAX_IDOLS_COUNT) {
                 mIdolsCount = MAX_IDOLS_COUNT;
                 mCurrentSecondCount = 0;
             }
 
-            mCurrentSecondCount = delay % SECONDS_TO_REPAIR;
             mCurrentSecond = SECONDS_TO_REPAIR - mCurrentSecondCount;
         }
         else {
@@ -89,17 +89,18 @@ public class IdolsManager
 
     public void update(float dTime) {
         if (mIdolsCount < MAX_IDOLS_COUNT) {
-            if ((DateTime.Now - mCurrentTime).Seconds > 0) {
-                mCurrentSecondCount += 1;
+            int elapsed = (int)(DateTime.Now - mCurrentTime).TotalSeconds;
+            if (elapsed > 0) {
+                mCurrentSecondCount += elapsed;
 
                 if (mCurrentSecondCount >= SECONDS_TO_REPAIR) {
                     if (mIdolsCount < MAX_IDOLS_COUNT) {
-                        mIdolsCount += 1;
+                        mIdolsCount = Math.Min(mIdolsCount + mCurrentSecondCount / SECONDS_TO_REPAIR, MAX_IDOLS_COUNT);
+                        mCurrentSecondCount %= SECONDS_TO_REPAIR;
                         save();
                     }
-                    mCurrentSecondCount = 0;
                 }
-                mCurrentTime = System.DateTime.Now;
+                mCurrentTime = mCurrentTime.AddSeconds(elapsed);
             }
         }
         else {

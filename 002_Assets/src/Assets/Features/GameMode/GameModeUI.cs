@@ -431,7 +431,6 @@ public class GameModeUI : MonoBehaviour
 	{
 		bool magicButtonAvaliable = StatisticManager.sharedInstance.haveMoney(100);
 		bool oldBtnState = magicButtonAvaliable && GameController.sharedInstance().isMagicItemActivated;
-		GUI.enabled = magicButtonAvaliable;
 		bool buttonPress = GUI.Toggle (mMagicButtonRect, oldBtnState, string.Empty);
 		if (buttonPress != oldBtnState && magicButtonAvaliable) {
 			if(SettingsManager.sharedInstance.isSoundOn)

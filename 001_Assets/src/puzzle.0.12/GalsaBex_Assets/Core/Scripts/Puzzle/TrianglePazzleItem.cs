@@ -196,12 +196,12 @@ public class TrianglePazzleItem : MonoBehaviour {
                 {
 			        breakPosition();
 		        }
-                mIsSelected = false;
 		        alignPosition();
-                if (SettingsManager.sharedInstance.isSoundOn)
+                if (mIsSelected && SettingsManager.sharedInstance.isSoundOn)
                 {
                     audio.PlayOneShot(mPutAudio, 1f);
                 }
+                mIsSelected = false;
 	        }
         } else {
             if (Input.GetMouseButtonDown(0) && mParent.canSelect(index)) {
