@@ -155,6 +155,7 @@ public class WalletTests : GameTest
         Engine.Wait(4.5f);
         Assert.NotNull(GameObject.Find("FriendsRequestWindow"));
         Assert.NotNull(Engine.Find("idol_facebook"));
+        Assert.Equal(Engine.Controls.Single(c => c.Kind == "Window").Rect.y + 10, Engine.Find("Core/UI/Friends/btn_close").Rect.y);
 
         Engine.Frame();
         if (all)
@@ -181,6 +182,7 @@ public class WalletTests : GameTest
         Assert.Equal(new[] { "1", "Dan", "300", "2", "Cid", "200", "3", "Bob", "100", "4", "Ann", "0" }, Texts("Label").Skip(1));
         Assert.Equal(new[] { "border_gold", "border_silver", "border_cuprum", "border" },
                      Engine.Controls.Where(c => c.Texture != null && c.Texture.StartsWith("Core/UI/Rating/border")).Select(c => c.Texture.Substring(15)));
+        Assert.Equal(Engine.Controls.Single(c => c.Kind == "Window").Rect.y + 10, Engine.Find("Core/UI/Rating/btn_close").Rect.y);
         Engine.ClickControl("Core/UI/Rating/btn_close");
         Assert.Null(Object.FindObjectOfType(typeof(RatingWindow)));
     }

@@ -107,7 +107,7 @@ public class FinishWindow : ModalBehavior
 	public FinishWindow()
 	{
 		windowRect = new Rect(
-			Screen.width / 2 - windowRect.width / 2, Screen.height / 2 - windowRect.height / 2, 300, 250);
+			ScreenController.DESIGN_WIDTH / 2 - windowRect.width / 2, ScreenController.DESIGN_HEIGHT / 2 - windowRect.height / 2, 300, 250);
 		finishButtonRect = new Rect(windowRect.width / 2- 30, windowRect.height - 40, 60, 30);
 	}
 	
@@ -439,9 +439,9 @@ public class FinishWindow : ModalBehavior
 			GUI.DrawTexture(treasureRect, enumerator.Current.GetComponent<Item>().itemTexture); 
 			if (treasureCount < mDisplayedTreasure)
 				GUI.DrawTexture(getJewelRect((int)treasureRect.x), starTexture);
-			drawStar((int)mDisplayedTreasure);
 			treasureCount++;
 		}
+		drawStar((int)mDisplayedTreasure);
 		
 		for (;treasureCount < 3; treasureCount++)
 		{

@@ -91,7 +91,7 @@ public class TopMainMenuElements : MonoBehaviour
     
     public TopMainMenuElements()
     {
-        topMainMenuElementRect = new Rect(Screen.width/2-160,10,270,mClickableLogoRect.height);
+        topMainMenuElementRect = new Rect(ScreenController.DESIGN_WIDTH/2-160,10,270,clickableLogoRect.height);
     }
     
     public virtual void Start ()
@@ -110,8 +110,8 @@ public class TopMainMenuElements : MonoBehaviour
         mLogoBgRect.x = (Screen.width)-mLogoBgRect.width;
         
         mTopMainMenuElementRect = ScreenController.convertRect(topMainMenuElementRect);
-        mTopMainMenuElementRect.height = mClickableLogoRect.height;
         mClickableLogoRect = ScreenController.convertRect(clickableLogoRect);
+        mTopMainMenuElementRect.height = mClickableLogoRect.height;
         mClickableLogoRect.x += mLogoBgRect.x;
         mClickableLogoRect.y += mLogoBgRect.y;
 

@@ -132,7 +132,7 @@ public class BankWnd : ModalBehavior
     
     public BankWnd()
     {
-        bankWndRect = new Rect(Screen.width/2 - bankWndRect.width / 2, Screen.height/2 - bankWndRect.height/2, 400, 300);
+        bankWndRect = new Rect(ScreenController.DESIGN_WIDTH/2 - bankWndRect.width / 2, ScreenController.DESIGN_HEIGHT/2 - bankWndRect.height/2, 400, 300);
         buyBtnRect = new Rect(0, 0, 150, 300);
         toggleRect = new Rect(0, 0, 64, 64);
         labelRect = new Rect(0, 0, 50, 20);
@@ -158,6 +158,7 @@ public class BankWnd : ModalBehavior
             if (mIsEnabledItem)
             {
                 mIsActive[j] = true;
+                mSelectedItem = item;
                 break;
             }
             j++;
@@ -225,7 +226,7 @@ public class BankWnd : ModalBehavior
         if (bankBackgroundSprite != null) GUIUtil.drawSprite(mBankBGRect, bankBackgroundSprite);
         else GUI.DrawTexture(mBankBGRect, bankBackground);
         
-        GUI.BeginGroup(new Rect(0, mBankWndRect.y, mBankWndRect.width, mBankWndRect.height));
+        GUI.BeginGroup(new Rect(0, 0, mBankWndRect.width, mBankWndRect.height));
 
         GUISkin tempSkin = GUI.skin;
         int counter = 0;
@@ -295,7 +296,7 @@ public class BankWnd : ModalBehavior
         string buyLabelText = LocalizationText.GetText("buyForLabel");
         string buyProcessingLabel = LocalizationText.GetText("buyProcessing");
         string buyLabel = !isBuying ? buyLabelText + item.price : buyProcessingLabel;
-        if (index == 5)
+        if (index == mList.Count)
             mNoMoneyLabelText = LocalizationText.GetText("noMoneyText");
         else 
             mNoMoneyLabelText = buyLabel;

@@ -17,7 +17,7 @@ public class GameModeInformationWindow : BaseInformationWindow {
 	private int mTextPosY;
 
 	public GameModeInformationWindow() {
-		windowRect = new Rect(Screen.width / 2 - windowRect.width / 2, Screen.height / 2 - windowRect.height / 2, 300, 250);
+		windowRect = new Rect(ScreenController.DESIGN_WIDTH / 2 - windowRect.width / 2, ScreenController.DESIGN_HEIGHT / 2 - windowRect.height / 2, 300, 250);
 		goBtnRect = new Rect(windowRect.width/2 - 30, windowRect.height - goBtnRect.height, 60, 30);
 	}
 

@@ -44,7 +44,7 @@ public class DamageWindow : ModalBehavior
 	
 	public DamageWindow ()
 	{
-		windowRect = new Rect(Screen.width/2 - windowRect.width/2,Screen.height/2 - windowRect.height/2, 400, 200);
+		windowRect = new Rect(ScreenController.DESIGN_WIDTH/2 - windowRect.width/2,ScreenController.DESIGN_HEIGHT/2 - windowRect.height/2, 400, 200);
 		mapBtnRect = new Rect(0, windowRect.height - mapBtnRect.height - mapBtnRect.y, 80, 50);
 		restartBtnRect = new Rect(windowRect.width-restartBtnRect.width - restartBtnRect.x, windowRect.height - restartBtnRect.height - restartBtnRect.y, 80, 50);
 	}

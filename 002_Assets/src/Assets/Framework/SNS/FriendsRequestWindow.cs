@@ -102,7 +102,6 @@ public class FriendsRequestWindow : ModalBehavior {
 
         mCloseBtnRect = ScreenController.convertRect(closeButtonRect);
         mCloseBtnRect.x= mWindowRect.width - mCloseBtnRect.x;
-        mCloseBtnRect.y = mWindowRect.y +mCloseBtnRect.y;
 
         mCellBgRect = ScreenController.convertRect(cellBgRect);
         mCellBorderRect = ScreenController.convertRect(cellBorderRect);
@@ -237,7 +236,7 @@ public class FriendsRequestWindow : ModalBehavior {
         scrollArea.y = scrollArea.y + mWindowRect.y;
         if (Input.touchCount > 0) {
             var t = Input.touches[0];
-            if (t.phase == TouchPhase.Moved) {
+            if (t.phase == TouchPhase.Moved && scrollArea.Contains(new Vector2(t.position.x, Screen.height - t.position.y))) {
                 mScrollPosition.y = mScrollPosition.y + t.deltaPosition.y;
             }
         }

@@ -62,7 +62,6 @@ public class RatingWindow : ModalBehavior
         mTopLabelRect.x = mWindowRect.width / 2 - mTopLabelRect.width / 2;
         mCloseBtnRect = ScreenController.convertRect(closeButtonRect);
         mCloseBtnRect.x = mWindowRect.width - mCloseBtnRect.x;
-        mCloseBtnRect.y = mWindowRect.y + mCloseBtnRect.y;
         mCellBgRect = ScreenController.convertRect(cellBackgroundRect);
         mIndexLabelRect = ScreenController.convertRect(indexLabelRect);
         mBorderRect = ScreenController.convertRect(borderRect);
@@ -179,7 +178,7 @@ public class RatingWindow : ModalBehavior
         if (Input.touchCount > 0) 
         {
             Touch touch = Input.touches[0];
-            if (touch.phase == TouchPhase.Moved)
+            if (touch.phase == TouchPhase.Moved && rect.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y)))
             {
                 mScrollPosition.y = mScrollPosition.y + touch.deltaPosition.y;
             }

@@ -59,7 +59,7 @@ public class PauseWindow : ModalBehavior {
     private GUIStyle mWindowStyle;
 
     public PauseWindow() {
-        windowRect = new Rect(Screen.width / 2 - windowRect.width / 2, Screen.height / 2 - windowRect.height / 2, 300, 200);
+        windowRect = new Rect(ScreenController.DESIGN_WIDTH / 2 - windowRect.width / 2, ScreenController.DESIGN_HEIGHT / 2 - windowRect.height / 2, 300, 200);
         closeBtnRect = new Rect(windowRect.width - closeBtnRect.width - closeBtnRect.x, closeBtnRect.y, 80, 80);
         restartBtnRect = new Rect(0, 0, 80, 80);
         mapBtnRect = new Rect(0, 0, 80, 80);
@@ -94,13 +94,13 @@ public class PauseWindow : ModalBehavior {
 
         mMapBtnRect = ScreenController.convertRect(mapBtnRect);
 
+        mSpaceBetweenBtn = ScreenController.convertWidth(spaceBetweenBtn);
+
         mButtonsGroupRect = ScreenController.convertRect(buttonsGroupRect);
         mButtonsGroupRect.width = mWindowRect.width;
         mButtonsGroupRect.height = mMapBtnRect.height;
         mButtonsGroupRect.x = mWindowRect.width / 2 - 2 * mMapBtnRect.width - mSpaceBetweenBtn;
         mButtonsGroupRect.y = mWindowRect.height - mMapBtnRect.height - mButtonsGroupRect.y;
-
-        mSpaceBetweenBtn = ScreenController.convertWidth(spaceBetweenBtn);
 
         pauseLabelStyle.fontSize = ScreenController.convertFontSize(28);
         mPauzeText = LocalizationText.GetText("pauseText");

@@ -20,7 +20,7 @@ public class PazzleFinishWindow : ModalBehavior {
     private float mWarningTextPosition;
 
     public PazzleFinishWindow() {
-        congratulationWindowRect = new Rect(Screen.width/2-congratulationWindowRect.width/2, Screen.height/2-congratulationWindowRect.height, 100, 100);
+        congratulationWindowRect = new Rect(ScreenController.DESIGN_WIDTH/2-congratulationWindowRect.width/2, ScreenController.DESIGN_HEIGHT/2-congratulationWindowRect.height, 100, 100);
         congratulationBtnRect = new Rect(0, 0, 80, 40);
         facebookBtnRect = new Rect(0, 0, 80, 40);
     }

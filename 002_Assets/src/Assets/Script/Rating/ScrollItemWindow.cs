@@ -20,7 +20,7 @@ public class ScrollItemWindow : MonoBehaviour
 
 	public ScrollItemWindow()
 	{                
-        this.mRollRect = new Rect(0, 0, Screen.width, Screen.height);
+        this.mRollRect = new Rect(0, 0, ScreenController.DESIGN_WIDTH, ScreenController.DESIGN_HEIGHT);
 		this.rollButton = new Rect((this.mRollRect.width/2) - FONT_SIZE_IN_SCROLL_ITEM_WINDOW, this.mRollRect.height - 65, 60, 60);
 		this.mRollText = "History of the game....";
 		this.rollTextRect = new Rect(10, 20, this.mRollRect.width, this.mRollRect.height/2);
@@ -63,6 +63,7 @@ public class ScrollItemWindow : MonoBehaviour
 
 	public virtual void OnValidate()
 	{
+		this.mRollRect = new Rect(0, 0, Screen.width, Screen.height);
 		this.mRollButton = ScreenController.convertRect(rollButton);
 		this.mRollButton.x = Screen.width/2 - this.mRollButton.width/2;
 		this.mRollButton.y = Screen.height - this.mRollButton.height;

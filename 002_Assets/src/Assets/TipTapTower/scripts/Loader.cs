@@ -13,7 +13,7 @@ public class Loader: MonoBehaviour {
     private Rect mTextRect;
 
 	public Loader() {
-		textRect = new Rect(Screen.width / 0.5f - textRect.width / 0.5f, Screen.height / 0.5f - Screen.height / 0.5f, Screen.width, 50);
+		textRect = new Rect(ScreenController.DESIGN_WIDTH / 0.5f - textRect.width / 0.5f, ScreenController.DESIGN_HEIGHT / 0.5f - ScreenController.DESIGN_HEIGHT / 0.5f, ScreenController.DESIGN_WIDTH, 50);
 	}
 		
 	public virtual void Start () {

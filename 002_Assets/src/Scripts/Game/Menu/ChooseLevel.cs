@@ -145,7 +145,7 @@ public class ChooseLevel : MonoBehaviour {
 		if( epNumber == MapManager.sharedInstance.getActiveEpizode() && levelIndex != 20) {
 			string scene = MapManager.sharedInstance.getSceneForLevel(levelIndex);
 			if(scene.Length > 0) {
-				MapManager.sharedInstance.setLevelActive(index + 1);
+				MapManager.sharedInstance.setLevelActive(levelIndex);
 				LoaderUtil.loadScene(scene);
 			}
 			else

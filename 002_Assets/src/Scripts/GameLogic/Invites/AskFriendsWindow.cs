@@ -113,7 +113,6 @@ public class AskFriendsWindow : ModalBehavior
         
         mCloseBtnRect = ScreenController.convertRect(closeButtonRect);
         mCloseBtnRect.x = mWindowRect.width - mCloseBtnRect.x;
-        mCloseBtnRect.y = mWindowRect.y + mCloseBtnRect.y;
         
         mCellBgRect = ScreenController.convertRect(cellBgRect);
         mCellBorderRect = ScreenController.convertRect(cellBorderRect);
@@ -258,7 +257,7 @@ public class AskFriendsWindow : ModalBehavior
         if (Input.touchCount > 0)
         {
             Touch touch = Input.touches[0];
-            if (touch.phase == TouchPhase.Moved)
+            if (touch.phase == TouchPhase.Moved && scrollRect.Contains(new Vector2(touch.position.x, Screen.height - touch.position.y)))
             {
                 mScrollPosition.y = mScrollPosition.y + touch.deltaPosition.y;
             }

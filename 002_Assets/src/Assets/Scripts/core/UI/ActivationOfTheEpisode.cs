@@ -62,9 +62,9 @@ public class ActivationOfTheEpisode : MonoBehaviour
 
     public ActivationOfTheEpisode()
     {
-        startBtnRect = new Rect((Screen.width / 2) - (startBtnRect.width / 2), (Screen.height / 2) - (startBtnRect.height), (80.0f), (80.0f));
-        goBtnRect = new Rect((Screen.width) - (goBtnRect.width), (Screen.height) - (goBtnRect.height), (80.0f), (80.0f));
-        warningWindowRect = new Rect((Screen.width / 2) - (warningWindowRect.width / 2), (Screen.height / 2) - (warningWindowRect.height), (100.0f), (100.0f));
+        startBtnRect = new Rect((ScreenController.DESIGN_WIDTH / 2) - (startBtnRect.width / 2), (ScreenController.DESIGN_HEIGHT / 2) - (startBtnRect.height), (80.0f), (80.0f));
+        goBtnRect = new Rect((ScreenController.DESIGN_WIDTH) - (goBtnRect.width), (ScreenController.DESIGN_HEIGHT) - (goBtnRect.height), (80.0f), (80.0f));
+        warningWindowRect = new Rect((ScreenController.DESIGN_WIDTH / 2) - (warningWindowRect.width / 2), (ScreenController.DESIGN_HEIGHT / 2) - (warningWindowRect.height), (100.0f), (100.0f));
     }
         
     public virtual void Start()

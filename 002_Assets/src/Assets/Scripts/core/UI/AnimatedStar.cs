@@ -38,6 +38,7 @@ public class AnimatedStar : MonoBehaviour
 			{
 				Debug.Log(pathToTexture);
 				sprite = starImage.GetComponent<SpriteRenderer>().sprite;
+				Destroy(starImage);
 			}
 		}
 				
