@@ -264,7 +264,7 @@ public class BankWnd : ModalBehavior
             if (SettingsManager.sharedInstance.isSoundOn)
                 audio.PlayOneShot(btnCheck, 1.0f);
             
-            mSelectedItem = item;
+            mSelectedItem = result ? item : null;
             if (mSelectedItem != null)
             {
                 mBuyBtnText = LocalizationText.GetText("buyBtn");

@@ -92,7 +92,7 @@ public class BottomLeftButtons : MonoBehaviour
 		mTopPlayersBGRect.x = mBackgroundGroupRect.x + mBackgroundGroupRect.width;
 		mTopPlayersBGRect.y = Screen.height - mTopPlayersBGRect.height;
 		BUTTONS_COUNT = 3;
-		mBackgroundGroupRect = ScreenController.convertRect(backgroundGroupRectOneBtn);
+		mBackgroundGroupRect = ScreenController.convertRect(backgroundGroupRectTwoBtn);
 		groupBackground = groupBackgroundOneBtn;
 		groupBackground = groupBackgroundTwoBtn;
 		mSpaceBetweenButtons = ScreenController.convertHeight(spaceBetweenButtons);

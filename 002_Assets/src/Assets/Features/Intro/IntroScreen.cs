@@ -81,6 +81,7 @@ public class IntroScreen : MonoBehaviour
 		//первая текстура будет первый лого "Мобильная игра"
 		//First texture will be "Mobile Game"
 		textures [0] = firstImage;
+		textures [1] = secondImage;
 
 		startNextFrame ();
 	}

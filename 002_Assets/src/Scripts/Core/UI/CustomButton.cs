@@ -10,7 +10,7 @@ public class CustomButton : MonoBehaviour {
 	private static Vector3 touchPosition; 
 	
 	public static void drawSprite( Rect textureRect, Sprite spriteNormal, Sprite spriteDown ) {
-		if( textureRect.Contains( new Vector3(touchPosition.x, Screen.height - touchPosition.y, 0 ) ) ) {
+		if( isTouch && textureRect.Contains( new Vector3(touchPosition.x, Screen.height - touchPosition.y, 0 ) ) ) {
 			if(spriteDown != null)
 				GUIUtil.drawSprite( textureRect, spriteDown);
 		}
@@ -36,7 +36,7 @@ public class CustomButton : MonoBehaviour {
 	}
 	
 	public static void drawSprite( Rect textureRect, Rect parentRect, Sprite spriteNormal, Sprite spriteDown ) {
-		if( textureRect.Contains( new Vector3((parentRect.x - touchPosition.x)*-1, Screen.height - parentRect.y - touchPosition.y, 0 ) ) ) {
+		if( isTouch && textureRect.Contains( new Vector3((parentRect.x - touchPosition.x)*-1, Screen.height - parentRect.y - touchPosition.y, 0 ) ) ) {
 			if(spriteDown != null)
 				GUIUtil.drawSprite( textureRect, spriteDown);
 		}

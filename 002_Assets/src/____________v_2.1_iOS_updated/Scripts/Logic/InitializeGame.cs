@@ -31,7 +31,7 @@ public class InitializeGame : MonoBehaviour
         QualitySettings.SetQualityLevel(quality, true);
 
         AchivementManager.Instance.Initialize();
-        int countOfStart = PlayerPrefs.GetInt("Report_SESSION_STARTED", 1);
+        int countOfStart = PlayerPrefs.GetInt("Report_SESSION_STARTED", 0);
         countOfStart += 1;
         PlayerPrefs.SetInt("Report_SESSION_STARTED", countOfStart);
         PlayerPrefs.SetString("Report_SESSION_START_TIME", DateTime.Now.ToString());

@@ -166,7 +166,6 @@ public class IdolsBankWindow:ModalBehavior
 		this.mLabelContentOffsetY = this.mLogoHeight / 2 - this.mLabelRect.height / 2;  
 		this.mFacebookBtnRect = ScreenController.convertRect (facebookBtnRect);
 		this.mAskBtnRect = ScreenController.convertRect (askBtnRect);
-		this.mBuyBtnRect.y = this.mBankWndRect.height - this.mBuyBtnRect.height - this.mBuyBtnRect.y; 
 }  
 	// обновление диалогового окна
   public override void Update ()
@@ -200,7 +199,7 @@ public class IdolsBankWindow:ModalBehavior
 		} else {
 			this.mBuyBtnText = LocalizationText.GetText ("buyBtn"); 
 		}
-		GUI.BeginGroup (new Rect (0, this.mBankWndRect.y, this.mBankWndRect.width, this.mBankWndRect.height));
+		GUI.BeginGroup (new Rect (0, 0, this.mBankWndRect.width, this.mBankWndRect.height));
 		for (int j = 0; j < 4; j++) { 
 			this.mIsEnabledItem = (8 - Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount) != 0) ? (this.mCounts [j] <= 8 - Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount)) : false; 
 			GUI.enabled = this.mIsEnabledItem; 
@@ -243,7 +242,7 @@ public class IdolsBankWindow:ModalBehavior
 		if (b != this.mIsActive [index]) {	
 			if (SettingsManager.sharedInstance.isSoundOn)
 				audio.PlayOneShot (this.btnCheck, 1f);
-			this.mSelectedIndex = index; 
+			this.mSelectedIndex = b ? index : 4; 
 			this.mBuyBtnText = LocalizationText.GetText ("okBtnLabel");
 			this.resetToggleButtons (); 
 			this.mIsActive [index] = b;
@@ -309,8 +308,6 @@ public class IdolsBankWindow:ModalBehavior
 		if ((this.buyBtnSpriteNormal != null) && (this.buyBtnSpriteDown != null)) 
 			CustomButton.drawSprite (this.mBuyBtnRect,this.mBankWndRect, this.buyBtnSpriteNormal, this.buyBtnSpriteDown);
 		if (GUI.Button (this.mBuyBtnRect, this.mBuyBtnText, this.buyBtnStyle)) { 
-			if (SettingsManager.sharedInstance.isSoundOn)
-				audio.PlayOneShot (this.windowClose, 1f);
 			this.buySelectedItem ();
 		}
 }
@@ -348,7 +345,7 @@ public class IdolsBankWindow:ModalBehavior
 				IdolsManager.sharedInstance.increaseCountWith (this.mCounts [this.mSelectedIndex]);
 
 				string key = "Report_IDOLS_COUNT";
-				int effFromMem = PlayerPrefs.GetInt (key, 1);
+				int effFromMem = PlayerPrefs.GetInt (key, 0);
 				effFromMem = effFromMem + mCounts [mSelectedIndex];
 				PlayerPrefs.SetInt (key, effFromMem); 
 				PlayerPrefs.Save ();

@@ -9,9 +9,11 @@ public class WindowBackground
 	public static void drawBackground(Rect windowRect, UITextureParts parts)
 	{
 		Rect rect = new Rect(0, 0, windowRect.width, windowRect.height);
-		Texture2D texture;
+		Texture2D texture = null;
 		if (parts == null || !msTextures.TryGetValue(parts, out texture)
 		    || (texture != null && (texture.width < rect.width || texture.height < rect.height))) {
+			if (texture != null)
+				Object.Destroy(texture);
 			texture = UITextureCreator.generateTexture(rect, parts);
 			if (parts != null)
 				msTextures[parts] = texture;
