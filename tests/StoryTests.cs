@@ -50,4 +50,16 @@ public class StoryTests : GameTest
         Assert.Equal(close, Analytics.Events.Any(e => e.Name == "History_complete" && e.Parameters["story_index"] == "1001"));
         Assert.NotNull(Engine.Find("ChooseLevel/btn_exit"));
     }
+
+    // the story after the fourth level (index 3) is not there: the story screen closes at once and the fifth level loads
+    [Fact]
+    public void A_missing_story_closes_the_story_screen_at_once()
+    {
+        SharedPreferences.setProperty("MainMenuMode", "MainMenu");
+        SharedPreferences.setProperty("LevelIndexStory", "3");
+        Engine.LoadScene("MainMenu");
+        Engine.Wait(3);
+        Assert.Contains("historyComplete()3", Engine.Log);
+        Assert.Equal("Level_1_5", Application.loadedLevelName);
+    }
 }

@@ -103,15 +103,15 @@ public class DialogueScreen : BaseInformationWindow
         if(Application.isPlaying && gameObject.active && mWindowBackground == null)
             StartCoroutine("loadTexture");
 
-        StartCoroutine ("createBubble",mCurrentStory.list [0].messageList [0]);
-        BubbleMessage [] msgList = mCurrentStory.list [mCurPictureIndex].messageList;
-        foreach (BubbleMessage msg in msgList) 
-            if (msg.message.Length == 0) 
-                if (mRightChar == null || mLeftChar==null)
-                    StartCoroutine("createCharacter",msg);
-
         if (mCurrentStory != null)
         {
+            StartCoroutine ("createBubble",mCurrentStory.list [0].messageList [0]);
+            BubbleMessage [] msgList = mCurrentStory.list [mCurPictureIndex].messageList;
+            foreach (BubbleMessage msg in msgList) 
+                if (msg.message.Length == 0) 
+                    if (mRightChar == null || mLeftChar==null)
+                        StartCoroutine("createCharacter",msg);
+
             refreshBGImage(mCurrentStory.list[mCurPictureIndex].pathToBackground);
 
             mDisplayButton = true;
