@@ -177,7 +177,7 @@ public class DialogueScreen : BaseInformationWindow
             {
                 gameObject.transform.parent.gameObject.BroadcastMessage("historyComplete", storyIndex, SendMessageOptions.DontRequireReceiver);
                 var diff = System.DateTime.Now - mStartTime;
-                ReportManager.reportEvent("History_complete",new string[]{"time",""+(60*diff.Minutes+diff.Seconds),"story_index",""+storyIndex});
+                ReportManager.reportEvent("History_complete",new string[]{"time",""+(int)diff.TotalSeconds,"story_index",""+storyIndex});
             }
             else
                 gameObject.transform.parent.gameObject.BroadcastMessage("historyFailed", storyIndex, SendMessageOptions.DontRequireReceiver);      
