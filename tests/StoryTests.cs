@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using Services;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -61,5 +63,31 @@ public class StoryTests : GameTest
         Engine.Wait(3);
         Assert.Contains("historyComplete()3", Engine.Log);
         Assert.Equal("Level_1_5", Application.loadedLevelName);
+    }
+
+    // a bubble part in one colour, as wide as the bubble
+    static Texture2D Part(int height, Color color)
+    {
+        var part = new Texture2D(300, height);
+        part.SetPixels(0, 0, 300, height, Enumerable.Repeat(color, 300 * height).ToArray());
+        return part;
+    }
+
+    // a bubble tall enough for middle parts, built of a top (r), middle parts (g) and a triangle (b): its rows bottom up as
+    // runs of one part, "b60" for 60 rows of the triangle; the triangle is at the bottom of a story bubble, at the top of a level bubble
+    [Theory]
+    [InlineData("Core/prefabs/UI/TextBubble", "b60 g73 r100")]
+    [InlineData("Core/prefabs/UI/LevelBubble", "r100 g73 b60")]
+    public void A_tall_bubble_shows_its_top_and_triangle_whole_with_the_middle_parts_between(string prefab, string rows)
+    {
+        TextBubbles bubble = LoadingPrefabsUtil.createGameObjectFromPrefab(prefab).GetComponent<TextBubbles>();
+        bubble.topTexture = Part(100, new Color(1, 0, 0));
+        bubble.centerTexture = Part(30, new Color(0, 1, 0));
+        bubble.bottomLeftTexture = bubble.bottomRightTexture = Part(60, new Color(0, 0, 1));
+        bubble.initWithInfo("story_1001_1_1", new Rect(300, 100, 200, 600));
+        var texture = (Texture2D)typeof(TextBubbles).GetField("mBubbleTexture", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bubble);
+        string column = string.Concat(Enumerable.Range(0, texture.height).Select(y => texture.GetPixel(0, y))
+            .Select(c => c.r == 1 ? 'r' : c.g == 1 ? 'g' : c.b == 1 ? 'b' : '.'));
+        Assert.Equal(rows, string.Join(" ", Regex.Matches(column, @"(.)\1*").Select(m => m.Value[0] + "" + m.Length)));
     }
 }

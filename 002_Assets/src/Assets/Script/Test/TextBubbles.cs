@@ -354,7 +354,7 @@ public class TextBubbles : MonoBehaviour
                 - (isLeftNoise ? this.bottomLeftTexture.height :
                     this.bottomRightTexture.height)) /
                         this.centerTexture.height);
-            for (int step = 0; step <= count + 1; step++)
+            for (int step = 1; step <= count + 1; step++)
             {
                 dest = new Rect(0, 0,
                                 this.centerTexture.width,
@@ -415,7 +415,7 @@ public class TextBubbles : MonoBehaviour
                 - (isLeftNoise ? this.bottomLeftTexture.height :
                     this.bottomRightTexture.height)) / 
                         this.centerTexture.height);
-            for (int step = 0; step <= count + 1; step++)
+            for (int step = 1; step <= count + 1; step++)
             {
                 dest = new Rect(0, 0,
                                 this.centerTexture.width,
