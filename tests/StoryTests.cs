@@ -90,4 +90,26 @@ public class StoryTests : GameTest
             .Select(c => c.r == 1 ? 'r' : c.g == 1 ? 'g' : c.b == 1 ? 'b' : '.'));
         Assert.Equal(rows, string.Join(" ", Regex.Matches(column, @"(.)\1*").Select(m => m.Value[0] + "" + m.Length)));
     }
+
+    // the parent of a bubble hears when its fade has ended
+    class BubbleParent : MonoBehaviour
+    {
+        public float fadeEnded = -1;
+        void finishBubbleDisplay() { fadeEnded = Time.realtimeSinceStartup; }
+    }
+
+    // a bubble's fade in lasts about a second before it tells its parent
+    [Fact]
+    public void A_bubble_fades_in_over_about_a_second()
+    {
+        TextBubbles bubble = LoadingPrefabsUtil.createGameObjectFromPrefab("Core/prefabs/UI/TextBubble").GetComponent<TextBubbles>();
+        BubbleParent parent = new GameObject("Parent").AddComponent<BubbleParent>();
+        bubble.parent = parent.gameObject;
+        bubble.initWithInfo("story_1001_1_1", new Rect(300, 100, 200, 600));
+        bubble.fadeIn();
+        float start = Time.realtimeSinceStartup;
+        Engine.Wait(2);
+        Assert.InRange(parent.fadeEnded - start, 0.9f, 1f);
+    }
+
 }

@@ -111,6 +111,7 @@ public class TextBubbles : MonoBehaviour
         this.mIsFadeIn = true;
 		this.mIsFinished = false;
 		this.mTime = 0;
+		this.mPrevVal = Time.realtimeSinceStartup;
     }
 	
     public virtual void fadeOut()
@@ -119,6 +120,7 @@ public class TextBubbles : MonoBehaviour
         this.mIsFadeIn = false;
 		this.mIsFinished = false;
 		this.mTime = 0;
+		this.mPrevVal = Time.realtimeSinceStartup;
     }
 
 
@@ -134,6 +136,7 @@ public class TextBubbles : MonoBehaviour
         {
             if (!this.mIsFinished)
                 this.mTime += Time.realtimeSinceStartup - this.mPrevVal;
+            this.mPrevVal = Time.realtimeSinceStartup;
             bool changeStatus = false;
             if (this.mIsFadeIn)
             {
