@@ -112,4 +112,17 @@ public class StoryTests : GameTest
         Assert.InRange(parent.fadeEnded - start, 0.9f, 1f);
     }
 
+    // a character sliding in from the left (Lara: 280 wide, right edge at 320) is halfway after half a second and in place after one
+    [Fact]
+    public void A_character_slides_in_over_a_second()
+    {
+        AnimatedCharacter lara = LoadingPrefabsUtil.createGameObjectFromPrefab("Core/prefabs/UI/Characters/Lara").GetComponent<AnimatedCharacter>();
+        lara.parent = new GameObject("Parent");
+        Engine.Frames(1);
+        lara.startAnimation();
+        Engine.Wait(0.5f);
+        Assert.Equal(320 - 140, Engine.Find("Characters/lara").Rect.xMax, 1);
+        Engine.Wait(0.5f);
+        Assert.Equal(320, Engine.Find("Characters/lara").Rect.xMax);
+    }
 }

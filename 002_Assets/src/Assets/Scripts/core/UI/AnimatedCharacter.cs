@@ -35,6 +35,7 @@ public class AnimatedCharacter : MonoBehaviour
 
 		if(!mIsFinished)
 			mTime += Time.realtimeSinceStartup - mPrevVal;
+		mPrevVal = Time.realtimeSinceStartup;
 		val = Mathf.Lerp(1, 0, mTime) * mCharacterRect.width;
 
 		if(val < 0.1f)
