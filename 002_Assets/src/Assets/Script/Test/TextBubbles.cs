@@ -92,7 +92,7 @@ public class TextBubbles : MonoBehaviour
             this.mTextRect.y = this.mTextRect.y + 
                 ScreenController.convertHeight(20);
             this.mTextRect.x = this.mTextRect.x +
-                ScreenController.convertHeight(10);
+                ScreenController.convertWidth(10);
         }
         
         this.mButtonRect = ScreenController.convertRect(buttonRect);
