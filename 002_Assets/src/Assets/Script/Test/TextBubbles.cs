@@ -169,8 +169,9 @@ public class TextBubbles : MonoBehaviour
                     this.gameObject.transform.parent = null;
                     this.gameObject.SetActive(false);
                     GameObject.Destroy(this.gameObject);
-                    this.parent.SendMessage("finishLevelBubbleDisplay",
-                        SendMessageOptions.RequireReceiver);
+                    if (this.parent)
+                        this.parent.SendMessage("finishLevelBubbleDisplay",
+                            SendMessageOptions.RequireReceiver);
                 }
             }
         }
