@@ -177,6 +177,11 @@ public class TextBubbles : MonoBehaviour
         }
     }
 
+    public virtual void OnDestroy()
+    {
+        Destroy(this.mBubbleTexture);
+    }
+
     /**
      * 
      * Метод Генерации текстуры, реализует сложную логику
@@ -186,6 +191,7 @@ public class TextBubbles : MonoBehaviour
     bool generateTexture()
     {
         bool success = false;
+        Destroy(this.mBubbleTexture);
         
         if (this.mTextureRect.height <= (this.topTexture.height + this.bottomLeftTexture.height))
         {
