@@ -92,7 +92,7 @@ public class TextBubbles : MonoBehaviour
             this.mTextRect.y = this.mTextRect.y + 
                 ScreenController.convertHeight(20);
             this.mTextRect.x = this.mTextRect.x +
-                ScreenController.convertHeight(10);
+                ScreenController.convertWidth(10);
         }
         
         this.mButtonRect = ScreenController.convertRect(buttonRect);
@@ -111,6 +111,7 @@ public class TextBubbles : MonoBehaviour
         this.mIsFadeIn = true;
 		this.mIsFinished = false;
 		this.mTime = 0;
+		this.mPrevVal = Time.realtimeSinceStartup;
     }
 	
     public virtual void fadeOut()
@@ -119,6 +120,7 @@ public class TextBubbles : MonoBehaviour
         this.mIsFadeIn = false;
 		this.mIsFinished = false;
 		this.mTime = 0;
+		this.mPrevVal = Time.realtimeSinceStartup;
     }
 
 
@@ -134,6 +136,7 @@ public class TextBubbles : MonoBehaviour
         {
             if (!this.mIsFinished)
                 this.mTime += Time.realtimeSinceStartup - this.mPrevVal;
+            this.mPrevVal = Time.realtimeSinceStartup;
             bool changeStatus = false;
             if (this.mIsFadeIn)
             {
@@ -166,11 +169,17 @@ public class TextBubbles : MonoBehaviour
                     this.gameObject.transform.parent = null;
                     this.gameObject.SetActive(false);
                     GameObject.Destroy(this.gameObject);
-                    this.parent.SendMessage("finishLevelBubbleDisplay",
-                        SendMessageOptions.RequireReceiver);
+                    if (this.parent)
+                        this.parent.SendMessage("finishLevelBubbleDisplay",
+                            SendMessageOptions.RequireReceiver);
                 }
             }
         }
+    }
+
+    public virtual void OnDestroy()
+    {
+        Destroy(this.mBubbleTexture);
     }
 
     /**
@@ -182,6 +191,7 @@ public class TextBubbles : MonoBehaviour
     bool generateTexture()
     {
         bool success = false;
+        Destroy(this.mBubbleTexture);
         
         if (this.mTextureRect.height <= (this.topTexture.height + this.bottomLeftTexture.height))
         {
@@ -354,7 +364,7 @@ public class TextBubbles : MonoBehaviour
                 - (isLeftNoise ? this.bottomLeftTexture.height :
                     this.bottomRightTexture.height)) /
                         this.centerTexture.height);
-            for (int step = 0; step <= count + 1; step++)
+            for (int step = 1; step <= count + 1; step++)
             {
                 dest = new Rect(0, 0,
                                 this.centerTexture.width,
@@ -415,7 +425,7 @@ public class TextBubbles : MonoBehaviour
                 - (isLeftNoise ? this.bottomLeftTexture.height :
                     this.bottomRightTexture.height)) / 
                         this.centerTexture.height);
-            for (int step = 0; step <= count + 1; step++)
+            for (int step = 1; step <= count + 1; step++)
             {
                 dest = new Rect(0, 0,
                                 this.centerTexture.width,
