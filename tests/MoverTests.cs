@@ -82,7 +82,10 @@ public class MoverTests : LevelTest
             "...#.....",
             "1........",
             ".........",
-            "........." }, () => monster = StandInLevel.Monster(2, 3, StandInLevel.Loot("Spear", "spear", 1, holdsItsBullet ? 2 : 0)));   // on her way or not
+            "........." }, () => {
+                monster = StandInLevel.Monster(2, 3, StandInLevel.Loot("Spear", "spear", 1, holdsItsBullet ? 2 : 0));   // on her way or not
+                Player(1).animation.clip.length = 3;   // her default clip is longer than the shoot clip (1 s), which times her shot
+            });
         DrawPath(0, 2, 1, 2, 2, 2, 3, 2, 4, 2);   // past the monster's side
         Engine.Wait(3);
         Assert.Equal(new Vector3(3, 0, 2), monster.transform.position);   // round the rock, next to her

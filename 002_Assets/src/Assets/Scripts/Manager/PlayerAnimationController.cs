@@ -45,7 +45,7 @@ public class PlayerAnimationController : MonoBehaviour
     public virtual void onEnterStateHitMonster()
     {
         animation.CrossFade("shoot", ANIMATION_FADE_TIME);
-        CoroutineUtil.runWithDelay(this, animation.clip.length, "restorePreviousState");
+        CoroutineUtil.runWithDelay(this, animation["shoot"].length, "restorePreviousState");
 
     }
 
