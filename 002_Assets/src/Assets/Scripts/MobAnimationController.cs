@@ -119,7 +119,7 @@ public class MobAnimationController : MonoBehaviour {
 
 	public virtual void  onEnterStateDeathFromHit() {
 	    animation.CrossFade("shoot_death", animationFadeLength);
-	    CoroutineUtil.runWithDelay(this, animation.clip.length, "killMonster");
+	    CoroutineUtil.runWithDelay(this, animation["shoot_death"].length, "killMonster");
 	    sleepEffect.SetActive(false);
 	    abuseEffect.SetActive(false);
 	}
