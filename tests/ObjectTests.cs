@@ -213,6 +213,7 @@ public class ObjectTests : LevelTest
         Assert.True(GameObject.Find("FX").activeSelf);
         Engine.Wait(0.4f);
         Assert.True(GameController.sharedInstance().GetComponent<Backpack>().hasItem(jewel));
+        Assert.Equal(1u, GameController.sharedInstance().GetComponent<Backpack>().getItemMap()[jewel]);   // once, not on every GUI call
         Assert.Equal(604, Engine.Find("Items/jewel").Rect.x);     // the HUD's shared slot
         Assert.Equal(10, ScoresManager.instance.levelScore);
 

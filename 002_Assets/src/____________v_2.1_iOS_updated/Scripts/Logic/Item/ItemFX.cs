@@ -12,6 +12,7 @@ public class ItemFX : MonoBehaviour
     GameObject mRealItem;
     float mFinishFXY;
     Rect mLastSuccessRect;
+    bool mIsPickedUp;
 
     public ItemFX()
     {
@@ -60,8 +61,12 @@ public class ItemFX : MonoBehaviour
         {
             if ((mTextureRect.y < mFinishFXY) || !((mTextureRect.y <= Screen.height)))
             {
-                GameModeUI.sharedInstance().updateItemList(mItem);
-                GameController.sharedInstance().gameObject.SendMessage("pickUpItem", mRealItem, SendMessageOptions.DontRequireReceiver);
+                if (!mIsPickedUp)
+                {
+                    mIsPickedUp = true;
+                    GameModeUI.sharedInstance().updateItemList(mItem);
+                    GameController.sharedInstance().gameObject.SendMessage("pickUpItem", mRealItem, SendMessageOptions.DontRequireReceiver);
+                }
                 mLastSuccessRect = mTextureRect;
                 GUI.DrawTexture(mTextureRect, mItem.itemTexture);
             }
