@@ -169,8 +169,7 @@ public class PathManager : PausableBehavior
     
     override public bool beginPath()
     {
-        beginPath(null);
-        return false;
+        return beginPath(null);
     }
     
     private bool beginPath(Tile selectedTile)
