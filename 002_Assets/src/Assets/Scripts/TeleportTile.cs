@@ -64,7 +64,7 @@ public class TeleportTile : MonoBehaviour {
 		peopleCount++;
 		checkDestination();
 		if(destination && !mDestinationTile.locked && mIsAccessibleExit 
-				&& !destination.GetComponent<TeleportTile>().teleportedSuccess && peopleCount <= 0){
+				&& !destination.GetComponent<TeleportTile>().teleportedSuccess && destination.GetComponent<TeleportTile>().peopleCount <= 0){
 			mTeleportedSuccess = true;
 			mIsAccessibleExit = false;
 			StartCoroutine( teleportingCharacter(other.gameObject) );
