@@ -142,10 +142,11 @@ public class PlayerPathFSM : MonoBehaviour
 	
 	public virtual bool isTotem {
 		get {
-			return (mTileState.Count > 0) ? mTileState[mTileState.Count - 1].isTotem : false;
+			return (mTileState.Count > 0) ? mTileState[mTileState.Count - 1].isTotem : mIsTotem;
 		}
 		set {
 			mIsTotem = value;
+			if (mTileState.Count > 0) mTileState[mTileState.Count - 1].isTotem = value;
 		}
 	}
 }
