@@ -193,7 +193,7 @@ public class GameController : MonoBehaviour
         //Send how many times user cry
         {
             String key = "Report_PLAYER_DEATH" + MapManager.sharedInstance.getActiveEpizode() + "_" + MapManager.sharedInstance.getActiveLevel();
-            int countOfUsing = PlayerPrefs.GetInt(key, 1);
+            int countOfUsing = PlayerPrefs.GetInt(key, 0);
             countOfUsing += 1;
             PlayerPrefs.SetInt(key, countOfUsing);
             PlayerPrefs.Save();
@@ -236,7 +236,7 @@ public class GameController : MonoBehaviour
         if (message == "level_finish")
         {
             String key = "Report_PLAYER_DEATH" + MapManager.sharedInstance.getActiveEpizode() + "_" + MapManager.sharedInstance.getActiveLevel();
-            int countOfUsing = PlayerPrefs.GetInt(key, 1);
+            int countOfUsing = PlayerPrefs.GetInt(key, 0);
             PlayerPrefs.SetInt(key, 0);
             PlayerPrefs.Save();
             ReportManager.reportEvent(message, "level", string.Empty + MapManager.sharedInstance.getActiveEpizode() + "_" +
