@@ -172,7 +172,7 @@ public class GameController : MonoBehaviour
         {
             //Send how use magic
             String key = "Report_MAGIC_USED" + MapManager.sharedInstance.getActiveEpizode() + "_" + MapManager.sharedInstance.getActiveLevel();
-            int countOfUsing = PlayerPrefs.GetInt(key, 1);
+            int countOfUsing = PlayerPrefs.GetInt(key, 0);
             countOfUsing += 1;
             PlayerPrefs.SetInt(key, countOfUsing);
             PlayerPrefs.Save();
@@ -253,7 +253,7 @@ public class GameController : MonoBehaviour
     void reportUniqueWin(String message)
     {
         String key = "Report_MAGIC_USED" + MapManager.sharedInstance.getActiveEpizode() + "_" + MapManager.sharedInstance.getActiveLevel();
-        int magicCountOfUsing = PlayerPrefs.GetInt(key, 1);
+        int magicCountOfUsing = PlayerPrefs.GetInt(key, 0);
         key = "Report_LEVEL_TRY" + MapManager.sharedInstance.getActiveEpizode() + "_" + MapManager.sharedInstance.getActiveLevel();
         int restartCountOfUsing = PlayerPrefs.GetInt(key, 1);
         ReportManager.reportEvent(message, "level", string.Empty + MapManager.sharedInstance.getActiveEpizode() + "_" +
