@@ -39,7 +39,10 @@ public class TriggerAnimationFSM : FiniteStateMachine
         if(this.animation)
         {
             if(name == "disabled")
+            {
                 this.animation["disabled"].speed = -1F;
+                this.animation["disabled"].time = this.animation["disabled"].length;
+            }
             this.animation.Play(name);
         }
     }
