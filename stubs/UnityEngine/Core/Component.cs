@@ -46,6 +46,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Scheduler.Start(this, routine); }
         public Coroutine StartCoroutine(string methodName) { return Scheduler.StartByName(this, methodName, null, false); }
         public Coroutine StartCoroutine(string methodName, object value) { return Scheduler.StartByName(this, methodName, value, true); }
+        public void StopAllCoroutines() { Scheduler.StopAll(this); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Scheduler.Invoke(this, methodName, time, repeatRate); }
     }

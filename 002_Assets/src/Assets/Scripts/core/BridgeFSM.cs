@@ -26,6 +26,7 @@ public class BridgeFSM : MonoBehaviour
     public virtual void onEnterStateIdle()
     {
         mIsPlayerRun = false;
+        StopAllCoroutines();
         CoroutineUtil.runWithDelay(this, trapTimeOut, trapAction);
     }
 
