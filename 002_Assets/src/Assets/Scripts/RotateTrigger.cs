@@ -29,8 +29,10 @@ public class RotateTrigger : MonoBehaviour{
 	
 	public void playAnimation (string name){
 		if(animation){
-			if(name == "disabled")
+			if(name == "disabled"){
 				animation["disabled"].speed = -1.0f;
+				animation["disabled"].time = animation["disabled"].length;
+			}
 			animation.Play(name);
 		}
 	}
