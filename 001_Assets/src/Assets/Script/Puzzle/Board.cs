@@ -169,10 +169,10 @@ namespace JigsawPuzzle
             {
                 if (selectedGroup == null) // EVENT MOUSE DOWN
                 {
-                    var daPass = Pieces.Where(item => !item.InPlace && item.CurrentRect.Contains(Event.current.mousePosition));
-                    if (daPass.Count() > 0)
+                    var piecesUnderMouse = Pieces.Where(item => !item.InPlace && item.CurrentRect.Contains(Event.current.mousePosition));
+                    if (piecesUnderMouse.Count() > 0)
                     {
-                        selectedGroup = daPass.OrderBy(item => item.Depth).Last().Group;
+                        selectedGroup = piecesUnderMouse.OrderBy(item => item.Depth).Last().Group;
                         selectedGroup.Depth = maxDepth;
                         startShapePosition = selectedGroup.Position;
                         startDragPosition = Event.current.mousePosition;
@@ -216,7 +216,7 @@ namespace JigsawPuzzle
 
         private bool isCompleted()
         {
-            return (Pieces.Where(item => !item.InPlace).Count() == 0) ? true : false;
+            return Pieces.Where(item => !item.InPlace).Count() == 0;
         }
 
         private IEnumerator doComplete()

@@ -47,10 +47,10 @@ public class IdolsManager
         mIdolsCount = (int)Mathf.Floor(storedIdolsCount);
         mCurrentSecondCount = (int)Mathf.Ceil((storedIdolsCount - mIdolsCount) * SECONDS_TO_REPAIR);
 
-        string isaveTime = PlayerPrefs.GetString("IdolsManager_lastSaveTime", string.Empty);          
-        if (isaveTime.Length > 0) {
+        string savedTime = PlayerPrefs.GetString("IdolsManager_lastSaveTime", string.Empty);          
+        if (savedTime.Length > 0) {
             DateTime lastSaveTime = new DateTime();
-            DateTime.TryParse(isaveTime, out lastSaveTime);
+            DateTime.TryParse(savedTime, out lastSaveTime);
             TimeSpan diff = DateTime.Now - lastSaveTime;
             
             int delay = ((diff.Hours * 60) + diff.Minutes) * 60 + diff.Seconds + mCurrentSecondCount;
@@ -76,8 +76,7 @@ public class IdolsManager
     }
 
     public void save() {
-        float idoksCount = idolsCount;
-        PlayerPrefs.SetFloat("IdolsManager_IdolsCount", idoksCount);
+        PlayerPrefs.SetFloat("IdolsManager_IdolsCount", idolsCount);
 
         DateTime time = DateTime.Now;
         string date = time.ToString();

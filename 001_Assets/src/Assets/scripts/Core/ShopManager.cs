@@ -32,7 +32,7 @@ public class ShopManager
                 l.name = "ShopListener";
                 if (GameObject.Find("CoreEvents") == null)
                 {
-                    GameObject ces = UnityEngine.Object.Instantiate(Resources.Load("Core/prefabs/Plugins/CoreEvents")) as GameObject;
+                    UnityEngine.Object.Instantiate(Resources.Load("Core/prefabs/Plugins/CoreEvents"));
                 }
 
                 if (GameObject.Find("Soomla") == null)
@@ -136,7 +136,7 @@ public class ShopManager
             object IC = new object();
             itemDict.TryGetValue("itemCount", out IC);
             int result = shopitem.itemCount;
-            bool s = int.TryParse(IC as string, out result);
+            int.TryParse(IC as string, out result);
             shopitem.itemCount = result;
             Debug.Log("Parse result " + shopitem.itemCount);
             mItemList.Add(shopitem);
@@ -181,13 +181,11 @@ public class ShopManager
             PlayerPrefs.Save();
 
             string lvl = "" + MapManager.sharedInstance.getActiveEpizode() + "_" + MapManager.sharedInstance.getActiveLevel();
-            string ID = itemID;
             evt += "_first";
-            ReportManager.reportEvent(evt, "level", lvl, "id", ID);
+            ReportManager.reportEvent(evt, "level", lvl, "id", itemID);
         } else {
             string lvl = "" + MapManager.sharedInstance.getActiveEpizode() + "_" + MapManager.sharedInstance.getActiveLevel();
-            string ID = itemID;
-            ReportManager.reportEvent(evt, "level", lvl, "id", ID);
+            ReportManager.reportEvent(evt, "level", lvl, "id", itemID);
         }
         activateItem(itemID, true);
     }

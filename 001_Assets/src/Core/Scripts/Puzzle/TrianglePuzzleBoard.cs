@@ -49,8 +49,8 @@ public class TrianglePuzzleBoard : MonoBehaviour {
     private List<int> mColorList = new List<int>();
 
     private void Start() {
-        float widthScale = Screen.width * 1f / 1024f;
-        float heightScale = Screen.height * 1f / 768f;
+        float widthScale = Screen.width * 1f / ScreenController.DESIGN_WIDTH;
+        float heightScale = Screen.height * 1f / ScreenController.DESIGN_HEIGHT;
         mScaleFactor = Mathf.Min(widthScale, heightScale);
         mZoneForPicture = zoneForPicture;
         mZoneForParts = zoneForParts;

@@ -21,8 +21,8 @@ public class TutorialArrow : MonoBehaviour {
 
     public void Start() {
         if (message.isGUIEffect) {
-            float widthScale = Screen.width * 1f / 1024f;
-            float heightScale = Screen.height * 1f / 768f;
+            float widthScale = Screen.width * 1f / ScreenController.DESIGN_WIDTH;
+            float heightScale = Screen.height * 1f / ScreenController.DESIGN_HEIGHT;
             float scale = Mathf.Min(widthScale, heightScale);
 
             mTextureRect = new Rect(message.GUIPosition.x, message.GUIPosition.y, textureRect.width, textureRect.height);
