@@ -45,7 +45,7 @@ public class LoaderLightingTile : MonoBehaviour {
 	}
 	
 	private void setupTile(string path){
-		mLightingTile = (GameObject)Instantiate(Resources.Load(path) as GameObject);
+		mLightingTile = (GameObject)Instantiate(Resources.Load(path));
 		mLightingTile.transform.parent = gameObject.transform;
 		
 		mLightingTile.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);

@@ -53,7 +53,7 @@ public class MagicItemForBridge: MonoBehaviour {
 
 		if(mTileList.Count == mSelectedTiles.Count) {
 			
-			gameObject.SendMessage("instantiateBridge", "Recovery");
+			gameObject.SendMessage("instantiateBridge", BridgeTrap.RECOVERY_BRIDGE);
 			
 			mSelectedTiles = new List<Tile>();
 			(mGameController.GetComponent(typeof(GameController)) as GameController).isMagicItemActivated = false;

@@ -57,7 +57,7 @@ public class MainMenu : MonoBehaviour
         mSavedFonts.Add(this.ratingBtnStyle.font);
         mSavedFonts.Add(this.gameModeOneBtnStyle_Retina.font);
         
-        if ((TopMainMenuElements)FindObjectOfType(typeof(TopMainMenuElements)) != null) 
+        if (FindObjectOfType(typeof(TopMainMenuElements)) != null) 
         {
 		    ((TopMainMenuElements)FindObjectOfType(typeof(TopMainMenuElements))).showIdols = true;
 		}		

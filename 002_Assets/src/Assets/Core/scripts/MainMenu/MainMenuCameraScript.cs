@@ -30,7 +30,7 @@ public class MainMenuCameraScript : MonoBehaviour
 		{
 			_viewField = 17;
 		}
-		Camera _camera = ((Camera)GetComponent(typeof(Camera)) as Camera);
+		Camera _camera = (Camera)GetComponent(typeof(Camera));
 		_camera.fieldOfView = _viewField;
 	}
 }
