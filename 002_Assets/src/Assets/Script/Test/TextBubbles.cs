@@ -63,7 +63,6 @@ public class TextBubbles : MonoBehaviour
 
     public virtual void initWithInfo(string text, Rect notScaledRect)
     {
-        TextBubbles that = this;
         this.labelStyle.fontSize = ScreenController.convertFontSize(22);
         this.mText = LocalizationText.GetText(text);
         this.mTextRect = GUIUtil.convertRectWithAnchor(notScaledRect,
@@ -102,7 +101,7 @@ public class TextBubbles : MonoBehaviour
             this.mButtonRect.y;
 
 
-        this.mIsInitialized = that.generateTexture();
+        this.mIsInitialized = this.generateTexture();
     }
 
     public virtual void fadeIn()
@@ -190,7 +189,6 @@ public class TextBubbles : MonoBehaviour
      **/
     bool generateTexture()
     {
-        bool success = false;
         Destroy(this.mBubbleTexture);
         
         if (this.mTextureRect.height <= (this.topTexture.height + this.bottomLeftTexture.height))
@@ -224,9 +222,7 @@ public class TextBubbles : MonoBehaviour
             Debug.Log("Generating bubble failed!");
         }
 
-        success = this.mBubbleTexture != null;
-
-        return success;
+        return this.mBubbleTexture != null;
     }
 
     /**
@@ -236,54 +232,53 @@ public class TextBubbles : MonoBehaviour
      **/
     void generateTwoPartBubble()
     {
-        TextBubbles that = this;
-        Rect source = new Rect();
-        Rect dest = new Rect();
+        Rect bubbleRect = new Rect();
+        Rect partRect = new Rect();
         if (this.isLevelBubble)
         {
             // Копируем верхушечку облачка
-            dest = new Rect(0, 0, this.topTexture.width, this.topTexture.height);
-            source = new Rect(
+            partRect = new Rect(0, 0, this.topTexture.width, this.topTexture.height);
+            bubbleRect = new Rect(
                                 0,
                                 0,
                                 this.mMaxWidth,
                                 this.topTexture.height
                             );
 
-            that.copyTextureToBubble(this.topTexture,
+            this.copyTextureToBubble(this.topTexture,
                                     this.mBubbleTexture,
-                                    dest,
-                                    source
+                                    partRect,
+                                    bubbleRect
                                 );
             // копируем треугольник облачка
             // определяем на какой из сторон он должен прорисоватся
-            dest = new Rect(0,
+            partRect = new Rect(0,
                             0,
                             isLeftNoise ? this.bottomLeftTexture.width :
                                 this.bottomRightTexture.width,
                             isLeftNoise ? this.bottomLeftTexture.height :
                                 this.bottomRightTexture.height
                            );
-            source = new Rect(
+            bubbleRect = new Rect(
                             0,
                             this.topTexture.height,
                             this.mMaxWidth,
                             isLeftNoise ? this.bottomLeftTexture.height :
                                 this.bottomRightTexture.height
                     );
-            that.copyTextureToBubble(isLeftNoise ?
+            this.copyTextureToBubble(isLeftNoise ?
                             this.bottomLeftTexture : this.bottomRightTexture,
                             this.mBubbleTexture,
-                            dest,
-                            source
+                            partRect,
+                            bubbleRect
                         );
 
             this.mBubbleTexture.Apply();
         }else
         {
             // Копируем верхушечку облачка
-            dest = new Rect(0, 0, this.topTexture.width, this.topTexture.height);
-            source = new Rect(
+            partRect = new Rect(0, 0, this.topTexture.width, this.topTexture.height);
+            bubbleRect = new Rect(
                                 0,
                                 (isLeftNoise ? this.bottomLeftTexture.height :
                                     this.bottomRightTexture.height),
@@ -291,31 +286,31 @@ public class TextBubbles : MonoBehaviour
                                 this.topTexture.height 
                             );
 
-            that.copyTextureToBubble(this.topTexture,
+            this.copyTextureToBubble(this.topTexture,
                                     this.mBubbleTexture,
-                                    dest,
-                                    source
+                                    partRect,
+                                    bubbleRect
                                 );
             // копируем треугольник облачка
             // определяем на какой из сторон он должен прорисоватся
-            dest = new Rect(0,
+            partRect = new Rect(0,
                             0,
                             isLeftNoise ? this.bottomLeftTexture.width :
                                 this.bottomRightTexture.width,
                             isLeftNoise ? this.bottomLeftTexture.height :
                                 this.bottomRightTexture.height
                            );
-            source = new Rect(
+            bubbleRect = new Rect(
                             0,
                             0,
                             this.mMaxWidth,
                             this.bottomLeftTexture.height
                     );
-            that.copyTextureToBubble(isLeftNoise ?
+            this.copyTextureToBubble(isLeftNoise ?
                             this.bottomLeftTexture : this.bottomRightTexture,
                             this.mBubbleTexture,
-                            dest,
-                            source
+                            partRect,
+                            bubbleRect
                         );
 
             this.mBubbleTexture.Apply();
@@ -328,22 +323,21 @@ public class TextBubbles : MonoBehaviour
      **/
     void generateMultipartBubble()
     {
-        TextBubbles that = this;
-        Rect source = new Rect();
-        Rect dest = new Rect();
+        Rect bubbleRect = new Rect();
+        Rect partRect = new Rect();
         int count = 0;
         // Отрисоыка облачка в моей интерпритации, текст идет прижатый к левой стороне облачка
         // добовляем треугольник
         if (this.isLevelBubble)
         {
-            dest = new Rect(0,
+            partRect = new Rect(0,
                             0,
                             isLeftNoise ? this.bottomLeftTexture.width :
                                 this.bottomRightTexture.width,
                             isLeftNoise ? this.bottomLeftTexture.height :
                                 this.bottomRightTexture.height
                            );
-            source = new Rect(
+            bubbleRect = new Rect(
                             0,
                             this.mMaxHeight - (isLeftNoise ? 
                                 this.bottomLeftTexture.height :
@@ -352,11 +346,11 @@ public class TextBubbles : MonoBehaviour
                             isLeftNoise ? this.bottomLeftTexture.height :
                                 this.bottomRightTexture.height
                     );
-            that.copyTextureToBubble(isLeftNoise ?
+            this.copyTextureToBubble(isLeftNoise ?
                             this.bottomLeftTexture : this.bottomRightTexture,
                             this.mBubbleTexture,
-                            dest,
-                            source
+                            partRect,
+                            bubbleRect
                         );
             
             // добавляем средние части облачка
@@ -366,11 +360,11 @@ public class TextBubbles : MonoBehaviour
                         this.centerTexture.height);
             for (int step = 1; step <= count + 1; step++)
             {
-                dest = new Rect(0, 0,
+                partRect = new Rect(0, 0,
                                 this.centerTexture.width,
                                 this.centerTexture.height
                                );
-                source = new Rect(
+                bubbleRect = new Rect(
                                 0,
                                 this.mMaxHeight - (isLeftNoise ?
                                     this.bottomLeftTexture.height
@@ -379,45 +373,45 @@ public class TextBubbles : MonoBehaviour
                                 this.mMaxWidth,
                                 this.centerTexture.height
                         );
-                that.copyTextureToBubble(this.centerTexture,
+                this.copyTextureToBubble(this.centerTexture,
                                         this.mBubbleTexture,
-                                        dest,
-                                        source
+                                        partRect,
+                                        bubbleRect
                                     );
             }
             // добовляем верхушечку облачка
-            dest = new Rect(0, 0, this.topTexture.width, this.topTexture.height);
-            source = new Rect(
+            partRect = new Rect(0, 0, this.topTexture.width, this.topTexture.height);
+            bubbleRect = new Rect(
                                 0,
                                 0,
                                 this.mMaxWidth,
                                 this.topTexture.height
                             );
 
-            that.copyTextureToBubble(this.topTexture,
+            this.copyTextureToBubble(this.topTexture,
                                     this.mBubbleTexture,
-                                    dest,
-                                    source
+                                    partRect,
+                                    bubbleRect
                                 );
 
             this.mBubbleTexture.Apply();
         }else
         {
             // копируем верхушечку
-            dest = new Rect(0, 0,
+            partRect = new Rect(0, 0,
                             this.topTexture.width,
                             this.topTexture.height
                            );
-            source = new Rect(
+            bubbleRect = new Rect(
                             0,
                             this.mMaxHeight - this.topTexture.height,
                             this.mMaxWidth,
                             this.topTexture.height
                     );
-            that.copyTextureToBubble(this.topTexture,
+            this.copyTextureToBubble(this.topTexture,
                             this.mBubbleTexture,
-                            dest,
-                            source
+                            partRect,
+                            bubbleRect
                         );
 
             //копируем средние части облачка
@@ -427,44 +421,44 @@ public class TextBubbles : MonoBehaviour
                         this.centerTexture.height);
             for (int step = 1; step <= count + 1; step++)
             {
-                dest = new Rect(0, 0,
+                partRect = new Rect(0, 0,
                                 this.centerTexture.width,
                                 this.centerTexture.height
                                );
-                source = new Rect(
+                bubbleRect = new Rect(
                                 0,
                                 this.mMaxHeight - this.topTexture.height -
                                         (this.centerTexture.height * step),
                                 this.mMaxWidth,
                                 this.centerTexture.height
                         );
-                that.copyTextureToBubble(this.centerTexture,
+                this.copyTextureToBubble(this.centerTexture,
                                         this.mBubbleTexture,
-                                        dest,
-                                        source
+                                        partRect,
+                                        bubbleRect
                                     );
             }
             // копируем треугольник облачка
             // определяем на какой из сторон он должен прорисоватся
-            dest = new Rect(0,
+            partRect = new Rect(0,
                             0,
                             isLeftNoise ? this.bottomLeftTexture.width :
                                 this.bottomRightTexture.width,
                             isLeftNoise ? this.bottomLeftTexture.height :
                                 this.bottomRightTexture.height
                            );
-            source = new Rect(
+            bubbleRect = new Rect(
                             0,
                             0,
                             this.mMaxWidth,
                             isLeftNoise ? this.bottomLeftTexture.height :
                                 this.bottomRightTexture.height
                     );
-            that.copyTextureToBubble(isLeftNoise ?
+            this.copyTextureToBubble(isLeftNoise ?
                             this.bottomLeftTexture : this.bottomRightTexture,
                             this.mBubbleTexture,
-                            dest,
-                            source
+                            partRect,
+                            bubbleRect
                         );
 
             this.mBubbleTexture.Apply();
