@@ -98,8 +98,6 @@ public class RatingWindow : ModalBehavior
 
     public override void windowAction(int windowID)
     {
-        RatingWindow that = this;
-
         GUI.Label(mTopLabelRect, mTopText, topLabelStyle);
         if (GUI.Button(mCloseBtnRect, string.Empty, closeButtonStyle))
             Destroy(gameObject);
@@ -111,7 +109,7 @@ public class RatingWindow : ModalBehavior
         int i = 0;
         foreach( PlayerData data in mPlayerList)
         {
-            that.drawCell(data, i);
+            drawCell(data, i);
             i++;
         }
         GUI.EndScrollView();

@@ -108,7 +108,7 @@ public class PauseWindow : ModalBehavior {
         mTextRect = ScreenController.convertRect(textRect);
 
         mIdolRect = ScreenController.convertRect(idolTextureRect);
-        mIdolRect.x = mWindowRect.width / 2 - mIdolRect.width * 8 / 2;
+        mIdolRect.x = mWindowRect.width / 2 - mIdolRect.width * IdolsManager.MAX_IDOLS_COUNT / 2;
         if (Application.isPlaying && gameObject.active)
             StartCoroutine("loadTexture");
     }
@@ -125,7 +125,6 @@ public class PauseWindow : ModalBehavior {
     }
 
     void windowHandler(int windowID) {
-        PauseWindow self = this;
         drawIdols();
         drawCloseBtn();
 
@@ -144,9 +143,9 @@ public class PauseWindow : ModalBehavior {
         GUILayout.BeginHorizontal();
 
         if (!isPaused) {
-            self.mapBtnHandler();
+            mapBtnHandler();
             GUILayout.Space(mSpaceBetweenBtn);
-            self.restartBtnHandler();
+            restartBtnHandler();
         } else {
             GUILayout.Space(mTextRect.x);
             GUILayout.BeginVertical();
@@ -177,7 +176,7 @@ public class PauseWindow : ModalBehavior {
         float lIdolsCount = IdolsManager.sharedInstance.idolsCount;
         float fbIdolsCount = IdolsManager.sharedInstance.fbIdolsCount();
 
-        for (int i = 0; i < 8; i++) {
+        for (int i = 0; i < IdolsManager.MAX_IDOLS_COUNT; i++) {
             Rect drawIdolRect = mIdolRect;
             drawIdolRect.x += drawIdolRect.width * i;
 
@@ -217,13 +216,13 @@ public class PauseWindow : ModalBehavior {
             if (SettingsManager.sharedInstance.isSoundOn)
                 { audio.PlayOneShot(btnClickAudio, 1.0f); audio.PlayOneShot(closeWindowAudio, 1.0f); }
 
-            if (Boo.Lang.Runtime.RuntimeServices.ToBool(SharedPreferences.getProperty("RESTART_LEVEL_KEY"))) {
-                SharedPreferences.removeProperty("RESTART_LEVEL_KEY");
+            if (Boo.Lang.Runtime.RuntimeServices.ToBool(SharedPreferences.getProperty(Constants.RESTART_LEVEL_KEY))) {
+                SharedPreferences.removeProperty(Constants.RESTART_LEVEL_KEY);
             }
 
             Time.timeScale = 1.0f;
             if (IdolsManager.sharedInstance.canUseIdol) IdolsManager.sharedInstance.useIdol();
-            SharedPreferences.setProperty("MainMenuMode", "MainMenu");
+            SharedPreferences.setProperty("MainMenuMode", Constants.MENU_MAIN_MODE);
             LoaderUtil.loadScene("MainMenu");
             
             string key = "exit_level";
@@ -238,16 +237,15 @@ public class PauseWindow : ModalBehavior {
     }
 
     void restartBtnHandler() {
-        PauseWindow self = this;
         if (GUILayout.Button(string.Empty, (!(IdolsManager.sharedInstance.canUseIdol)) ? restartIdolBtnStyle : restartBtnStyle, GUILayout.Width(mRestartBtnRect.width), GUILayout.Height(mRestartBtnRect.height))) {
             if (SettingsManager.sharedInstance.isSoundOn)
                 { audio.PlayOneShot(btnClickAudio, 1.0f); audio.PlayOneShot(closeWindowAudio, 1.0f); }
 
-            if (!Boo.Lang.Runtime.RuntimeServices.ToBool(SharedPreferences.getProperty("RESTART_LEVEL_KEY"))) {
-                SharedPreferences.setProperty("RESTART_LEVEL_KEY", "true");
+            if (!Boo.Lang.Runtime.RuntimeServices.ToBool(SharedPreferences.getProperty(Constants.RESTART_LEVEL_KEY))) {
+                SharedPreferences.setProperty(Constants.RESTART_LEVEL_KEY, "true");
             }
 
-            self.processReportRestart();
+            processReportRestart();
 
             Time.timeScale = 1.0f;
             if (!IdolsManager.sharedInstance.canUseIdol) {

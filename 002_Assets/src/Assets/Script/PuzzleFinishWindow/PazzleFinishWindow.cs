@@ -48,9 +48,9 @@ public class PazzleFinishWindow : ModalBehavior {
             Destroy(gameObject);
             enabled = false;
 
-            ActivationOfTheEpisode ROTE = (ActivationOfTheEpisode)FindObjectOfType(typeof(ActivationOfTheEpisode));
-            ROTE.isAvailableGoBtn = true;
-            ROTE.pazzleText = LocalizationText.GetText("puzzleText2");
+            ActivationOfTheEpisode activationOfEpisode = (ActivationOfTheEpisode)FindObjectOfType(typeof(ActivationOfTheEpisode));
+            activationOfEpisode.isAvailableGoBtn = true;
+            activationOfEpisode.pazzleText = LocalizationText.GetText("puzzleText2");
         }
 
         if (GUI.Button(mFacebookBtnRect, " ", facebookBtnStyle)) {

@@ -21,7 +21,7 @@ public class ScrollItemWindow : MonoBehaviour
 	public ScrollItemWindow()
 	{                
         this.mRollRect = new Rect(0, 0, ScreenController.DESIGN_WIDTH, ScreenController.DESIGN_HEIGHT);
-		this.rollButton = new Rect((this.mRollRect.width/2) - FONT_SIZE_IN_SCROLL_ITEM_WINDOW, this.mRollRect.height - 65, 60, 60);
+		this.rollButton = new Rect((this.mRollRect.width/2) - 30, this.mRollRect.height - 65, 60, 60);
 		this.mRollText = "History of the game....";
 		this.rollTextRect = new Rect(10, 20, this.mRollRect.width, this.mRollRect.height/2);
 	}
@@ -44,8 +44,8 @@ public class ScrollItemWindow : MonoBehaviour
 		GUI.skin = this.mRollSkin;
 		
 		GUI.skin.button.fontSize = ScreenController.convertFontSize(23);
-		GUI.skin.textArea.fontSize = ScreenController.convertFontSize(30);
-		GUI.skin.window.fontSize = ScreenController.convertFontSize(30);
+		GUI.skin.textArea.fontSize = ScreenController.convertFontSize(FONT_SIZE_IN_SCROLL_ITEM_WINDOW);
+		GUI.skin.window.fontSize = ScreenController.convertFontSize(FONT_SIZE_IN_SCROLL_ITEM_WINDOW);
 		
 		this.mRollRect = GUI.Window (0, this.mRollRect, this.rollWindow, "History");
 	}
