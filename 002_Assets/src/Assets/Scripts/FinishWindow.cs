@@ -289,10 +289,10 @@ public class FinishWindow : ModalBehavior
 					audio.PlayOneShot(closeWindowAudio);
 				}
 				
-				if (RuntimeServices.ToBool(SharedPreferences.getProperty("RESTART_LEVEL_KEY")))
-					SharedPreferences.removeProperty("RESTART_LEVEL_KEY");
+				if (RuntimeServices.ToBool(SharedPreferences.getProperty(Constants.RESTART_LEVEL_KEY)))
+					SharedPreferences.removeProperty(Constants.RESTART_LEVEL_KEY);
 				
-				SharedPreferences.setProperty("MainMenuMode", "MainMenu");
+				SharedPreferences.setProperty("MainMenuMode", Constants.MENU_MAIN_MODE);
 				LoaderUtil.loadScene("MainMenu");
 			}
 		}
@@ -315,8 +315,8 @@ public class FinishWindow : ModalBehavior
 					audio.PlayOneShot(btnClickAudio);
 					audio.PlayOneShot(closeWindowAudio);
 				}
-				if (!RuntimeServices.ToBool(SharedPreferences.getProperty("RESTART_LEVEL_KEY")))
-					SharedPreferences.setProperty("RESTART_LEVEL_KEY", "true");
+				if (!RuntimeServices.ToBool(SharedPreferences.getProperty(Constants.RESTART_LEVEL_KEY)))
+					SharedPreferences.setProperty(Constants.RESTART_LEVEL_KEY, "true");
 				
 				if (!IdolsManager.sharedInstance.canUseIdol)
 				{
@@ -346,8 +346,8 @@ public class FinishWindow : ModalBehavior
 				audio.PlayOneShot(closeWindowAudio);
 			}
 			
-			if (RuntimeServices.ToBool(SharedPreferences.getProperty("RESTART_LEVEL_KEY")))
-				SharedPreferences.removeProperty("RESTART_LEVEL_KEY");
+			if (RuntimeServices.ToBool(SharedPreferences.getProperty(Constants.RESTART_LEVEL_KEY)))
+				SharedPreferences.removeProperty(Constants.RESTART_LEVEL_KEY);
 				
 			MapManager mm = MapManager.sharedInstance;
 			EpizodeItem itemInfo = LevelsMapConfiguration.Instance.episodesList[mm.getActiveEpizode()];
@@ -362,7 +362,7 @@ public class FinishWindow : ModalBehavior
 				{
 					SharedPreferences.setProperty("LevelIndexStory", string.Empty + mm.getActiveLevel()); 
 					mm.setLevelActive(nextLevel);
-					SharedPreferences.setProperty("MainMenuMode", "MainMenu");
+					SharedPreferences.setProperty("MainMenuMode", Constants.MENU_MAIN_MODE);
 					LoaderUtil.loadScene("MainMenu");
 				}
 				else
@@ -375,7 +375,7 @@ public class FinishWindow : ModalBehavior
 			
 			else
 			{
-				SharedPreferences.setProperty("MainMenuMode", "Episode");
+				SharedPreferences.setProperty("MainMenuMode", Constants.SELECT_EPISODE_MODE);
 				LoaderUtil.loadScene("MainMenu");
 			}
 		}
@@ -536,13 +536,13 @@ public class FinishWindow : ModalBehavior
 	public override bool validateIdols()
 	{
 		bool result;
-		if (!RuntimeServices.ToBool(SharedPreferences.getProperty("RESTART_LEVEL_KEY")))
+		if (!RuntimeServices.ToBool(SharedPreferences.getProperty(Constants.RESTART_LEVEL_KEY)))
 		{
 			result = true;
 		}
 		else
 		{
-			SharedPreferences.removeProperty("RESTART_LEVEL_KEY");
+			SharedPreferences.removeProperty(Constants.RESTART_LEVEL_KEY);
 			result = false;
 		}
 		

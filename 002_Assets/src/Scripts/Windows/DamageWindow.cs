@@ -129,14 +129,14 @@ public class DamageWindow : ModalBehavior
 		bool mapBtnPressed = GUI.Button (mMapBtnRect, " ", mapBtnStyle);
 		if (mapBtnPressed)
 		{
-			if (Boo.Lang.Runtime.RuntimeServices.ToBool (SharedPreferences.getProperty ("RESTART_LEVEL_KEY")))
-				SharedPreferences.removeProperty ("RESTART_LEVEL_KEY");
+			if (Boo.Lang.Runtime.RuntimeServices.ToBool (SharedPreferences.getProperty (Constants.RESTART_LEVEL_KEY)))
+				SharedPreferences.removeProperty (Constants.RESTART_LEVEL_KEY);
 			if (SettingsManager.sharedInstance.isSoundOn) {
 				this.audio.PlayOneShot(btnClickAudio, 1);
 				this.audio.PlayOneShot(closeWindowAudio, 1);
 			}
 			if( SharedPreferences.getProperty("PrimaryGameMode") != null){
-				SharedPreferences.setProperty("MainMenuMode", "MainMenu");
+				SharedPreferences.setProperty("MainMenuMode", Constants.MENU_MAIN_MODE);
 			}
 			LoaderUtil.loadScene("MainMenu");
 			this.enabled = false;
@@ -147,8 +147,8 @@ public class DamageWindow : ModalBehavior
 				this.audio.PlayOneShot (closeWindowAudio, 1);
 			}
 			
-			if ( !Boo.Lang.Runtime.RuntimeServices.ToBool (SharedPreferences.getProperty ("RESTART_LEVEL_KEY")))
-				SharedPreferences.setProperty ("RESTART_LEVEL_KEY", "true");
+			if ( !Boo.Lang.Runtime.RuntimeServices.ToBool (SharedPreferences.getProperty (Constants.RESTART_LEVEL_KEY)))
+				SharedPreferences.setProperty (Constants.RESTART_LEVEL_KEY, "true");
 			processReportRestart ();
 			enabled = false;
 			if (IdolsManager.sharedInstance.canUseIdol) {

@@ -199,7 +199,7 @@ public class FriendsRequestWindow : ModalBehavior {
 				}
 			}
 
-			FacebookManager.sharedInstance.sendRequest(LocalizationText.GetText("fbSendText"), tmpFrindsSelected, "TAKE_IDOL");
+			FacebookManager.sharedInstance.sendRequest(LocalizationText.GetText("fbSendText"), tmpFrindsSelected, FacebookManager.TAKE_IDOL);
             FacebookManager.sharedInstance.deleteFinishedRequest(tmpRequestToDelete);
 			Destroy(gameObject);
 		}

@@ -366,7 +366,7 @@ public class IdolsBankWindow:ModalBehavior
 			IdolsManager.sharedInstance.useIdol ();
 			Application.LoadLevel (Application.loadedLevel);
 		} else if (this.isRestartLevel) {
-			SharedPreferences.setProperty ("MainMenuMode", "MainMenu");
+			SharedPreferences.setProperty ("MainMenuMode", Constants.MENU_MAIN_MODE);
 			LoaderUtil.loadScene ("MainMenu");
 		}
 		Destroy (this.gameObject);

@@ -16,10 +16,10 @@ public class MainMenuLoader:MonoBehaviour {
 				
 				if(RuntimeServices.ToBool(screen))
 				{
-					if(RuntimeServices.EqualityOperator(screen, "MainMenu")){	
+					if(RuntimeServices.EqualityOperator(screen, Constants.MENU_MAIN_MODE)){	
 						LoadingPrefabsUtil.instantiateChooseLevelPrefab();
 					}
-					else if(RuntimeServices.EqualityOperator(screen, "Episode")){
+					else if(RuntimeServices.EqualityOperator(screen, Constants.SELECT_EPISODE_MODE)){
 						LoadingPrefabsUtil.instantiateChooseEpisodePrefab();
 					}
 				}
