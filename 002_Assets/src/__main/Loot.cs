@@ -64,8 +64,8 @@ public class Loot : MonoBehaviour {
 			
 			if(tile){
 				
-				Destroy(tile.transform.gameObject.GetComponent(typeof(ItemFactory)) as ItemFactory);
-				Destroy(tile.transform.gameObject.GetComponent(typeof(LoaderLightingTile)) as LoaderLightingTile);
+				Destroy(tile.transform.gameObject.GetComponent(typeof(ItemFactory)));
+				Destroy(tile.transform.gameObject.GetComponent(typeof(LoaderLightingTile)));
 			}
 		}
 	}

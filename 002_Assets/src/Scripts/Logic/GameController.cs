@@ -14,7 +14,7 @@ public class GameController : MonoBehaviour
 
     List<GameObject> mMagicObjectList = new List<GameObject>();
     float mGameTime = 0;
-    bool isNonFinished;
+    bool isFinished;
     Story mCurrentStory;
     int mCurPictureIndex;
     int mCurMessageIndex;
@@ -44,7 +44,7 @@ public class GameController : MonoBehaviour
     IEnumerator showInterstitial()
     {
         int isFirstPlay = PlayerPrefs.GetInt("First_1_10_started", 0);
-        Debug.Log("is first pplay" + (int)isFirstPlay + " at level " + MapManager.sharedInstance.getActiveLevel());
+        Debug.Log("is first pplay" + isFirstPlay + " at level " + MapManager.sharedInstance.getActiveLevel());
         if (MapManager.sharedInstance.getActiveEpizode() == 0 && MapManager.sharedInstance.getActiveLevel() == 9 && isFirstPlay == 0)
         {
             yield return new WaitForSeconds(UnityEngine.Random.Range(3.0f, 15.0f));
@@ -64,7 +64,7 @@ public class GameController : MonoBehaviour
         StartCoroutine(showInterstitial());
 
         mBridge = GameObject.FindGameObjectsWithTag("Bridge");
-        isMainGameMode = SharedPreferences.getProperty("PrimaryGameMode") != null ? true : false;
+        isMainGameMode = SharedPreferences.getProperty("PrimaryGameMode") != null;
         String path = this.isMainGameMode ? "Core/prefabs/UI/InGameUI" : "Core/prefabs/UI/InGameUI_mode2";
         mGameInterface = (GameObject)GameObject.Instantiate(Resources.Load(path, typeof(GameObject)));
         mGameInterface.name = "GameInterface";
@@ -89,7 +89,7 @@ public class GameController : MonoBehaviour
     // Update is called once per frame
     public virtual void Update()
     {
-        if (!isNonFinished)
+        if (!isFinished)
             mGameTime += Time.deltaTime;
     }
 
@@ -198,7 +198,7 @@ public class GameController : MonoBehaviour
             PlayerPrefs.SetInt(key, countOfUsing);
             PlayerPrefs.Save();
         }
-        isNonFinished = true;
+        isFinished = true;
         string report_name = "level_lose";
         if (PlayerPrefs.GetInt("Report_LEVEL_LOSE" + MapManager.sharedInstance.getActiveEpizode() + "_" + MapManager.sharedInstance.getActiveLevel(), 0) != 1)
         {
@@ -215,7 +215,7 @@ public class GameController : MonoBehaviour
             AdvertizeManager.sharedInstance.hideBottomBanner();
         ((FinishWindow)mGameInterface.GetComponent(typeof(FinishWindow))).enabled = true;
 
-        isNonFinished = true;
+        isFinished = true;
         ScoresManager.instance.setTime((int)mGameTime);
 
         string report_name = "level_finish";

@@ -8,13 +8,13 @@ public class GlowEffectController : MonoBehaviour
 
     public virtual void activateGlowEffect()
     {
-        ((Behaviour)this).renderer.enabled = true;
+        renderer.enabled = true;
         changeRenderer(false);
     }
 
     public virtual void deactivateGlowEffect()
     {
-        ((Behaviour)this).renderer.enabled = false;
+        renderer.enabled = false;
         changeRenderer(true);
     }
 
@@ -26,7 +26,7 @@ public class GlowEffectController : MonoBehaviour
     void changeRenderer(bool isActivate)
     {
         if (!!someModel)
-            if (!!someModel.renderer)
+            if (someModel.renderer)
                 someModel.renderer.enabled = isActivate;
     }
 

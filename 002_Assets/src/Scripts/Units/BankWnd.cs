@@ -183,8 +183,8 @@ public class BankWnd : ModalBehavior
         mBoxHeight = ScreenController.convertHeight(boxHeight);
         
         
-        mTogglePosY = ScreenController.convertHeight(spaceBetweenToggle);
-        mSpaceBetweenToggle = ScreenController.convertHeight(togglePosY);
+        mSpaceBetweenToggle = ScreenController.convertHeight(spaceBetweenToggle);
+        mTogglePosY = ScreenController.convertHeight(togglePosY);
         
         mToggleRect = ScreenController.convertRect(toggleRect);
         
@@ -235,7 +235,7 @@ public class BankWnd : ModalBehavior
             mIsEnabledItem = item.state == ShopItem.ShopItemState.STATE_ACTIVE;
             GUI.enabled = mIsEnabledItem;
             
-            mToggleRect.y = mTogglePosY * counter + mSpaceBetweenToggle;
+            mToggleRect.y = mSpaceBetweenToggle * counter + mTogglePosY;
             
             drawToggleComponent(counter, item);
             drawLogo();
@@ -244,7 +244,7 @@ public class BankWnd : ModalBehavior
             counter++;
         }
         
-        mToggleRect.y = mTogglePosY * counter + mSpaceBetweenToggle;
+        mToggleRect.y = mSpaceBetweenToggle * counter + mTogglePosY;
         GUI.enabled = true;
         drawToggleComponent(counter, null);
         

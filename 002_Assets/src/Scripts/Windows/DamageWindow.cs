@@ -82,7 +82,7 @@ public class DamageWindow : ModalBehavior
 		mTextOffsetY = ScreenController.convertHeight (textOffsetY);
 
         mIdolRect = ScreenController.convertRect(idolTextureRect);
-        mIdolRect.x = mWindowRect.width / 2 - mIdolRect.width * 8 / 2;
+        mIdolRect.x = mWindowRect.width / 2 - mIdolRect.width * IdolsManager.MAX_IDOLS_COUNT / 2;
 	}
 	
 	public override void OnGUI ()
@@ -126,8 +126,7 @@ public class DamageWindow : ModalBehavior
 		GUI.enabled = true;
 		GUILayout.BeginHorizontal ();
 		
-		bool mapBtnPressed = GUI.Button (mMapBtnRect, " ", mapBtnStyle);
-		if (mapBtnPressed)
+		if (GUI.Button (mMapBtnRect, " ", mapBtnStyle))
 		{
 			if (Boo.Lang.Runtime.RuntimeServices.ToBool (SharedPreferences.getProperty (Constants.RESTART_LEVEL_KEY)))
 				SharedPreferences.removeProperty (Constants.RESTART_LEVEL_KEY);
@@ -156,7 +155,7 @@ public class DamageWindow : ModalBehavior
 				IdolsManager.sharedInstance.useIdol ();
 			} else {
 				LoadingPrefabsUtil.instantiateIdolsBankWindow();
-				if ((IdolsBankWindow)FindObjectOfType(typeof(IdolsBankWindow))) {
+				if (FindObjectOfType(typeof(IdolsBankWindow))) {
                     ((IdolsBankWindow)FindObjectOfType(typeof(IdolsBankWindow))).isRestartLevel = true;
                 }
 
@@ -171,7 +170,7 @@ public class DamageWindow : ModalBehavior
     void drawIdols()
     {
         float value = IdolsManager.sharedInstance.idolsCount;
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < IdolsManager.MAX_IDOLS_COUNT; i++)
         {
             Rect rect = mIdolRect;
             rect.x += rect.width * i;

@@ -129,10 +129,9 @@ public class ChooseEpisode : MonoBehaviour
 
 	public virtual void gotoChooseLevel()
 	{
-		ChooseEpisode self_ = this;
 		destroyMap();
 		if (FindObjectOfType(typeof(TopMainMenuElements)) != null) (FindObjectOfType(typeof(TopMainMenuElements)) as TopMainMenuElements).showIdols = true;
-		self_.instantiateChooseLevel();
+		instantiateChooseLevel();
 	}
 
 	public virtual void destroyMap()

@@ -15,7 +15,7 @@ public class Backpack : MonoBehaviour
     public virtual void pickUpItem(GameObject item)
     {
         if (mItemMap.ContainsKey(item))
-            mItemMap[item] = (uint)((int)mItemMap[item] + 1);
+            mItemMap[item] = mItemMap[item] + 1;
         else
             mItemMap.Add(item, 1);
     }

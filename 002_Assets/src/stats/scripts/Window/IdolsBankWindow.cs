@@ -129,7 +129,7 @@ public class IdolsBankWindow:ModalBehavior
 	{
 		int i = 0;
 		foreach (ShopItem item in this.mList) {
-			this.mIsEnabledItem = (item.state == (ShopItem.ShopItemState)0);
+			this.mIsEnabledItem = (item.state == ShopItem.ShopItemState.STATE_ACTIVE);
 			if (this.mIsEnabledItem) {
 				this.mIsActive [i] = true;
 				break;
@@ -150,8 +150,8 @@ public class IdolsBankWindow:ModalBehavior
 		this.mBuyBtnRect.y = this.mBankWndRect.height - this.mBuyBtnRect.height - this.mBuyBtnRect.y;		
 		this.buyBtnStyle.fontSize = ScreenController.convertFontSize (40);
 		this.mBoxHeight = ScreenController.convertHeight (boxHeight);					
-		this.mTogglePosY = ScreenController.convertHeight (spaceBetweenToggle);					  
-		this.mSpaceBetweenToggle = ScreenController.convertHeight (togglePosY); 				 
+		this.mSpaceBetweenToggle = ScreenController.convertHeight (spaceBetweenToggle);					  
+		this.mTogglePosY = ScreenController.convertHeight (togglePosY); 				 
 		this.mToggleRect = ScreenController.convertRect (toggleRect); 					 
 		this.mLabelFullRect = ScreenController.convertRect (labelFullRect);
 		this.mLogoPosX = ScreenController.convertHeight (logoPosX);				 
@@ -176,9 +176,8 @@ public class IdolsBankWindow:ModalBehavior
   public override void OnGUI ()
 	 {
 		base.OnGUI ();
-		float contentOffsetX = this.mToggleContentOffsetX;
 		Vector2 contentOffset = this.bankWindowSkin.customStyles [0].contentOffset;
-		contentOffset.x = contentOffsetX;
+		contentOffset.x = this.mToggleContentOffsetX;
 		this.bankWindowSkin.customStyles [0].contentOffset = contentOffset;
 		this.bankWindowSkin.customStyles [0].fontSize = ScreenController.convertFontSize (30);		
 		this.bankWindowSkin.customStyles [1].fontSize = ScreenController.convertFontSize (30);
@@ -192,7 +191,7 @@ public class IdolsBankWindow:ModalBehavior
 			GUIUtil.drawSprite (this.mBankBGRect, this.bankBackgroundSprite);    
 		else
 			GUI.DrawTexture (this.mBankBGRect, this.bankBackground); 				
-		if ((8 - Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount) == 0)) { 
+		if ((IdolsManager.MAX_IDOLS_COUNT - Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount) == 0)) { 
 			for (int i = 0; i < 5; i++)
 				 this.mIsActive [i] = false;
 			this.mBuyBtnText = LocalizationText.GetText ("okBtnLabel");
@@ -201,19 +200,19 @@ public class IdolsBankWindow:ModalBehavior
 		}
 		GUI.BeginGroup (new Rect (0, 0, this.mBankWndRect.width, this.mBankWndRect.height));
 		for (int j = 0; j < 4; j++) { 
-			this.mIsEnabledItem = (8 - Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount) != 0) ? (this.mCounts [j] <= 8 - Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount)) : false; 
+			this.mIsEnabledItem = (IdolsManager.MAX_IDOLS_COUNT - Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount) != 0) ? (this.mCounts [j] <= IdolsManager.MAX_IDOLS_COUNT - Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount)) : false; 
 			GUI.enabled = this.mIsEnabledItem; 
-			this.mToggleRect.y = this.mTogglePosY * j + this.mSpaceBetweenToggle; 		
+			this.mToggleRect.y = this.mSpaceBetweenToggle * j + this.mTogglePosY; 		
 			this.drawToggleComponent (j, false); 							
 			this.drawLogo ();  				 
 			this.drawLabels (j, null);  				 
 			this.drawMoneyLogo ();  				 
 		} 
 		GUI.enabled = true;
-		if ((8 - Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount) == 0))
+		if ((IdolsManager.MAX_IDOLS_COUNT - Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount) == 0))
 			GUI.Label (this.mLabelFullRect, "У вас уже полный набор идолов", this.labelFullStyle); 
 		else {
-			this.mToggleRect.y = this.mTogglePosY * 5 + this.mSpaceBetweenToggle; 
+			this.mToggleRect.y = this.mSpaceBetweenToggle * 5 + this.mTogglePosY; 
 			GUI.enabled = true;
 			this.drawToggleComponent (4, true); 							 
 		}
@@ -300,7 +299,7 @@ public class IdolsBankWindow:ModalBehavior
 	// обработка кнопки покупки
 	 private void  buyBtnHandler ()
 	{
-		if ((this.mSelectedIndex < 4) && (8 - Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount) != 0)) { 
+		if ((this.mSelectedIndex < 4) && (IdolsManager.MAX_IDOLS_COUNT - Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount) != 0)) { 
 			this.mBuyBtnText = LocalizationText.GetText ("buyBtn");
 		} else {
 			this.mBuyBtnText = LocalizationText.GetText ("okBtnLabel"); 
@@ -340,21 +339,21 @@ public class IdolsBankWindow:ModalBehavior
 		if (mSelectedIndex != 4 && StatisticManager.sharedInstance.haveMoney (mPrices [mSelectedIndex])) {
 			if (SettingsManager.sharedInstance.isSoundOn)
 				audio.PlayOneShot (this.goldBuyClick, 1F);
-			if (Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount) != 8) { 
+			if (Mathf.FloorToInt (IdolsManager.sharedInstance.idolsCount) != IdolsManager.MAX_IDOLS_COUNT) { 
 				StatisticManager.sharedInstance.decreaseMoney (this.mPrices [this.mSelectedIndex]);
 				IdolsManager.sharedInstance.increaseCountWith (this.mCounts [this.mSelectedIndex]);
 
 				string key = "Report_IDOLS_COUNT";
-				int effFromMem = PlayerPrefs.GetInt (key, 0);
-				effFromMem = effFromMem + mCounts [mSelectedIndex];
-				PlayerPrefs.SetInt (key, effFromMem); 
+				int idolsSum = PlayerPrefs.GetInt (key, 0);
+				idolsSum = idolsSum + mCounts [mSelectedIndex];
+				PlayerPrefs.SetInt (key, idolsSum); 
 				PlayerPrefs.Save ();
 
 				ReportManager.reportEvent (
 					"Purchase_idols", 
 					"count", "" + mCounts [mSelectedIndex], 
 					"level", "" + MapManager.sharedInstance.getActiveEpizode () + "_" + MapManager.sharedInstance.getActiveLevel (), 
-					"summ", "" + effFromMem);
+					"summ", "" + idolsSum);
 			}
 		}
 		this.closeBankWindow ();
