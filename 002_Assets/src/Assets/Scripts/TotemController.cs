@@ -32,7 +32,7 @@ public class TotemController : MonoBehaviour
 	
 	public TotemController()
 	{
-		movementSpeed = 4.0f;
+		movementSpeed = Constants.MOVEMENT_SPEED;
 		mMovementDirection = MOVEMENT_DIRECTION_UNKNOWN; 
 	}
 	

@@ -29,10 +29,10 @@ public class UITextureCreator
             return null;
         }
 
-        int horizontalPartsNum = Mathf.CeilToInt((finalRect.width/160))+1;
-        int verticalPartsNum = Mathf.CeilToInt((finalRect.height/160))+1;
+        int horizontalPartsNum = Mathf.CeilToInt((finalRect.width/UITextureParts.PART_SIZE))+1;
+        int verticalPartsNum = Mathf.CeilToInt((finalRect.height/UITextureParts.PART_SIZE))+1;
 
-        Texture2D newTexture = new Texture2D(horizontalPartsNum*160,verticalPartsNum*160);
+        Texture2D newTexture = new Texture2D(horizontalPartsNum*UITextureParts.PART_SIZE,verticalPartsNum*UITextureParts.PART_SIZE);
 
         for(int y = 0; y < verticalPartsNum; y++)
         {
@@ -75,8 +75,8 @@ public class UITextureCreator
 
                 }
 
-                partTexturePosition.x = x*160;
-                partTexturePosition.y = (verticalPartsNum-(y+1))*160;
+                partTexturePosition.x = x*UITextureParts.PART_SIZE;
+                partTexturePosition.y = (verticalPartsNum-(y+1))*UITextureParts.PART_SIZE;
 
                 if(partTexture != null)
                     copyTextureToRect(partTexture,newTexture,partTexturePosition);

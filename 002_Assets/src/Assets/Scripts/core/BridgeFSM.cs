@@ -50,7 +50,7 @@ public class BridgeFSM : MonoBehaviour
     public virtual void onEnterStateFallingOnTheBridge()
     {
         if (mBridgeTrap)
-            mBridgeTrap.SendMessage("instantiateBridge", "Destroyed");
+            mBridgeTrap.SendMessage("instantiateBridge", BridgeTrap.DESTROYED_BRIDGE);
     }
 
     public virtual void onEnterStateEnterExit()

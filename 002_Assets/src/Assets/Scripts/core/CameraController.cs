@@ -44,7 +44,7 @@ public class CameraController : MonoBehaviour
 
     public virtual void Update()
     {
-        enabled = ((transform.position.y == mEndYCameraPosition)) ? false : true;
+        enabled = transform.position.y != mEndYCameraPosition;
         transform.position = Vector3.MoveTowards(transform.position, 
                new Vector3(transform.position.x,mEndYCameraPosition,transform.position.z), mCameraSpeed);
         if( ! enabled ) GameController.sharedInstance().activateStartBubble();

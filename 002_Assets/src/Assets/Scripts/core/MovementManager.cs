@@ -16,7 +16,7 @@ public class MovementManager : PathProtocol
     public AudioClip mWoodStepAudio;
     public MovementManager()
     {
-        movementSpeed = 4.0f;
+        movementSpeed = Constants.MOVEMENT_SPEED;
 
         grassStepAudioKey = "g_Lars_steps_grass_";
         rockStepAudioKey = "g_Lars_steps_rock_";
@@ -33,23 +33,23 @@ public class MovementManager : PathProtocol
     {
 
         string path = "Core/Sound/";
-        string tile = string.Empty;
+        string clipName = string.Empty;
         if (mGrassStepAudio == null)
         {
-           tile = (grassStepAudioKey + (grassStepAudioKey == "g_Lars_steps_grass_" ? Random.Range(1, 5) : Random.Range(1, 5)));
-            mGrassStepAudio = Resources.Load(path + tile) as AudioClip;
+           clipName = (grassStepAudioKey + (grassStepAudioKey == "g_Lars_steps_grass_" ? Random.Range(1, 5) : Random.Range(1, 5)));
+            mGrassStepAudio = Resources.Load(path + clipName) as AudioClip;
         }
 
         if (mRockStepAudio == null)
         {
-            tile = rockStepAudioKey + (rockStepAudioKey == "g_Lars_steps_rock_" ? Random.Range(1, 5) : Random.Range(1, 5));
-            mRockStepAudio = Resources.Load(path + tile) as AudioClip;
+            clipName = rockStepAudioKey + (rockStepAudioKey == "g_Lars_steps_rock_" ? Random.Range(1, 5) : Random.Range(1, 5));
+            mRockStepAudio = Resources.Load(path + clipName) as AudioClip;
         }
 
         if (mWoodStepAudio == null)
         {
-            tile = (woodStepAudioKey + (woodStepAudioKey == "g_Lars_steps_wood_" ? Random.Range(1, 5) : Random.Range(1, 5)));
-            mWoodStepAudio = Resources.Load(path + tile) as AudioClip;
+            clipName = (woodStepAudioKey + (woodStepAudioKey == "g_Lars_steps_wood_" ? Random.Range(1, 5) : Random.Range(1, 5)));
+            mWoodStepAudio = Resources.Load(path + clipName) as AudioClip;
         }
 
         if (gameObject.GetComponent<AudioSource>() == null)
@@ -102,19 +102,19 @@ public class MovementManager : PathProtocol
                     {
                         switch (tile.tileType)
                         {
-                            case 1: // grass
+                            case Tile.TILE_TYPE_GRASS:
                                 {
                                     if (SettingsManager.sharedInstance.isSoundOn)
                                         audio.PlayOneShot(mGrassStepAudio, 1.0f);
                                     break;
                                 }
-                            case 2: // rock
+                            case Tile.TILE_TYPE_ROCK:
                                 {
                                     if (SettingsManager.sharedInstance.isSoundOn)
                                         audio.PlayOneShot(mRockStepAudio, 1.0f);
                                     break;
                                 }
-                            case 3: // wood
+                            case Tile.TILE_TYPE_WOOD:
                                 {
                                     if (SettingsManager.sharedInstance.isSoundOn)
                                         audio.PlayOneShot(mWoodStepAudio, 1.0f);
@@ -133,14 +133,14 @@ public class MovementManager : PathProtocol
                 mMovementTween = new MovementTween(transform, nextHandler, movementSpeed);
             }
             enabled = (mPathManager == null) ? true : mPathManager.path.Count > 0;
-            (gameObject.GetComponent<TapStopController>() as TapStopController).enabled = true;
+            gameObject.GetComponent<TapStopController>().enabled = true;
         }
     }
 
     public override void onLeaveStateRun()
     {
         enabled = false;
-        (gameObject.GetComponent<TapStopController>() as TapStopController).enabled = enabled;
+        gameObject.GetComponent<TapStopController>().enabled = enabled;
     }
 
     public override void onEnterStateStop()

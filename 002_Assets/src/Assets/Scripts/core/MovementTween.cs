@@ -36,7 +36,7 @@ public class MovementTween
         mIsCharacter = true;
         mTarget = target;
         mNextTileHandler = nextTileHandler;
-        mMovementSpeed = 4.0f;
+        mMovementSpeed = Constants.MOVEMENT_SPEED;
         mIsCharacter = false;
     }
 
@@ -53,11 +53,10 @@ public class MovementTween
      */
     public virtual bool update()
     {
-        MovementTween tween = this;
         bool isFinished = false;
         if (mNextTile == null)
         {
-            mNextTile = tween.getNextTile();
+            mNextTile = getNextTile();
             if (mNextTile != null)
             {
                 mNextTile.locked = !isTotem ;
@@ -76,7 +75,6 @@ public class MovementTween
 
     private Tile getNextTile()
     {
-        MovementTween tween = this;
         Tile tile = mNextTileHandler.Invoke();
         Tile nextTile = null;
 
@@ -88,7 +86,7 @@ public class MovementTween
             Tile currentTile = TileUtil.tileFromPosition(mTarget.position);
 
             if (!isTotem && currentTile == tile)
-                nextTile = tween.getNextTile();
+                nextTile = getNextTile();
             else if (isTotem == true || !tile.impassable &&
                 (!tile.locked || tile.locked && tile.totemLocked && mIsCharacter) &&
                 (currentTile != null && currentTile.isAccessibleTile(tile)))

@@ -14,7 +14,7 @@ public class RecoveryBridgeController : MonoBehaviour
         if (animation)
         {
             yield return new WaitForSeconds(animation.clip.length);
-            (gameObject.transform.parent).SendMessage("instantiateBridge", "Normal");
+            (gameObject.transform.parent).SendMessage("instantiateBridge", BridgeTrap.NORMAL_BRIDGE);
         }
     }
     public virtual void Main()

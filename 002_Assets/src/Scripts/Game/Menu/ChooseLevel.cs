@@ -100,7 +100,7 @@ public class ChooseLevel : MonoBehaviour {
 	public virtual IEnumerator exit() {
 		yield return new WaitForSeconds( 0.5f );
 		Destroy( gameObject );
-		if( (TopMainMenuElements)FindObjectOfType(typeof(TopMainMenuElements)) )
+		if( FindObjectOfType(typeof(TopMainMenuElements)) )
 			((TopMainMenuElements)FindObjectOfType(typeof(TopMainMenuElements))).showIdols = false;
 		chooseEpisode();
 		ResourceUtil.refreshAssets();
@@ -166,7 +166,7 @@ public class ChooseLevel : MonoBehaviour {
 		mExitButtonRect = ScreenController.convertRect( exitButtonRect );
 		
 
-		if( (TopMainMenuElements)FindObjectOfType(typeof(TopMainMenuElements)) )
+		if( FindObjectOfType(typeof(TopMainMenuElements)) )
 			((TopMainMenuElements)FindObjectOfType(typeof(TopMainMenuElements))).showIdols = true;
 	}
 	

@@ -92,13 +92,13 @@ public class ChooseLevelItem : MonoBehaviour {
 			starCount = MapManager.sharedInstance.getTreasureForLevel( levelIndex );
 		
 			for( int i = 0 ; i < 3; i++) {
-				Texture2D mTexture = null;
+				Texture2D starTexture = null;
 				//мы выбираем какову будкту звезду мы будим маризоваки
 				if(i < starCount ) {
-					mTexture = starActiveTexture;
+					starTexture = starActiveTexture;
 				}
 				else {
-					mTexture = starInactiveTexture;
+					starTexture = starInactiveTexture;
 				}
 			
 				Rect starTextureRect = mStarRect;
@@ -106,7 +106,7 @@ public class ChooseLevelItem : MonoBehaviour {
 				starTextureRect.x = (mTextureRect.x + mStarRect.width*i + mStarRect.width/2);
 				starTextureRect.y = (mTextureRect.y + mTextureRect.height);
 			
-				GUI.DrawTexture( starTextureRect, mTexture, ScaleMode.StretchToFill, true, 10.0F);
+				GUI.DrawTexture( starTextureRect, starTexture, ScaleMode.StretchToFill, true, 10.0F);
 			}
 		}
 		else if(state == LevelState.Opened) {

@@ -177,7 +177,7 @@ public class ActivationOfTheEpisode : MonoBehaviour
         
         if (Debug.isDebugBuild == true && GUI.Button(new Rect(Screen.width - mStartBtnRect.width, mBackBtnRect.y, mStartBtnRect.width, mStartBtnRect.height), "Collect puzzle"))
         {
-            GameObject _widget = GameObject.Find("PazzleFinishWindow") as GameObject;
+            GameObject _widget = GameObject.Find("PazzleFinishWindow");
             if (!_widget)
             {
                 _widget = Object.Instantiate(Resources.Load("Core/prefabs/UI/PazzleFinishWindow")) as GameObject;
@@ -310,7 +310,7 @@ public class ActivationOfTheEpisode : MonoBehaviour
     {
         unlockCost = MapManager.sharedInstance.getUnlockCostInGold();
         currency = StatisticManager.sharedInstance.getMoney();
-        float currentProgressValuePr = ((float)currency * (float)1 / (float)unlockCost * (float)1);
+        float currentProgressValuePr = (float)currency / unlockCost;
         int currentProgressValue = (int)Mathf.Ceil(currentProgressValuePr * 10);
 
         GUILayout.BeginArea(mProgressBarRect);
@@ -328,7 +328,7 @@ public class ActivationOfTheEpisode : MonoBehaviour
 
             for (int j = 0; j < 2; j++)
             {
-                GUI.DrawTexture(new Rect(mProgressBarPartRect.width * i + (float)0.1, mProgressBarPartRect.height * j + (float)0.1, mProgressBarPartRect.width, mProgressBarPartRect.height), progressPartTexture);
+                GUI.DrawTexture(new Rect(mProgressBarPartRect.width * i + 0.1f, mProgressBarPartRect.height * j + 0.1f, mProgressBarPartRect.width, mProgressBarPartRect.height), progressPartTexture);
             }
         }
         GUILayout.EndArea();
