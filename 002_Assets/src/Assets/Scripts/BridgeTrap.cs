@@ -61,8 +61,7 @@ public class BridgeTrap : MonoBehaviour{
 		mGameController.magicObjectList.Add(gameObject);
 		
 		notifyTiles();
-		string outString = getBridgePathByType(DESTROYED_BRIDGE, true);
-		Resources.Load(outString);
+		Resources.Load(getBridgePathByType(DESTROYED_BRIDGE, true));
 	}
 	
 	void configureBridgePath (){
@@ -108,7 +107,7 @@ public class BridgeTrap : MonoBehaviour{
 		List<Tile> tilesUnderBridge = getTilesUnderBridge();
 		foreach(Tile tile in tilesUnderBridge){
 			tile.isBridge = true;
-			tile.tileType = 3;
+			tile.tileType = Tile.TILE_TYPE_WOOD;
 		}
 	}
 	
@@ -164,7 +163,7 @@ public class BridgeTrap : MonoBehaviour{
 	public void blockTilesUnderBridge (){	
 		List<Tile> tilesUnderBridge = getTilesUnderBridge();
 		foreach(Tile tile in tilesUnderBridge){
-			tile.tileCost = 255;
+			tile.tileCost = Tile.BLOCKED_TILE;
 		}
 	}
 	
@@ -207,7 +206,7 @@ public class BridgeTrap : MonoBehaviour{
 		if (bridgeType == NORMAL_BRIDGE){
 			List<Tile> tilesUnderBridge = getTilesUnderBridge();
 			foreach(Tile tile in tilesUnderBridge){
-				tile.tileCost = 0;
+				tile.tileCost = Tile.MIN_COST;
 			}
 		}
 	}

@@ -7,11 +7,11 @@ public class DoorTrigger : MonoBehaviour{
 	}
 	
 	public void OnTriggerEnter() {
-		gameObject.BroadcastMessage("playOpenDoorAnimation");
+		gameObject.BroadcastMessage(DoorFSM.OPEN_DOOR);
 	}
 	
 	public void OnTriggerExit() {
-		gameObject.BroadcastMessage("playCloseDoorAnimation");
+		gameObject.BroadcastMessage(DoorFSM.CLOSE_DOOR);
 	}
 	
 }

@@ -17,12 +17,12 @@ public class DynamicCollision : MonoBehaviour {
 
 	public void Update () {
 		
-		Tile temp = !GetComponent<Player>() ? TileUtil.tileFromPosition(this.gameObject.transform.position) : GetComponent<Player>().currentTile;
+		Tile currentTile = !GetComponent<Player>() ? TileUtil.tileFromPosition(this.gameObject.transform.position) : GetComponent<Player>().currentTile;
 				
 		mPreviousTile.locked = false;
 		if (mNeedLock)
-			temp.locked = true;
-		mPreviousTile = temp;
+			currentTile.locked = true;
+		mPreviousTile = currentTile;
 		
 	}
 

@@ -16,7 +16,7 @@ public class FinishTile : MonoBehaviour{
 		isEmpty = true;
 		numberOfPlayersToWin = 2;
 		mPlayerList = new List<GameObject>();
-		mInitialAccessibilityMask = 3 | 4 | 8;
+		mInitialAccessibilityMask = Tile.RIGHT_TILE | Tile.BOTTOM_TILE | Tile.LEFT_TILE | Tile.TOP_TILE;
 	}
 	
 	public void Start (){
@@ -65,7 +65,6 @@ public class FinishTile : MonoBehaviour{
 			Tile finalTile = TileUtil.tileFromPosition(obj.transform.position);
 			if(finalTile != currentTile){
 				isEmpty = false;
-				Quaternion lookDirection = gameObject.transform.rotation;
 				float yDegree = 0;
 				if((int)(finalTile.locationX - currentTile.locationX) > 0)
 					yDegree = 270;
@@ -100,8 +99,8 @@ public class FinishTile : MonoBehaviour{
 	}
 	
 	protected void finishGame (){
-		foreach (GameObject key in mPlayerList) { 
-			key.SetActive(false); 
+		foreach (GameObject player in mPlayerList) { 
+			player.SetActive(false); 
 		}
 		
 		Tile finishTile = TileUtil.tileFromPosition(gameObject.transform.position);

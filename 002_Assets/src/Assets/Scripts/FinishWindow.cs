@@ -135,8 +135,7 @@ public class FinishWindow : ModalBehavior
 		{
 			if (GameController.sharedInstance().isMainGameMode)
 			{
-				uint treasureCount = (uint)Backpack.getItemsListOfGameObject(GameController.sharedInstance().gameObject).Count;
-				ScoresManager.instance.setTreasure((int)treasureCount);
+				ScoresManager.instance.setTreasure(Backpack.getItemsListOfGameObject(GameController.sharedInstance().gameObject).Count);
 			}
 			mTreasureCountInLoot = (uint)Backpack.getItemsListOfGameObject(GameController.sharedInstance().gameObject).Count;
 			MapManager.sharedInstance.finishActiveLevel(GameController.sharedInstance().isMagicUsed);

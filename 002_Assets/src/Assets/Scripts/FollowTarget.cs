@@ -28,9 +28,8 @@ public class FollowTarget : MonoBehaviour, IMovementTween {
 	public string woodStepAudioKey;
 	
 	public FollowTarget() {
-		int playSpeed = 4;
 		npcFollowDistance = 2;
-		followSpeed = (int)playSpeed;
+		followSpeed = 4;
 		grassStepAudioKey = "g_ind_steps_grass_";
 		rockStepAudioKey = "g_ind_steps_rock_";
 		woodStepAudioKey = "g_ind_steps_wood_";
@@ -184,11 +183,11 @@ public class FollowTarget : MonoBehaviour, IMovementTween {
 		
 		if (bestTile) {
 			int typesTile = bestTile.tileType;
-			if (typesTile == 1) {
+			if (typesTile == Tile.TILE_TYPE_GRASS) {
 				if (SettingsManager.sharedInstance.isSoundOn) this.audio.PlayOneShot (mGrassStepAudio, 1.0f);
-			} else if (typesTile == 2) {
+			} else if (typesTile == Tile.TILE_TYPE_ROCK) {
 				if (SettingsManager.sharedInstance.isSoundOn) this.audio.PlayOneShot (mRockStepAudio, 1.0f);
-			} else if (typesTile == 3) {
+			} else if (typesTile == Tile.TILE_TYPE_WOOD) {
 				if (SettingsManager.sharedInstance.isSoundOn) this.audio.PlayOneShot (mWoodStepAudio, 1.0f);
 			}
 			bestTile.SendMessage ("onMonsterEnter", SendMessageOptions.DontRequireReceiver);

@@ -50,7 +50,7 @@ public class PitTrap : BasicTrap{
 	}
 	
 	protected override void fallDown (){
-		gameObject.GetComponent<Tile>().tileCost = 255;
+		gameObject.GetComponent<Tile>().tileCost = Tile.BLOCKED_TILE;
 		if(gameObject.rigidbody == null)
 			gameObject.AddComponent(typeof(Rigidbody));
 		gameObject.rigidbody.useGravity = true;

@@ -26,7 +26,7 @@ public class SimpleTrap : BasicTrap {
 	    mTrapWorkAudio = Resources.Load("Core/Sound/" + trapWorkKey + UnityEngine.Random.Range(1, 2)) as AudioClip;
 		Tile tile = TileUtil.tileFromPosition(gameObject.transform.position);
 	    tile.gameObject.AddComponent(typeof(TrapFactory));
-	    tile.currentFactory = "TrapFactory";
+	    tile.currentFactory = Constants.TRAP_FACTORY_NAME;
 		(tile.transform.gameObject.GetComponent(typeof(TrapFactory)) as TrapFactory).initialize(transform.gameObject);
 	    tile.gameObject.AddComponent(typeof(LoaderLightingTile));
 	    StartCoroutine(setActiveEffects(false, true));

@@ -36,7 +36,7 @@ public class TeleportTile : MonoBehaviour {
 		checkDestination();
 		Tile tile = TileUtil.tileFromPosition(gameObject.transform.position);
 	    tile.gameObject.AddComponent(typeof(TeleportFactory));
-	    tile.currentFactory = "TeleportFactory";
+	    tile.currentFactory = Constants.TELEPORT_FACTORY_NAME;
 		(tile.transform.gameObject.GetComponent(typeof(TeleportFactory)) as TeleportFactory)
 				.initialize(transform.gameObject);
 	    tile.gameObject.AddComponent(typeof(LoaderLightingTile));

@@ -32,7 +32,7 @@ public class TouchZoneListener : MonoBehaviour
 				{
 					if(!mCurrentTile.isAccessibleTile(movingObjectTile))
 					{
-						if(movingObjectTile.currentFactory == "DoorFactory")
+						if(movingObjectTile.currentFactory == Constants.DOOR_FACTORY_NAME)
 						{
 							if(movingObjectTile != mCurrentTile)
 								resultTile = movingObjectTile;

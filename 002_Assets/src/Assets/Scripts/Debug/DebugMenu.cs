@@ -34,13 +34,13 @@ public class DebugMenu : MonoBehaviour
             {
                 GUI.skin.button.fontSize = ScreenController.convertFontSize(23);
                 GUI.skin.window.fontSize = ScreenController.convertFontSize(23);
-                mWindowRect  = GUILayout.Window( 0, mWindowRect, drawShop, "Debug menu" );
+                mWindowRect  = GUILayout.Window( 0, mWindowRect, drawMenu, "Debug menu" );
             }
         }
 
     }
 
-    public virtual void drawShop( int windowID )
+    public virtual void drawMenu( int windowID )
     {
         if( GUILayout.Button("Close" ) )
         {

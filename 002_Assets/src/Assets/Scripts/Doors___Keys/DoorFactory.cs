@@ -40,7 +40,7 @@ public class DoorFactory : BasicFactory {
 	public override void initialize ( GameObject trap ) {	
 		
 		mCurrentTrap = trap;		
-		mDoorFSM = ( DoorFSM ) mCurrentTrap.GetComponent( typeof( DoorFSM ) ) as DoorFSM;
+		mDoorFSM = ( DoorFSM ) mCurrentTrap.GetComponent( typeof( DoorFSM ) );
 		mDoorKey = mDoorFSM.key;	
 		if ( mDoorKey )  {
 		    outPutState = mDoorKey.name;
@@ -90,7 +90,7 @@ public class DoorFactory : BasicFactory {
 
 			//	Проверка Item'ов на активность в данный момент уровня
 			Item objItem;
-			objItem = (Item) gObject.GetComponent<Item>();
+			objItem = gObject.GetComponent<Item>();
 			activeObject = true;
 			if( objItem )
 				activeObject = ( !gObject.GetComponent<Item>().isUsed && gObject.GetComponent<Item>().isActive );

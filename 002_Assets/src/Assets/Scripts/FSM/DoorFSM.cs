@@ -61,7 +61,7 @@ public class DoorFSM : FiniteStateMachine
 						if (linkedObject == gameObject) {
 							mLinkedObjects.Add(tempTrigger.transform.gameObject);
 							Tile triggerTile = TileUtil.tileFromPosition(tempTrigger.transform.position);
-							if (!(LoaderLightingTile)triggerTile.transform.gameObject.GetComponent(typeof(LoaderLightingTile))) {
+							if (!triggerTile.transform.gameObject.GetComponent(typeof(LoaderLightingTile))) {
 								triggerTile.transform.gameObject.AddComponent(typeof(LoaderLightingTile));
 								break;
 							}
@@ -77,7 +77,7 @@ public class DoorFSM : FiniteStateMachine
 		if (key) {
 			mLinkedObjects.Add(key);
 			Tile keyTile = TileUtil.tileFromPosition(key.transform.position);
-			if (keyTile && !(LoaderLightingTile)keyTile.transform.gameObject.GetComponent(typeof(LoaderLightingTile))) {
+			if (keyTile && !keyTile.transform.gameObject.GetComponent(typeof(LoaderLightingTile))) {
 				keyTile.transform.gameObject.AddComponent(typeof(LoaderLightingTile));
 			}
 		}
@@ -96,7 +96,7 @@ public class DoorFSM : FiniteStateMachine
 				tile.transform.gameObject.AddComponent(typeof(DoorFactory));
 				tile.transform.gameObject.AddComponent(typeof(AudioSource));
 				tile.transform.gameObject.AddComponent(typeof(LoaderLightingTile));
-				tile.currentFactory = "DoorFactory";
+				tile.currentFactory = Constants.DOOR_FACTORY_NAME;
 				DoorFactory doorFactory = (DoorFactory)tile.transform.gameObject.GetComponent(typeof(DoorFactory));
 				doorFactory.initialize(transform.gameObject);
 			}

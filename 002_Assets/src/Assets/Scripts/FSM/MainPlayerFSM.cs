@@ -31,29 +31,29 @@ public class MainPlayerFSM : FiniteStateMachine
 	{
 		string path = "Core/Sound/";
 		
-		string pathSound1 = path + stopOnBridgeKey
+		string stopOnBridgeSoundPath = path + stopOnBridgeKey
 			+ ((stopOnBridgeKey == "g_Lars_stop_bridge_") ? UnityEngine.Random.Range(1, 4) : UnityEngine.Random.Range(1, 3));
-		mStopOnBridgeSound = Resources.Load (pathSound1) as AudioClip;
+		mStopOnBridgeSound = Resources.Load (stopOnBridgeSoundPath) as AudioClip;
 		
-		string pathSound2 = path + fallOnBridgeKey
+		string fallOnBridgeSoundPath = path + fallOnBridgeKey
 			+ ((fallOnBridgeKey == "g_Lars_fall_") ? UnityEngine.Random.Range(1, 3) : UnityEngine.Random.Range(1, 3));
-		mFallOnBridgeSound = Resources.Load (pathSound2) as AudioClip;
+		mFallOnBridgeSound = Resources.Load (fallOnBridgeSoundPath) as AudioClip;
 		
-		string pathSound3 = path + deathFromIndianKey
+		string deathFromIndianSoundPath = path + deathFromIndianKey
 			+ ((deathFromIndianKey == "g_Lars_ind_dead_") ? UnityEngine.Random.Range(1, 3) : UnityEngine.Random.Range(1, 3));
-		mDeathFromIndeanSound = Resources.Load (pathSound3) as AudioClip;
+		mDeathFromIndeanSound = Resources.Load (deathFromIndianSoundPath) as AudioClip;
 		
-		string pathSound4 = path + deathFromElectricKey
+		string deathFromElectricSoundPath = path + deathFromElectricKey
 			+ ((deathFromElectricKey == "g_Lars_dead_elec_") ? UnityEngine.Random.Range(1, 4) : UnityEngine.Random.Range(1, 4));
-		mDeathFromElectricSound = Resources.Load (pathSound4) as AudioClip;
+		mDeathFromElectricSound = Resources.Load (deathFromElectricSoundPath) as AudioClip;
 		
-		string pathSound5 = path + deathFromFireKey
+		string deathFromFireSoundPath = path + deathFromFireKey
 			+ ((deathFromFireKey == "g_Lars_dead_fire_") ? UnityEngine.Random.Range(1, 3) : UnityEngine.Random.Range(1, 3));
-		mDeathFromFireSound = Resources.Load (pathSound5) as AudioClip;
+		mDeathFromFireSound = Resources.Load (deathFromFireSoundPath) as AudioClip;
 		
-		string pathSound6 = path + exitKey
+		string exitSoundPath = path + exitKey
 			+ ((exitKey == "g_exit_level_liana_Lars_vo_") ? UnityEngine.Random.Range(1, 7) : UnityEngine.Random.Range(1, 4));
-		mExitSound = Resources.Load (pathSound6) as AudioClip;
+		mExitSound = Resources.Load (exitSoundPath) as AudioClip;
 
 		state = "Alive";
 		addTransition("Alive", "Idle", "Idle");

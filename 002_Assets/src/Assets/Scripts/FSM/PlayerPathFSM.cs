@@ -18,7 +18,7 @@ public class PlayerPathFSM : MonoBehaviour
 			state.wet = true;
 		}
 		state.isTotem = gameObject.GetComponent<TotemMoving>().totem != null;
-		state.tryDoor = tile.currentFactory == "DoorFactory";
+		state.tryDoor = tile.currentFactory == Constants.DOOR_FACTORY_NAME;
 		
 		mTileState.Add(state);
 		addState(tile);
@@ -64,7 +64,7 @@ public class PlayerPathFSM : MonoBehaviour
 			refreshTileList();
 			
 			if (mTileState.Count > 0) {
-				((DrawPath)gameObject.GetComponent(typeof(DrawPath))).canContinue = mTileState[mTileState.Count - 1].isValid && (!isSilence || !isSilence);
+				((DrawPath)gameObject.GetComponent(typeof(DrawPath))).canContinue = mTileState[mTileState.Count - 1].isValid && !isSilence;
 			} else {
 				((DrawPath)gameObject.GetComponent(typeof(DrawPath))).canContinue = true;
 			}
@@ -73,7 +73,7 @@ public class PlayerPathFSM : MonoBehaviour
 	
 	private void  addState (Tile tile)
 	{
-		if ((bool)tile.transform.gameObject.GetComponent(tile.currentFactory)) {
+		if (tile.transform.gameObject.GetComponent(tile.currentFactory)) {
 			ITileFactory factory = (ITileFactory)tile.transform.gameObject.GetComponent(tile.currentFactory);
 			PlayerState state = (mTileState.Count == 1) ? mTileState[0] :  factory.proccessState(mTileState[mTileState.Count - 1], gameObject, false);
 			state.tile = tile;
@@ -89,7 +89,7 @@ public class PlayerPathFSM : MonoBehaviour
 			state.isTotem = tile.totemLocked || state.isTotem;
 			mTileState.Add(state);
 		}
-		((DrawPath)gameObject.GetComponent(typeof(DrawPath))).canContinue = true  && ( mTileState.Count <= 1 || mTileState[mTileState.Count-1].isValid );
+		((DrawPath)gameObject.GetComponent(typeof(DrawPath))).canContinue = ( mTileState.Count <= 1 || mTileState[mTileState.Count-1].isValid );
 	}
 
 	public virtual bool validateNextTile (Tile tile)
@@ -97,22 +97,22 @@ public class PlayerPathFSM : MonoBehaviour
 		if(previousState != null) 
 		{
 			PlayerState nextState = previousState.clone();
-			if ((bool)tile.transform.gameObject.GetComponent(tile.currentFactory)) 
+			if (tile.transform.gameObject.GetComponent(tile.currentFactory)) 
 			{
 				ITileFactory factory = (ITileFactory)tile.transform.gameObject.GetComponent(tile.currentFactory);
 				nextState = factory.proccessState(currentState, gameObject, true);
-				if(tile.currentFactory != "DoorFactory") nextState.tryDoor = false;
+				if(tile.currentFactory != Constants.DOOR_FACTORY_NAME) nextState.tryDoor = false;
 			}
 			else
 			{
 				nextState.tryDoor = false;
-				nextState.isValid = nextState.tile.currentFactory == "DoorFactory";
+				nextState.isValid = nextState.tile.currentFactory == Constants.DOOR_FACTORY_NAME;
 			}						
 			return nextState != null && nextState.isValid;
 		}
 		else 
 		{
-			return tile.currentFactory != "DoorFactory";
+			return tile.currentFactory != Constants.DOOR_FACTORY_NAME;
 		}
 	}
 	
@@ -121,7 +121,7 @@ public class PlayerPathFSM : MonoBehaviour
 		foreach(PlayerState playerState in mTileState)
 		{
 			Tile tile = playerState.tile;
-			if(tile && (bool)tile.transform.gameObject.GetComponent(tile.currentFactory) && tile != mTileState[0].tile && mTileState.Count != 1) {
+			if(tile && tile.transform.gameObject.GetComponent(tile.currentFactory) && tile != mTileState[0].tile && mTileState.Count != 1) {
 				ITileFactory factory = (ITileFactory)tile.transform.gameObject.GetComponent(tile.currentFactory);
 				factory.proccessState(mTileState[mTileState.Count - 1], gameObject, true);
 			}

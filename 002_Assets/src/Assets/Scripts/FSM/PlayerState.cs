@@ -19,9 +19,9 @@ public class PlayerState
 	
 	public virtual void initializeStateList( Dictionary<GameObject,uint> items )
 	{
-		foreach( GameObject name in items.Keys )
+		foreach( GameObject item in items.Keys )
 		{
-			mStateList.Add( name );
+			mStateList.Add( item );
 		}	
 	}
 	
@@ -43,19 +43,19 @@ public class PlayerState
 		return tempClone;
 	}
 	
-	public virtual void addState( GameObject name)
+	public virtual void addState( GameObject item)
 	{
-		mStateList.Add( name );
+		mStateList.Add( item );
 	}
 	
-	public virtual void removeState( GameObject name)
+	public virtual void removeState( GameObject item)
 	{
-		mStateList.Remove( name );
+		mStateList.Remove( item );
 	}
 	
-	public virtual bool hasState( GameObject name)
+	public virtual bool hasState( GameObject item)
 	{
-		return mStateList.Contains( name );
+		return mStateList.Contains( item );
 	}
 	
 	public virtual bool tryDoor

@@ -265,10 +265,10 @@ public class PathManager : PausableBehavior
     override public void clearPath(Tile newTile)
     {   
         mNeedDestroyLast = false; 
-        foreach(GameObject i in mMarkerList)
-        {   if(i)
+        foreach(GameObject marker in mMarkerList)
+        {   if(marker)
             {
-                Destroy(i);
+                Destroy(marker);
             }
         }
         mMarkerList.Clear();

@@ -32,7 +32,7 @@ public class Player : MonoBehaviour
             Tile result = null;
             
             MovementManager moveMgr = GetComponent<MovementManager>();
-            if (moveMgr && (GetComponent<MainPlayerFSM>() as FiniteStateMachine).state == "Run")
+            if (moveMgr && GetComponent<MainPlayerFSM>().state == "Run")
                 result = moveMgr.currentTile;
             else
                 result = TileUtil.tileFromPosition(this.gameObject.transform.position);
