@@ -23,9 +23,9 @@ public class MobAI : FiniteStateMachine {
 		string path = "Core/Sound/";
 		mSleepAudio = Resources.Load (path + "g_ind_wake_" + UnityEngine.Random.Range (1, 4)) as AudioClip;
 		mDeadAudio = Resources.Load (path + "g_ind_dead_" + UnityEngine.Random.Range (1, 4)) as AudioClip;
-		string mHitAudioKey = Mathf.RoundToInt (UnityEngine.Random.value) != 0 ? "g_ind_hit_lance_act_" : "g_ind_hit_lance_vo_";
-		string mHitAudioKeySelf = (path + mHitAudioKey + (mHitAudioKey == "g_ind_hit_lance_vo_" ? UnityEngine.Random.Range (1, 4) : UnityEngine.Random.Range (1, 2)));
-		mHitAudio = Resources.Load (mHitAudioKeySelf) as AudioClip;
+		string hitAudioKey = Mathf.RoundToInt (UnityEngine.Random.value) != 0 ? "g_ind_hit_lance_act_" : "g_ind_hit_lance_vo_";
+		string hitAudioPath = (path + hitAudioKey + (hitAudioKey == "g_ind_hit_lance_vo_" ? UnityEngine.Random.Range (1, 4) : UnityEngine.Random.Range (1, 2)));
+		mHitAudio = Resources.Load (hitAudioPath) as AudioClip;
 		
 		//создаем все состояния, что обозначены в фсм
 		state = "SeekingTarget";
@@ -61,14 +61,14 @@ public class MobAI : FiniteStateMachine {
 	/// Когда выходим из состояния поиска убираем звук
 	/// </summary>
 	public virtual void  onLeaveStateSeekingTarget() {
-		audio.clip = (AudioClip)null;
+		audio.clip = null;
 	}
 	
 	/// <summary>
 	/// удаляем звук
 	/// </summary>
 	public virtual void  onLeaveStateIdle() {
-		audio.clip = (AudioClip)null;
+		audio.clip = null;
 	}
 	/// <summary>
 	///  задержка перед сном

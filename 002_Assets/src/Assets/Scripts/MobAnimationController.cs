@@ -19,7 +19,7 @@ public class MobAnimationController : MonoBehaviour {
 	/// </summary>
 	public virtual void  stopSleepSound() {
 		audio.Stop ();
-		audio.clip = null as AudioClip;
+		audio.clip = null;
 		audio.loop = false;
 	}
 	
@@ -89,7 +89,7 @@ public class MobAnimationController : MonoBehaviour {
 	public virtual void  onEnterStateFollowTarget() {
 	    animation.CrossFade("run", animationFadeLength);
 	    audio.Stop ();
-	    audio.clip = null as AudioClip;
+	    audio.clip = null;
 	    audio.loop = false;
 	    sleepEffect.SetActive(false);
 	    abuseEffect.SetActive(false);
@@ -100,7 +100,7 @@ public class MobAnimationController : MonoBehaviour {
 	public virtual void  onEnterStateFollowBack() {
 	    animation.CrossFade("run", animationFadeLength);
 	    audio.Stop ();
-	    audio.clip = null as AudioClip;
+	    audio.clip = null;
 	    audio.loop = false;
 	    sleepEffect.SetActive(false);
 	    abuseEffect.SetActive(false);
@@ -113,7 +113,7 @@ public class MobAnimationController : MonoBehaviour {
 	    sleepEffect.SetActive(false);
 	    abuseEffect.SetActive(false);
 	    audio.Stop ();
-	    audio.clip = null as AudioClip;
+	    audio.clip = null;
 	    audio.loop = false;
 	}
 

@@ -90,7 +90,7 @@ public class TeleportTile : MonoBehaviour {
 		}
 		@object.SendMessage("allowTeleportation", true);
 		String runMessage = 
-			(@object.GetComponent(typeof(TileDetecting)) as TileDetecting) == null
+			@object.GetComponent(typeof(TileDetecting)) == null
 				? String.Empty
 				: (@object.GetComponent(typeof(TileDetecting)) as TileDetecting).getRunMessage();
 		yield return new WaitForSeconds(0.01f);
@@ -138,11 +138,10 @@ public class TeleportTile : MonoBehaviour {
 			audio.PlayOneShot(teleportRestoreAudio, 1f);
 		}
 		if(texture){
-		    TeleportTile tT = (TeleportTile)
-		            (destination.gameObject.GetComponent(typeof(TeleportTile)) as TeleportTile);
-		    if(tT){
-			    tT.enabled = true;
-			    tT.mFxObject.SetActive(state);
+		    TeleportTile destinationTeleport = destination.gameObject.GetComponent(typeof(TeleportTile)) as TeleportTile;
+		    if(destinationTeleport){
+			    destinationTeleport.enabled = true;
+			    destinationTeleport.mFxObject.SetActive(state);
 			}
 			destination.gameObject.BroadcastMessage("changeTeleportTexture", texture);
 			//changes own teleports

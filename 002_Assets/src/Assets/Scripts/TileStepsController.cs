@@ -21,16 +21,16 @@ public class TileStepsController : MonoBehaviour
 	String messageName,
 	bool isTotem)
 	{
-		string mPrefabPath = "Core/prefabs/Steps/" + messageName + "/" + StepsType.TYPE_EMPTY;
+		string prefabPath = "Core/prefabs/Steps/" + messageName + "/" + StepsType.TYPE_EMPTY;
 		
-		GameObject mMarker = (GameObject) Instantiate(Resources.Load(mPrefabPath) as GameObject);
+		GameObject marker = (GameObject) Instantiate(Resources.Load(prefabPath));
 		
-		mMarker.transform.position = tile.transform.position + MARKER_OFFSET;
-		mMarker.transform.rotation = new Quaternion(1.0f , 0.0f , 0.0f , 180.0f);
-		mMarker.transform.localScale = new Vector3(2.0f, 2.0f, 2.0f);
-		((mMarker.GetComponent(typeof(TileAnimationController)) as TileAnimationController)).finishAlpha = 1.0f;
+		marker.transform.position = tile.transform.position + MARKER_OFFSET;
+		marker.transform.rotation = new Quaternion(1.0f , 0.0f , 0.0f , 180.0f);
+		marker.transform.localScale = new Vector3(2.0f, 2.0f, 2.0f);
+		((marker.GetComponent(typeof(TileAnimationController)) as TileAnimationController)).finishAlpha = 1.0f;
 		
-		markerList.Add(mMarker);
+		markerList.Add(marker);
 		
 		recalculateStepList(markerList , path , messageName , isTotem);
 	}
@@ -62,21 +62,20 @@ public class TileStepsController : MonoBehaviour
 		bool isTotem)	
 	{
 		StepsType type = stepTypeForSelectedTile(previous , selected , next);
-		string mPrefabPath = "Core/prefabs/Steps/" + messageName + "/" + ((!isTotem)? type.ToString() : "TOTEM");
+		string prefabPath = "Core/prefabs/Steps/" + messageName + "/" + ((!isTotem)? type.ToString() : "TOTEM");
 	
 		string name = type + "(Clone)";
 		
 		if(name != markerList[indexToDelete].name)
 		{
-			GameObject marker = (GameObject) Instantiate(Resources.Load(mPrefabPath) as GameObject);
+			GameObject marker = (GameObject) Instantiate(Resources.Load(prefabPath));
 			marker.transform.position = selected.gameObject.transform.position + MARKER_OFFSET;
 			
 			if(animated)
 			{
-				float number = 0.0f;
-                Color temp_Color = marker.renderer.material.color;
-                temp_Color.a = number;
-                marker.renderer.material.color = temp_Color;
+                Color color = marker.renderer.material.color;
+                color.a = 0.0f;
+                marker.renderer.material.color = color;
 			}
 			
 			(marker.GetComponent(typeof(TileAnimationController)) as TileAnimationController).finishAlpha = 1.0f;

@@ -237,7 +237,7 @@ public class TopMainMenuElements : MonoBehaviour
                 }
                 
             }
-            if((8-i) <= IdolsManager.sharedInstance.fbIdolsCount())
+            if((IdolsManager.MAX_IDOLS_COUNT-i) <= IdolsManager.sharedInstance.fbIdolsCount())
             {
                 if(littleFBIdolSprite != null)
                     GUIUtil.drawSprite(r,littleFBIdolSprite);
@@ -245,7 +245,7 @@ public class TopMainMenuElements : MonoBehaviour
                     GUI.DrawTexture(r,littleFBIdolTexture,ScaleMode.StretchToFill,true,10f);
 
                 //Image
-                drawFBFriend(r,8-i);
+                drawFBFriend(r,IdolsManager.MAX_IDOLS_COUNT-i);
 
             }         
         }
@@ -253,7 +253,7 @@ public class TopMainMenuElements : MonoBehaviour
 
 
 
-        if(IdolsManager.sharedInstance.idolsCount < 8)
+        if(IdolsManager.sharedInstance.idolsCount < IdolsManager.MAX_IDOLS_COUNT)
             GUI.Label(mLittleIdolLabelRect,prepareTimeString(),idolTextStyle); 
         
         if(mShowIdols)

@@ -47,48 +47,48 @@ public class TrapFactory : BasicFactory
         UnityEngine.GameObject sender , 
         bool isUpdate)
     {
-        PlayerState mState = (!isUpdate)? state.clone() : state;
+        PlayerState resultState = (!isUpdate)? state.clone() : state;
         
         String trapName = mCurrentTrap.name;
         if(trapName == "FireTrap")
         {
-            if(!mState.wet)
+            if(!resultState.wet)
             {
-                mState.isValid = true;
+                resultState.isValid = true;
                 mIsValid = false;
                 
                 processFireTrap();
             }else
             {
-                mState.wet = false;
+                resultState.wet = false;
                 mIsValid = true;
                 
-                processWaterAndLightinTrap("FireTrap" , "Core/prefabs/LightingTile/BlockedGreenLightingTileWithArrow");
+                processWaterAndLightinTrap("FireTrap" , LightingTileConstants.GREEN_ANIMATED_LIGHTING_TILE_WITH_ARROW);
             }
         }
         else if(trapName == "LightingTrap")
         {
-            if(!mState.wet)
+            if(!resultState.wet)
             {
                 mIsValid = true;
-                processWaterAndLightinTrap("LightingTrap" , "Core/prefabs/LightingTile/BlockedGreenLightingTileWithArrow");
+                processWaterAndLightinTrap("LightingTrap" , LightingTileConstants.GREEN_ANIMATED_LIGHTING_TILE_WITH_ARROW);
             }else
             {
-                processWaterAndLightinTrap("LightingTrap" , "Core/prefabs/LightingTile/BlockedRedLightingTileWithArrow");
-                processWaterAndLightinTrap("FireTrap" , "Core/prefabs/LightingTile/BlockedGreenLightingTileWithArrow");
+                processWaterAndLightinTrap("LightingTrap" , LightingTileConstants.RED_ANIMATED_LIGHTING_TILE_WITH_ARROW);
+                processWaterAndLightinTrap("FireTrap" , LightingTileConstants.GREEN_ANIMATED_LIGHTING_TILE_WITH_ARROW);
             
-                mState.isValid = false;
+                resultState.isValid = false;
                 mIsValid = false;
             }
         }
         else if(trapName == "WaterTrap")
         {
-            mState.wet = true;
+            resultState.wet = true;
             
-            loadLightingTile(this.gameObject.transform.position , "Core/prefabs/LightingTile/BlockedGreenLightingTileWithArrow");
+            loadLightingTile(this.gameObject.transform.position , LightingTileConstants.GREEN_ANIMATED_LIGHTING_TILE_WITH_ARROW);
         }
         
-        return mState;
+        return resultState;
     }
 
     private void processWaterAndLightinTrap(string trapName , String path)
@@ -107,9 +107,9 @@ public class TrapFactory : BasicFactory
         foreach(SimpleTrap trap in traps)
         {
             if(trap.name == "WaterTrap")
-                loadLightingTile(trap.gameObject.transform.position , "Core/prefabs/LightingTile/BlockedGreenLightingTileWithArrow");
+                loadLightingTile(trap.gameObject.transform.position , LightingTileConstants.GREEN_ANIMATED_LIGHTING_TILE_WITH_ARROW);
         }
-        loadLightingTile(this.gameObject.transform.position , "Core/prefabs/LightingTile/BlockedRedLightingTileWithArrow");
+        loadLightingTile(this.gameObject.transform.position , LightingTileConstants.RED_ANIMATED_LIGHTING_TILE_WITH_ARROW);
     }
     
     private void processDeselectTrap()

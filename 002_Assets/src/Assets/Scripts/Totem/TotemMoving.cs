@@ -62,7 +62,7 @@ public class TotemMoving : PathProtocol {
 
     public override void onEnterStateMoveTotem() {
         enabled = true;
-        mPathManager = (PathManager) gameObject.GetComponent(typeof(PathManager)) as PathManager;
+        mPathManager = (PathManager) gameObject.GetComponent(typeof(PathManager));
 
         Tile targetTile = TileUtil.tileFromPosition(gameObject.transform.position);
         mPathManager.pushFront(targetTile);

@@ -92,10 +92,10 @@ public class TileDetecting : MonoBehaviour
 	
 	private void getTileForMonster() 
 	{
-		MonoBehaviour fileTemp = this.gameObject.GetComponent(mMonsterComponent) as MonoBehaviour;
-		if (fileTemp && fileTemp.enabled) 
+		MonoBehaviour movementComponent = this.gameObject.GetComponent(mMonsterComponent) as MonoBehaviour;
+		if (movementComponent && movementComponent.enabled) 
 		{
-			MovementTween mt = ((IMovementTween)fileTemp).movementTween as MovementTween;
+			MovementTween mt = ((IMovementTween)movementComponent).movementTween as MovementTween;
 			if (mt != null) 
 			{
 				FSMUtil.fireEvent(getTileUnderCharacter(), runMessage);
@@ -111,8 +111,8 @@ public class TileDetecting : MonoBehaviour
 	
 	private GameObject getTileUnderCharacter() 
 	{
-		Tile file = TileUtil.tileFromPosition(transform.position);
-		return file.transform.gameObject;
+		Tile tile = TileUtil.tileFromPosition(transform.position);
+		return tile.transform.gameObject;
 
 	}
 }

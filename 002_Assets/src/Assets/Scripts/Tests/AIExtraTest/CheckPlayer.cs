@@ -34,8 +34,8 @@ public class CheckPlayer : MonoBehaviour {
 	}
 	
 	public virtual void rotateCharacter(GameObject target) {
-		GameObject playerA = target == null? gameObject : target;
-		Tile tileA = TileUtil.tileFromPosition(playerA.transform.position);
-		gameObject.transform.LookAt(tileA.gameObject.transform.position);
+		GameObject lookTarget = target == null? gameObject : target;
+		Tile targetTile = TileUtil.tileFromPosition(lookTarget.transform.position);
+		gameObject.transform.LookAt(targetTile.gameObject.transform.position);
 	}
 }

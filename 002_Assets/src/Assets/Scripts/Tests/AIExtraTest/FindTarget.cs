@@ -23,7 +23,7 @@ public class FindTarget : MonoBehaviour {
 		refreshAwakeTiles();
 		mStartTile = TileUtil.tileFromPosition(gameObject.transform.position);
 		string soundKey = Mathf.RoundToInt(UnityEngine.Random.value) != 0? "g_ind_start_chase_act" : "g_ind_start_chase_vo_";
-		string soundPath = "Core/Sound/" + soundKey + (!(soundKey != "g_ind_start_chase_act")? string.Empty : UnityEngine.Random.Range(1, 3).ToString());
+		string soundPath = "Core/Sound/" + soundKey + (soundKey == "g_ind_start_chase_act" ? string.Empty : UnityEngine.Random.Range(1, 3).ToString());
 		mStartFollowAudio = Resources.Load(soundPath) as AudioClip;
 		if(gameObject.GetComponent<AudioSource>() == null) gameObject.AddComponent(typeof(AudioSource));
 	}
@@ -50,15 +50,14 @@ public class FindTarget : MonoBehaviour {
 				int length = targets.Length;
 				while(index < length) {
 					if(targets[index] != null && targets[index].activeInHierarchy) {
-						Tile mTile = TileUtil.tileFromPosition(targets[index].transform.position);
-						Tile foundTile = ArrayUtil.containsObject(mAwakeNodeList, mTile) as Tile;
+						Tile targetTile = TileUtil.tileFromPosition(targets[index].transform.position);
+						Tile foundTile = ArrayUtil.containsObject(mAwakeNodeList, targetTile) as Tile;
 						Tile selfTile = TileUtil.tileFromPosition(gameObject.transform.position);
-						if(mTile != null && foundTile != null && selfTile.isAccessibleTile(foundTile) && !targets[index].GetComponent<Player>().isDied) {
+						if(targetTile != null && foundTile != null && selfTile.isAccessibleTile(foundTile) && !targets[index].GetComponent<Player>().isDied) {
 							if(SettingsManager.sharedInstance.isSoundOn) audio.PlayOneShot(mStartFollowAudio);
 							mIsActivated = true;
 							SendMessage("setTarget", targets[index]);
-							List<Tile> mPath = targets[index] .GetComponent<PathManager>().path;
-							SendMessage("setTargetPath", mPath);
+							SendMessage("setTargetPath", targets[index] .GetComponent<PathManager>().path);
 							animation.CrossFade("savage_wakeup_idle_02", 0.1f);
 							CoroutineUtil.runWithDelay(this, awakePause, "awakeFromPause");
 							enabled = false;
@@ -73,8 +72,7 @@ public class FindTarget : MonoBehaviour {
 				animation.CrossFade("savage_wakeup_idle_02", 0.1f);
 				CoroutineUtil.runWithDelay(this, awakePause, "startReturn");
 			} else if(canAttackAfterLock && mIsActivated) {
-				bool mTargetFinded = findAnyTarget();
-				if(mTargetFinded) {
+				if(findAnyTarget()) {
 					if(SettingsManager.sharedInstance.isSoundOn) audio.PlayOneShot(mStartFollowAudio);
 					mIsActivated = true;
 					animation.CrossFade("savage_wakeup_idle_02", 0.1f);
@@ -144,16 +142,16 @@ public class FindTarget : MonoBehaviour {
 	}
 	
 	bool isNeedToReturn() {
-		Tile mCurrentTile = TileUtil.tileFromPosition(transform.position);
-		return !(mCurrentTile.locationX == mStartTile.locationX && mCurrentTile.locationY == mStartTile.locationY);
+		Tile currentTile = TileUtil.tileFromPosition(transform.position);
+		return !(currentTile.locationX == mStartTile.locationX && currentTile.locationY == mStartTile.locationY);
 	}
 	
 	bool isCanReturn() {
-		SearchPathComponent mSearchPathComponent = ((SearchPathComponent)GetComponent(typeof(SearchPathComponent)));
-		Tile mCurrentTile = TileUtil.tileFromPosition(transform.position);
-		if(mStartTile && mCurrentTile) {
-			List<Node> mPath = mSearchPathComponent.StartSearch(mCurrentTile, mStartTile);
-			return (mPath != null && mPath.Count > 0);
+		SearchPathComponent searchPathComponent = ((SearchPathComponent)GetComponent(typeof(SearchPathComponent)));
+		Tile currentTile = TileUtil.tileFromPosition(transform.position);
+		if(mStartTile && currentTile) {
+			List<Node> path = searchPathComponent.StartSearch(currentTile, mStartTile);
+			return (path != null && path.Count > 0);
 		}
 		return false;
 	}
@@ -166,22 +164,22 @@ public class FindTarget : MonoBehaviour {
 
 	protected virtual bool findAnyTarget() {
 		GameObject targetGameObject = null;
-		List<Tile> mMinPath = null;
-		int mMinCount = 9000;
+		List<Tile> minPath = null;
+		int minCount = 9000;
 		{
 			GameObject[] targets = allowedTargets;
 			int index = 0;
 			int length = targets.Length;
 			while(index < length) {
-				SearchPathComponent mSearchPathComponent = ((SearchPathComponent)GetComponent(typeof(SearchPathComponent)));
+				SearchPathComponent searchPathComponent = ((SearchPathComponent)GetComponent(typeof(SearchPathComponent)));
 				Tile targetTile = targets[index].GetComponent<Player>().currentTile;
 				Tile tile = TileUtil.tileFromPosition(transform.position);
 				if(targetTile && tile) {
-					List<Node> mPath = mSearchPathComponent.StartSearch(tile, targetTile);
-					if(mPath != null && mPath.Count > 0 && mPath.Count < mMinCount) {
-						mMinCount = mPath.Count;
+					List<Node> path = searchPathComponent.StartSearch(tile, targetTile);
+					if(path != null && path.Count > 0 && path.Count < minCount) {
+						minCount = path.Count;
 						targetGameObject = targets[index] ;
-						mMinPath = targets[index] .GetComponent<PathManager>().path;
+						minPath = targets[index] .GetComponent<PathManager>().path;
 					}
 				}
 				index++;
@@ -189,7 +187,7 @@ public class FindTarget : MonoBehaviour {
 		}
 		if(targetGameObject != null) {
 			SendMessage("setTarget", targetGameObject);
-			SendMessage("setTargetPath", mMinPath);
+			SendMessage("setTargetPath", minPath);
 		}
 		return targetGameObject != null;
 	}

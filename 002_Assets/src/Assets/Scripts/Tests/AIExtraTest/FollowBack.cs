@@ -25,12 +25,12 @@ public class FollowBack : MonoBehaviour, IMovementTween {
 	
 	public virtual void checkSound() {
 		string basePath = "Core/Sound/";
-		string soundPath = basePath + this.grassStepAudioKey + (!(this.grassStepAudioKey != "g_ind_steps_grass_")? UnityEngine.Random.Range(1, 5) : UnityEngine.Random.Range(1, 5));
-		this.mGrassStepAudio = Resources.Load(((string)soundPath)) as AudioClip;
-		soundPath = basePath + this.rockStepAudioKey + (!(this.rockStepAudioKey != "g_ind_steps_rock_")? UnityEngine.Random.Range(1, 5) : UnityEngine.Random.Range(1, 5));
-		this.mRockStepAudio = Resources.Load(((string)soundPath)) as AudioClip;
-		soundPath = basePath + this.woodStepAudioKey + (!(this.woodStepAudioKey != "g_ind_steps_wood_")? UnityEngine.Random.Range(1, 5) : UnityEngine.Random.Range(1, 5));
-		this.mWoodStepAudio = Resources.Load(((string)soundPath)) as AudioClip;
+		string soundPath = basePath + this.grassStepAudioKey + (this.grassStepAudioKey == "g_ind_steps_grass_" ? UnityEngine.Random.Range(1, 5) : UnityEngine.Random.Range(1, 5));
+		this.mGrassStepAudio = Resources.Load(soundPath) as AudioClip;
+		soundPath = basePath + this.rockStepAudioKey + (this.rockStepAudioKey == "g_ind_steps_rock_" ? UnityEngine.Random.Range(1, 5) : UnityEngine.Random.Range(1, 5));
+		this.mRockStepAudio = Resources.Load(soundPath) as AudioClip;
+		soundPath = basePath + this.woodStepAudioKey + (this.woodStepAudioKey == "g_ind_steps_wood_" ? UnityEngine.Random.Range(1, 5) : UnityEngine.Random.Range(1, 5));
+		this.mWoodStepAudio = Resources.Load(soundPath) as AudioClip;
 		if(this.gameObject.GetComponent<AudioSource>() == null) this.gameObject.AddComponent(typeof(AudioSource));
 	}
 
@@ -43,8 +43,8 @@ public class FollowBack : MonoBehaviour, IMovementTween {
 	}
 	
 	public virtual void onEnterStateFollowBack() {
-		Tile mCurrentTile = TileUtil.tileFromPosition(transform.position);
-		if(mCurrentTile.locationX == mStartTile.locationX && mCurrentTile.locationY == mStartTile.locationY) {
+		Tile currentTile = TileUtil.tileFromPosition(transform.position);
+		if(currentTile.locationX == mStartTile.locationX && currentTile.locationY == mStartTile.locationY) {
 			mIsStoped = true;
 			mStartReached = true;
 			FSMUtil.fireEvent(gameObject, "ReturnToStart");
@@ -52,12 +52,12 @@ public class FollowBack : MonoBehaviour, IMovementTween {
 		} else {
 			mStartReached = false;
 			if(!mStartReached) {
-				SearchPathComponent mSearchPathComponent = ((SearchPathComponent)GetComponent(typeof(SearchPathComponent)));
+				SearchPathComponent searchPathComponent = ((SearchPathComponent)GetComponent(typeof(SearchPathComponent)));
 				Tile tile = TileUtil.tileFromPosition(transform.position);
 				if(mStartTile && tile) {
-					List<Node> mPath = null;
-					if(mCurrentTile.isBridge) mPath = mSearchPathComponent.StartForceSearch(tile, mStartTile); else mPath = mSearchPathComponent.StartSearch(tile, mStartTile);
-					if(mPath == null || (mPath != null && mPath.Count == 0)) {
+					List<Node> path = null;
+					if(currentTile.isBridge) path = searchPathComponent.StartForceSearch(tile, mStartTile); else path = searchPathComponent.StartSearch(tile, mStartTile);
+					if(path == null || (path != null && path.Count == 0)) {
 						FSMUtil.fireEvent(gameObject, "ReturnToStart");
 						mIsStoped = true;
 						enabled = false;
@@ -80,25 +80,25 @@ public class FollowBack : MonoBehaviour, IMovementTween {
 	}
 	
 	Tile getBestNode() {
-		SearchPathComponent mSearchPathComponent = ((SearchPathComponent)GetComponent(typeof(SearchPathComponent)));
+		SearchPathComponent searchPathComponent = ((SearchPathComponent)GetComponent(typeof(SearchPathComponent)));
 		Tile tile = TileUtil.tileFromPosition(transform.position);
 		if(mStartTile && tile) {
 			switch (tile.tileType) {
-				case 1:
+				case Tile.TILE_TYPE_GRASS:
 					if(SettingsManager.sharedInstance.isSoundOn) audio.PlayOneShot(mGrassStepAudio);
 					break;
-				case 2:
+				case Tile.TILE_TYPE_ROCK:
 					if(SettingsManager.sharedInstance.isSoundOn) audio.PlayOneShot(mRockStepAudio);
 					break;
-				case 3:
+				case Tile.TILE_TYPE_WOOD:
 					if(SettingsManager.sharedInstance.isSoundOn) audio.PlayOneShot(mWoodStepAudio);
 					break;
 				default:
 					break;
 			}
-			List<Node> mPath = null;
-			if(tile.isBridge) mPath = mSearchPathComponent.StartForceSearch(tile, mStartTile); else mPath = mSearchPathComponent.StartSearch(tile, mStartTile);
-			return mPath != null && mPath.Count > 0? mPath[(mPath.Count - 1)].SelectedTile : null;
+			List<Node> path = null;
+			if(tile.isBridge) path = searchPathComponent.StartForceSearch(tile, mStartTile); else path = searchPathComponent.StartSearch(tile, mStartTile);
+			return path != null && path.Count > 0? path[(path.Count - 1)].SelectedTile : null;
 		}
 		return null;
 	}
@@ -107,11 +107,11 @@ public class FollowBack : MonoBehaviour, IMovementTween {
 		Tile tile = TileUtil.tileFromPosition(transform.position);
 		if(tile.locationX == mStartTile.locationX && tile.locationY == mStartTile.locationY) if(tile.locationX != mStartTile.locationX || tile.locationY != mStartTile.locationY) mStartReached = false; else mStartReached = true;
 		if(mMovementTween != null && mMovementTween.update()) {
-			CheckPlayer mCheckPlayer = ((CheckPlayer)gameObject.GetComponent(typeof(CheckPlayer)));
+			CheckPlayer checkPlayer = ((CheckPlayer)gameObject.GetComponent(typeof(CheckPlayer)));
 			Tile ownerTile = TileUtil.tileFromPosition(gameObject.transform.position);
-			if(mCheckPlayer.checkTile(ownerTile, true, mTarget)) {
+			if(checkPlayer.checkTile(ownerTile, true, mTarget)) {
 				if(!mTarget.GetComponent<Player>().isExit) {
-					mCheckPlayer.rotateCharacter(mTarget);
+					checkPlayer.rotateCharacter(mTarget);
 					FSMUtil.fireEvent(gameObject, "BeginAttack");
 					enabled = false;
 				} else {

@@ -102,11 +102,11 @@ public class SearchPathComponent : MonoBehaviour {
 	}
 	
 	void updateOpenList(Node node) {
-		Node nodeA = mOpenList.Find(delegate(Node other) {
+		Node existingNode = mOpenList.Find(delegate(Node other) {
 			return other.SelectedTile == node.SelectedTile;
 		});
-		if(nodeA != null) {
-			if(nodeA.G > node.G) nodeA.copyParameters(node);
+		if(existingNode != null) {
+			if(existingNode.G > node.G) existingNode.copyParameters(node);
 		} else mOpenList.Add(node);
 	}
 	
