@@ -25,7 +25,7 @@ public class GlowEffectController : MonoBehaviour
 
     void changeRenderer(bool isActivate)
     {
-        if (!!someModel)
+        if (someModel)
             if (someModel.renderer)
                 someModel.renderer.enabled = isActivate;
     }

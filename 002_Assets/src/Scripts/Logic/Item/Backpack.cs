@@ -23,9 +23,9 @@ public class Backpack : MonoBehaviour
     public virtual void useItem(GameObject item)
     {
         string eventMessage = null;
-        if (!!item && mItemMap.ContainsKey(item))
+        if (item && mItemMap.ContainsKey(item))
         {
-            if (!!item.GetComponent<Item>())
+            if (item.GetComponent<Item>())
                 item.GetComponent<Item>().isUsed = false;
 
             uint current = mItemMap[item];
@@ -45,7 +45,7 @@ public class Backpack : MonoBehaviour
 
     public virtual bool hasItem(GameObject item)
     {
-        return !!item && mItemMap.ContainsKey(item);
+        return item && mItemMap.ContainsKey(item);
     }
 
     public virtual Dictionary<GameObject, uint> getItemMap()
