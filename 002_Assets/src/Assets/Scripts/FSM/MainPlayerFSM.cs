@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Sytetia.SHEngineUnity;
 
 [Serializable]
 public class MainPlayerFSM : FiniteStateMachine
